@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// ////////////////////////////////////// //
+// TEXT GATHERING
+// ////////////////////////////////////// //
+public delegate void			EZKeyboardCommitDelegate( IKeyFocusable control );

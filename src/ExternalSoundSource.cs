@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Registers its AudioSource with SoundManager on Start and deregisters on destroy, skipping that
+/// if the manager is already gone.
+/// </summary>
+public class ExternalSoundSource : MonoBehaviour{
+	
+	void Start () {
+		SingletonBehaviour<SoundManager>.instance.RegisterExternalSource( audio );
+	}
+	
+	virtual public void OnDestroy(){
+		if( SingletonBehaviour<SoundManager>.hasInstance )
+			SingletonBehaviour<SoundManager>.instance.DeregisterExternalSource( audio );
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using Facebook.MiniJSON;
+using Facebook;
+
+public enum FacebookSessionDefaultAudience
+{
+    /// <summary>
+    /// Values follow declaration order from zero, so reordering members changes them.
+    /// </summary>
+    NONE,			/** no default */
+    ONLY_ME,		/** Only Me */
+    FRIENDS,		/** Friends Only */
+    EVERYONE		/** Public */
+};

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class StartMusicEvent : MusicEvent {
+
+	/// <summary>
+	/// Returns the id that FadeMusicEvent and StopMusicEvent need, or -1 if no clip or
+	/// SoundManager.
+	/// </summary>
+	override public int FireEvent( int id ){
+		if ( clip != null && SingletonBehaviour<SoundManager>.hasInstance ) {
+			AudioChannel channel = SingletonBehaviour<SoundManager>.instance.PlayMusic( clip, startEndVolume.x, startEndVolume.y, fadeTime, loop );
+			id = SoundEvent.GetSoundID();
+			_channelRefs.Add( id, channel );
+			return id;
+		} else {
+			Debug.LogWarning( "Warning: Couldn't find sound - " + soundName );
+		}
+		return -1;
+	}
+}

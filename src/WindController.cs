@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no data or behaviour.
+/// </summary>
+public class WindController : SingletonBehaviour<WindController>
+{
+
+}
