@@ -34,7 +34,7 @@ public class BlobShadow : MonoBehaviour
 			// Normalised height between min and max distance, e.g. min 1, max 5, hit at 3 gives t
 			// = 0.5 and a size of 0.65 of the original.
 			var t = Mathf.Clamp01( ( hit.distance - _minDistance ) / ( _maxDistance - _minDistance ) );
-			_projector.orthoGraphicSize = Mathf.Lerp( _originalOrthographicSize, _reducedMultiplier * _originalOrthographicSize, t );
+			_projector.orthographicSize = Mathf.Lerp( _originalOrthographicSize, _reducedMultiplier * _originalOrthographicSize, t );
 		}
 	}
 }

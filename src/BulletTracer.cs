@@ -67,7 +67,7 @@ public class BulletTracer : MonoBehaviour
 			if( hit.collider.tag == "Player" )
 			{
 				// A true result sends "HurtPlayer", otherwise "KilledPlayer", to the owner if set.
-				bool hurt = GameController.instance.player.ReduceHealth( gadget:gameObject );
+				bool hurt = GameController.instance.player.ReduceHealth( inflictor:gameObject );
 
 				if ( owner != null )
 				{

@@ -41,7 +41,7 @@ public class DialogBox : SingletonBehaviour<DialogBox>
 	/// <summary>
 	/// Replaces any pending delegate, so only the latest caller is notified on OK.
 	/// </summary>
-	public void Show (Type type, string title, string message, Action responseDelegate)
+	public void Show (Type type, string title, string message, Action responseDelegate = null)
 	{
 	_responseDelegate = responseDelegate;
 	_title.Text = title;

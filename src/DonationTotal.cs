@@ -29,7 +29,7 @@ public class DonationTotal : MonoBehaviour
 				// straight away.
 				PurchaseSystem.instance.PurchaseProduct("DONATE_SMALL", 1, (string id, PurchaseResponse response) => 
 				{
-						if(response == PurchaseResponse.PurchaseComplete)
+						if(response == PurchaseResponse.Successful)
 						{
 								_totalDonated ++;
 								UpdateSpriteText();

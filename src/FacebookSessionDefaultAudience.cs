@@ -1,6 +1,4 @@
 using UnityEngine;
-using Facebook.MiniJSON;
-using Facebook;
 
 public enum FacebookSessionDefaultAudience
 {

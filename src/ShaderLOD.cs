@@ -20,7 +20,7 @@ public class ShaderLOD : MonoBehaviour
         }
         else if(SingletonBehaviour<GameInfo>.hasInstance)
         {
-            if(SingletonBehaviour<GameInfo>.instance.qualityLevel >= GraphicsQuality.Medium)
+            if(SingletonBehaviour<GameInfo>.instance.qualityLevel >= QualityLevel.Medium)
             {
                 Shader.globalMaximumLOD = _highShaderValue;
             }

@@ -1,0 +1,163 @@
+// Stand-in for EZ GUI's UIPanel, UIPanelManager, UIManager and EZScreenPlacement. A panel's
+// transition lasts a few frames (IsTransitioning meanwhile); bringing in shows the panel's objects at
+// once, dismissing hides them when the transition ends.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIPanel : MonoBehaviour
+{
+	public static int transitionFrames = 6;
+
+	private int _endFrame = -1;
+	private bool _hideWhenDone;
+
+	public bool IsTransitioning { get { return Time.frameCount < _endFrame; } }
+
+	public void BringIn()
+	{
+		StartTransition(UIPanelManager.SHOW_MODE.BringInForward);
+	}
+
+	public void Dismiss()
+	{
+		StartTransition(UIPanelManager.SHOW_MODE.DismissForward);
+	}
+
+	public void StartTransition(UIPanelManager.SHOW_MODE mode)
+	{
+		bool bringIn = mode == UIPanelManager.SHOW_MODE.BringInForward || mode == UIPanelManager.SHOW_MODE.BringInBack;
+		_hideWhenDone = !bringIn;
+		if (bringIn)
+		{
+			Debug.Log("Panel in: " + name);
+			gameObject.SetActiveRecursively(true);
+		}
+		else if (!gameObject.activeInHierarchy)
+			return;
+		_endFrame = Time.frameCount + transitionFrames;
+	}
+
+	private void Update()
+	{
+		if (_hideWhenDone && !IsTransitioning)
+		{
+			_hideWhenDone = false;
+			Debug.Log("Panel out: " + name);
+			gameObject.SetActiveRecursively(false);
+		}
+	}
+}
+
+// Keeps the panels below it by name; bringing one in dismisses the others that are showing.
+public class UIPanelManager : MonoBehaviour
+{
+	public enum SHOW_MODE { BringInForward, BringInBack, DismissForward, DismissBack }
+	public enum MENU_DIRECTION { Auto, Forwards, Backwards }
+
+	private static UIPanelManager _instance;
+
+	public static UIPanelManager instance
+	{
+		get
+		{
+			if (_instance == null)
+				_instance = FindObjectOfType(typeof(UIPanelManager)) as UIPanelManager;
+			return _instance;
+		}
+	}
+
+	public UIPanel CurrentPanel { get; private set; }
+
+	private void Awake()
+	{
+		if (_instance == null)
+			_instance = this;
+	}
+
+	public void BringIn(string panelName)
+	{
+		BringIn(panelName, MENU_DIRECTION.Forwards);
+	}
+
+	public void BringIn(string panelName, MENU_DIRECTION direction)
+	{
+		List<UIPanel> panels = Panels();
+		UIPanel next = panels.Find(p => p.name == panelName);
+		if (next == null)
+		{
+			Debug.LogWarning("UIPanelManager " + name + " has no panel " + panelName);
+			return;
+		}
+		foreach (UIPanel panel in panels)
+		{
+			if (panel != next && panel.gameObject.activeSelf)
+				panel.StartTransition(SHOW_MODE.DismissForward);
+		}
+		CurrentPanel = next;
+		next.StartTransition(SHOW_MODE.BringInForward);
+	}
+
+	public void Dismiss(MENU_DIRECTION direction)
+	{
+		if (CurrentPanel != null)
+			CurrentPanel.StartTransition(SHOW_MODE.DismissForward);
+		CurrentPanel = null;
+	}
+
+	private List<UIPanel> Panels()
+	{
+		List<UIPanel> panels = new List<UIPanel>();
+		AddPanels(transform, panels);
+		return panels;
+	}
+
+	private static void AddPanels(Transform parent, List<UIPanel> panels)
+	{
+		for (int i = 0; i < parent.childCount; i++)
+		{
+			Transform child = parent.GetChild(i);
+			UIPanel panel = child.GetComponent<UIPanel>();
+			if (panel != null)
+				panels.Add(panel);
+			AddPanels(child, panels);
+		}
+	}
+}
+
+// Keeps the UI cameras registered by index.
+public class UIManager : MonoBehaviour
+{
+	private static UIManager _instance;
+
+	public Dictionary<int, Camera> uiCameras = new Dictionary<int, Camera>();
+
+	public static UIManager instance
+	{
+		get
+		{
+			if (_instance == null)
+				_instance = FindObjectOfType(typeof(UIManager)) as UIManager;
+			return _instance;
+		}
+	}
+
+	public static bool Exists()
+	{
+		return instance != null;
+	}
+
+	public void AddCamera(Camera cam, int mask, float depth, int index)
+	{
+		uiCameras[index] = cam;
+	}
+
+	public void RemoveCamera(int index)
+	{
+		uiCameras.Remove(index);
+	}
+}
+
+// Places an object relative to the screen; a placeholder for the transform it holds.
+public class EZScreenPlacement : MonoBehaviour
+{
+}

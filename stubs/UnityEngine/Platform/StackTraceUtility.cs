@@ -1,0 +1,9 @@
+// Stand-in for Unity's StackTraceUtility: the managed stack trace as text.
+namespace UnityEngine
+{
+	public static class StackTraceUtility
+	{
+		public static string ExtractStackTrace() { return new System.Diagnostics.StackTrace(1, true).ToString(); }
+		public static string ExtractStringFromException(object exception) { return exception != null ? exception.ToString() : ""; }
+	}
+}
