@@ -35,6 +35,11 @@ public static class Commands
 		case "send":
 			Send(words);
 			break;
+		case "load":
+			// Opens a scene by name, as a developer opens a prototype scene in the editor.
+			Application.LoadLevel(rest);
+			Host.Step();
+			break;
 		case "show":
 			Show.Print();
 			break;

@@ -30,6 +30,7 @@ public static class Program
 		Directory.CreateDirectory(saveFolder);
 		Host.prefsPath = Path.Combine(saveFolder, "PlayerPrefs.json");
 		Host.debugBuild = true;
+		AndroidStandIns.RegisterAll();
 		Scenes.RegisterAll();
 		Host.LoadFirstScene(Scenes.First);
 	}

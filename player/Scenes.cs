@@ -12,6 +12,13 @@ public static partial class Scenes
 		Host.RegisterScene(First, BuildStartup);
 		Host.RegisterScene("Transition", () => Build.Object("Transition Camera").AddComponent<Camera>());
 		Host.RegisterScene("newMainMenu", BuildMainMenu);
+		Host.RegisterScene("MainMenu", BuildDevMenu);
+		Host.RegisterScene("Level Transition", BuildLevelPiece);
+		Host.RegisterScene("LevelSelect", BuildLevelSelectPrototype);
+		Host.RegisterScene("ComicSlideshow", BuildComicSlideshow);
+		Host.RegisterScene("ComicScroll", BuildComicScroll);
+		Host.RegisterScene("Donation", BuildDonationPrototype);
+		Host.RegisterScene("SamsungTest", BuildSamsungTest);
 		foreach (LevelSettings.World world in ScriptableObjectSingleton<LevelSettings>.instance.worlds)
 		{
 			foreach (LevelSettings.Level level in world.levels)
@@ -24,6 +31,7 @@ public static partial class Scenes
 
 	static GameObject _singletons;
 	static GameObject _loader;
+	static GameObject _store;
 
 	/// <summary>The persistent objects every scene asks for through RequiredPrefabs.</summary>
 	static void BuildPrefabs()
@@ -38,6 +46,7 @@ public static partial class Scenes
 			return root;
 		});
 		_loader = Host.BuildPrefab("LoadController", BuildLoader);
+		_store = Host.BuildPrefab("Store", BuildStore);
 	}
 
 	static GameObject BuildLoader()
@@ -87,6 +96,7 @@ public static partial class Scenes
 		{
 			new RequiredPrefabs.PrefabInstance { prefab = _singletons },
 			new RequiredPrefabs.PrefabInstance { prefab = _loader },
+			new RequiredPrefabs.PrefabInstance { prefab = _store },
 		});
 	}
 
@@ -98,17 +108,5 @@ public static partial class Scenes
 		Build.Add<Starter>(Build.Object("Starter"),
 			"_loadingSplashPanel", Build.Panel("Loading Splash Panel", ui, true),
 			"_dortevanSplashPanel", Build.Panel("Company Splash Panel", ui, false));
-	}
-
-	static void BuildMainMenu()
-	{
-		Required();
-		Build.Object("Main Menu Camera").AddComponent<Camera>();
-	}
-
-	static void BuildLevel(LevelSettings.Level level)
-	{
-		Required();
-		Build.Object("Level Camera").AddComponent<Camera>();
 	}
 }

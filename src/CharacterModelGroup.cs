@@ -68,6 +68,7 @@ public class CharacterModelGroup : MonoBehaviour
 	private ModelData _evenData;
 	private ModelData _oddData;
 	private float position;
+	private int _roundedPosition = -1;
 
 	void Start()
 	{
@@ -130,8 +131,10 @@ public class CharacterModelGroup : MonoBehaviour
 			_evenPosition = setter + 1;
 		}
 		
-		// Only need to update when the target has changed
-		if (_evenPosition != oldEven || _oddPosition != oldOdd)
+		int oldRounded = _roundedPosition;
+		_roundedPosition = Mathf.RoundToInt(position);
+		// Only need to update when the target or the model nearest the position has changed
+		if (_evenPosition != oldEven || _oddPosition != oldOdd || _roundedPosition != oldRounded)
 		{
 			SetModelFromCharacterDescription(_evenPosition);
 			SetModelFromCharacterDescription(_oddPosition);

@@ -122,9 +122,9 @@ public class ComicController : MonoBehaviour
     {
         isPlaying = false;
         _playPauseText.Text = ">";
-        // Stopping goes back to the first page and does not reset the timer.
-        pageIndex = 0;
-        _comicPageSprite.renderer.material.mainTexture = _comicPages[pageIndex].texture;
+        // Stopping goes back to the first page, with its timer and label reset.
+        pageIndex = -1;
+        NextPage();
     }
 
     public void TogglePlaying()

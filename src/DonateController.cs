@@ -215,15 +215,15 @@ public class DonateController : SingletonBehaviour<DonateController>
 			{
 				if (success)
 				{
+					float restoredTotal = 0.0f;
 					foreach (PurchaseDatabase.Product transaction in transactions)
 					{
 						if (IsValidProductId(transaction.id))
 						{
 							DebugUtils.Log("Restored purchase of " + transaction.id + " - " + transaction.description);
-							float convertedIAPPrice = float.Parse(PurchaseSystem.instance.GetProductPrice(transaction.id));
-							// The restored price replaces the total rather than adding to it, so
-							// with several restored items the total is the last item's price.
-							SaveSettings.rhinoSave.totalDonated = Mathf.Max(0.0f, convertedIAPPrice);
+							restoredTotal += float.Parse(PurchaseSystem.instance.GetProductPrice(transaction.id));
+							// The restored items' prices together replace the total.
+							SaveSettings.rhinoSave.totalDonated = Mathf.Max(0.0f, restoredTotal);
 							SaveSettings.rhinoSave.playerDonated = true;
 							SaveSettings.rhinoSave.Save();
 						}
@@ -278,10 +278,10 @@ public class DonateController : SingletonBehaviour<DonateController>
 	{
 		DebugUtils.Log("Guessing currency..");
 
-		if (PurchaseSystem.instance.IsProductAvailable("DONATE_SMALL"))
+		if (PurchaseSystem.instance.IsProductAvailable("SMALL_UNLOCK"))
 		{
-			string smallPriceFormatted = PurchaseSystem.instance.GetProductFormattedPrice("DONATE_SMALL");
-			string smallPrice = PurchaseSystem.instance.GetProductPrice("DONATE_SMALL");
+			string smallPriceFormatted = PurchaseSystem.instance.GetProductFormattedPrice("SMALL_UNLOCK");
+			string smallPrice = PurchaseSystem.instance.GetProductPrice("SMALL_UNLOCK");
 			// The currency symbol is what is left of the formatted price after the bare price,
 			// separators and digits are removed. Example: "£0.99" minus "0.99" leaves "£".
 			_currencySymbol = smallPriceFormatted.Replace(smallPrice, string.Empty);

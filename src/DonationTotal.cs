@@ -27,7 +27,7 @@ public class DonationTotal : MonoBehaviour
 				{
 				// Adds only when the purchase reports PurchaseComplete. Donate2 and Donate5 add
 				// straight away.
-				PurchaseSystem.instance.PurchaseProduct("DONATE_SMALL", 1, (string id, PurchaseResponse response) => 
+				PurchaseSystem.instance.PurchaseProduct("SMALL_UNLOCK", 1, (string id, PurchaseResponse response) => 
 				{
 						if(response == PurchaseResponse.Successful)
 						{

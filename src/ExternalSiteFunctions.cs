@@ -39,4 +39,10 @@ public class ExternalSiteFunctions : MonoBehaviour {
 		// Achievements open through SocialNetworkManager instead of a URL.
 		SingletonBehaviour<SocialNetworkManager>.instance.OpenAchievements();
 	}
+
+	public void OpenLeaderboard ()
+	{
+		DebugUtils.Log("Open game center - Leaderboard");
+		SingletonBehaviour<SocialNetworkManager>.instance.OpenLeaderboard();
+	}
 }

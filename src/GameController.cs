@@ -209,6 +209,8 @@ public class GameController : SingletonBehaviour<GameController>
         else if (_oldStateMemory == State.Loading)
         {
             SingletonBehaviour<LevelTransition>.instance.TransitionToLevel();
+            SingletonBehaviour<ScoreController>.instance.CountPoachers();
+            quickReset = false;
             stateMachine.state = State.Running;
         }
         else

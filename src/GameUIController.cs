@@ -108,11 +108,8 @@ public class GameUIController : SingletonBehaviour<GameUIController>
                 } break;
             case GameController.State.Running:
                 {
-                    // The poacher icons are rebuilt again when play starts straight from Start.
-                    if (oldState == GameController.State.Start)
-                    {
-                        _finishScreen.OnLevelLoaded();
-                    }
+                    // The poacher icons are rebuilt whichever way play starts (Start, a quick retry, a comic).
+                    _finishScreen.OnLevelLoaded();
                     Fade(true);
                     if (!SingletonBehaviour<SessionController>.instance.isTutorial)
                     {

@@ -148,7 +148,7 @@ public class GoogleIABPurchaseSystem : PurchaseSystemBase
                 DebugUtils.Log("Product is available: " + p.id);
 
                 PlayerPrefs.SetString("Google_CachedValue_FormattedPrice_" + p.id, info.price);
-                PlayerPrefs.SetString("Google_CachedValue_Price_" + p.id, info.price);
+                PlayerPrefs.SetString("Google_CachedValue_Price_" + p.id, BarePrice(info.price));
                 PlayerPrefs.SetString("Google_CachedValue_Description_" + p.id, info.description);
             }
         }
@@ -267,7 +267,7 @@ public class GoogleIABPurchaseSystem : PurchaseSystemBase
         {
             if(_availableProducts.ContainsKey(id) && _availableProducts[id].price != null)
             {
-                return _availableProducts[id].price;
+                return BarePrice(_availableProducts[id].price);
             }
             else if(IsProductCached(id))
             {

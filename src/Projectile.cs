@@ -162,8 +162,6 @@ public class Projectile : MonoBehaviour
 				SoundController.FireEvent(_onDetonationSoundEvent, -1);
 			}
 			
-			// OnHit does not stop the timer, so once finished this branch runs on every later
-			// frame the object survives and the detonation sound repeats.
 			OnHit(false);
 		}
 		
@@ -201,16 +199,14 @@ public class Projectile : MonoBehaviour
 			SoundController.FireEvent(_onHitGroundSoundEvent, -1);
 		}
 		
-		// Without a hit effect the projectile is not destroyed here, so it keeps moving until its
-		// lifetime or visibility check removes it.
 		if(_onHitEffect != null)
 		{
 			// instantiate our on-hit effect
 			Instantiate(_onHitEffect, transform.position, Quaternion.identity);
-			
-			// destroy this projectile
-			Destroy(gameObject);
 		}
+		
+		// destroy this projectile
+		Destroy(gameObject);
 	}
 	
 	// called when this script receives a "HurtPlayer" message

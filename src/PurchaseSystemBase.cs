@@ -76,6 +76,14 @@ public abstract class PurchaseSystemBase : MonoBehaviour
 		return null;
 	}
 
+    /// <summary>
+    /// The number in a store's formatted price: "$0.99" gives "0.99".
+    /// </summary>
+    protected static string BarePrice(string formattedPrice)
+    {
+        return System.Text.RegularExpressions.Regex.Match(formattedPrice, @"\d[\d.,]*").Value;
+    }
+
     public virtual void RefreshProducts(Action<bool> responseDelegate)
     {
         // The default refresh reports success synchronously.

@@ -238,7 +238,7 @@ public class SamsungIAPPurchaseSystem : PurchaseSystemBase
 	{
 		if (_availableProducts.ContainsKey(id) && _availableProducts[id].Price != null)
 		{
-			return _availableProducts[id].Price;
+			return BarePrice(_availableProducts[id].Price);
 		}
 		// If we don't have any info for this one, they it could be a cached untransferred product
 		if (IsProductCached(id))

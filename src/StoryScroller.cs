@@ -81,6 +81,11 @@ public class StoryScroller : MonoBehaviour
 	public void ComicComingIntoView()
 	{
 		_inView = true;
+		// A story shown again starts from its first panel.
+		if (_scrollListState == ScrollListState.Initialised)
+		{
+			_scrollList.ScrollToItem(0, 0.0f);
+		}
 		if (_nextButton != null)
 		{
 			_nextButton.gameObject.active = false;
@@ -149,9 +154,14 @@ public class StoryScroller : MonoBehaviour
 			// just scroll to the next item - medium speed
 			_scrollList.ScrollToItem(currentSnappedItem + 1, _buttonScrollSpeed);
 		}
-		else
+		else if (GameController.hasInstance)
 		{
 			GameController.instance.HideComic();
+		}
+		else
+		{
+			// In the main menu the last panel leads back to the menu.
+			MainMenuFunctions.instance.ShowMainMenu();
 		}
 
 		_nextButton.gameObject.active = false;

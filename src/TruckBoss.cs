@@ -242,9 +242,8 @@ public class TruckBoss : MonoBehaviour {
 		GameObject newGO = Instantiate(projectilePrefab, playerPosition, projectilePrefab.transform.rotation) as GameObject;
 
 		if(newGO.rigidbody != null) {
-			// Integer Random.Range excludes the upper bound, so these give -1 and 0 only, and
-			// torque components from -10 to 9.
-			newGO.rigidbody.AddForce(new Vector3(Random.Range(-1, 0), Random.Range(0, 1), 0), ForceMode.VelocityChange);
+			// Integer Random.Range excludes the upper bound, so torque components run from -10 to 9.
+			newGO.rigidbody.AddForce(new Vector3(Random.Range(-1f, 0f), Random.Range(0f, 1f), 0), ForceMode.VelocityChange);
 			newGO.rigidbody.AddTorque(
 				new Vector3(Random.Range(-10, 10), Random.Range(-10, 10), Random.Range(-10, 10)), ForceMode.VelocityChange);
 		}

@@ -101,8 +101,6 @@ public class TutorialController : SingletonBehaviour<TutorialController> {
 				if (start) {
 					isActive = false;
 				}
-				
-				yield return null;
 			}
 			yield return null;
 		}

@@ -158,7 +158,7 @@ public class BitBuffer
 
     public void Seek(long seekPosition)
     {
-        if (_bitLocation > _bitCount)
+        if (seekPosition > _bitCount)
         {
             DebugUtils.LogError("Cannot seek past end of buffer!");
             return;

@@ -30,7 +30,8 @@ public class UIPanel : MonoBehaviour
 		if (bringIn)
 		{
 			Debug.Log("Panel in: " + name);
-			gameObject.SetActiveRecursively(true);
+			// Only the panel itself is switched, so children its scripts have hidden stay hidden.
+			gameObject.SetActive(true);
 		}
 		else if (!gameObject.activeInHierarchy)
 			return;
@@ -43,7 +44,7 @@ public class UIPanel : MonoBehaviour
 		{
 			_hideWhenDone = false;
 			Debug.Log("Panel out: " + name);
-			gameObject.SetActiveRecursively(false);
+			gameObject.SetActive(false);
 		}
 	}
 }

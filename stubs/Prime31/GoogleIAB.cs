@@ -11,7 +11,8 @@ public static class GoogleIAB
 	// Test-only: makes purchases succeed. Nothing outside the tests sets it.
 	public static bool testPurchasesSucceed;
 
-	private static List<GooglePurchase> _owned = new List<GooglePurchase>();
+	// The purchases on record with the account (kept across runs, as the store keeps them; a test may clear it).
+	public static List<GooglePurchase> owned = new List<GooglePurchase>();
 
 	public static void init(string publicKey)
 	{
@@ -27,7 +28,7 @@ public static class GoogleIAB
 			if (item != null)
 				skuInfo.Add(new GoogleSkuInfo { productId = item.productId, price = item.price, description = item.description });
 		}
-		List<GooglePurchase> purchases = new List<GooglePurchase>(_owned);
+		List<GooglePurchase> purchases = new List<GooglePurchase>(owned);
 		StandInMessenger.Post(() => GoogleIABManager.queryInventorySucceeded(purchases, skuInfo));
 	}
 
@@ -38,7 +39,7 @@ public static class GoogleIAB
 		if (paid)
 		{
 			GooglePurchase purchase = new GooglePurchase { productId = sku, purchaseState = GooglePurchase.GooglePurchaseState.Purchased };
-			_owned.Add(purchase);
+			owned.Add(purchase);
 			StandInMessenger.Post(() => GoogleIABManager.purchaseSucceeded(purchase));
 		}
 		else
@@ -47,10 +48,10 @@ public static class GoogleIAB
 
 	public static void consumeProduct(string sku)
 	{
-		GooglePurchase purchase = _owned.Find(p => p.productId == sku);
+		GooglePurchase purchase = owned.Find(p => p.productId == sku);
 		if (purchase != null)
 		{
-			_owned.Remove(purchase);
+			owned.Remove(purchase);
 			StandInMessenger.Post(() => GoogleIABManager.consumePurchaseSucceeded(purchase));
 		}
 		else

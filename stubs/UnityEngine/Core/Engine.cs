@@ -110,9 +110,27 @@ namespace UnityEngine
 			if (building > 0 || !Live(b)) return;
 			if (!b.awoken) {
 				b.awoken = true;
+				FillSerialized(b, 0);
 				CallLifecycle(b, "Awake");
 			}
 			if (b.enabledField && Live(b)) Enable(b);
+		}
+
+		// As Unity's serializer does, a serialized array, list, string or [Serializable] class is never null.
+		static void FillSerialized(object target, int depth)
+		{
+			foreach (FieldInfo f in Cloner.SerializedFields(target.GetType())) {
+				if (f.GetValue(target) != null || depth > 6) continue;
+				Type t = f.FieldType;
+				if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
+				else if (t == typeof(string)) f.SetValue(target, "");
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(t));
+				else if (t.IsClass && !t.IsAbstract && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null) {
+					object value = Activator.CreateInstance(t);
+					f.SetValue(target, value);
+					FillSerialized(value, depth + 1);
+				}
+			}
 		}
 
 		internal static void Enable(MonoBehaviour b)

@@ -91,6 +91,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			Engine.ResetAll();
+			EngineParts.Reset();
 			Input.Reset();
 			Resources.Forget();
 			PlayerPrefs.Forget();

@@ -56,7 +56,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			s_Held.Clear(); s_Down.Clear(); s_Up.Clear(); s_PendingPress.Clear(); s_PendingTouches.Clear(); s_Axes.Clear();
-			s_Touches = new Touch[0]; s_Mouse = Vector3.zero; s_MouseDown = s_MouseWasDown = s_PendingMouseDown = false;
+			s_Touches = new Touch[0]; joystickNames = new string[0]; s_Mouse = Vector3.zero; s_MouseDown = s_MouseWasDown = s_PendingMouseDown = false;
 		}
 
 		// Called at the start of each frame: pressed keys are down this frame and released the next.
@@ -99,7 +99,8 @@ namespace UnityEngine
 		public static bool GetButtonUp(string buttonName) { return false; }
 		public static float GetAxis(string axisName) { float v; return s_Axes.TryGetValue(axisName, out v) ? v : 0f; }
 		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-		public static string[] GetJoystickNames() { return new string[0]; }
+		public static string[] joystickNames = new string[0]; // feeding: the pads attached
+		public static string[] GetJoystickNames() { return joystickNames; }
 		public static bool anyKey { get { return s_Held.Count > 0 || s_MouseDown; } }
 		public static bool anyKeyDown { get { return s_Down.Count > 0 || GetMouseButtonDown(0); } }
 

@@ -1,0 +1,177 @@
+// Playing a level, run from the player: the level flow, controls, pickups, the end of a level, pause
+// and retry, story comics and the scene dressing.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LevelTests
+{
+	static GameController Game { get { return GameController.instance; } }
+	static Rhino Player { get { return GameController.instance.player; } }
+
+	/// <summary>Opens a level from the dev launcher, past its loading screen.</summary>
+	static void Open(int world, int level)
+	{
+		GameRun.Start();
+		LevelSettings.Level settings = ScriptableObjectSingleton<LevelSettings>.instance.worlds[world].levels[level];
+		Commands.Execute("load MainMenu");
+		Commands.Execute("tap [" + world + "-" + level + "] " + settings.title + " - " + settings.scene);
+		Host.RunSeconds(5);
+		Commands.Execute("tap Tap To Start");
+		Host.RunSeconds(1);
+	}
+
+	static string Text(string name)
+	{
+		return GameObject.Find(name).GetComponent<SpriteText>().Text;
+	}
+
+	static void Play()
+	{
+		Commands.Execute("tap Play");
+		Host.RunSeconds(1);
+		Assert.Equal(GameController.State.Running, Game.stateMachine.state);
+	}
+
+	/// <summary>Skips to the level's end; the camp is smashed and its animation event ends the level.</summary>
+	static void SmashCamp()
+	{
+		Commands.Execute("tap Skip Level");
+		Host.RunSeconds(3);
+		Assert.Equal(Rhino.State.SmashCamp, Player.stateMachine.state);
+		Commands.Execute("send Rhino OnCampSmashFinished");
+		Host.RunSeconds(0.5f);
+		Assert.Equal(GameController.State.Finish, Game.stateMachine.state);
+	}
+
+	static float LevelX { get { return LevelTransition.instance.levelObject.transform.position.x; } }
+
+	[Fact]
+	public void LevelRunsFromTheStartScreenToTheNextLevelStreamedIn()
+	{
+		Open(1, 0);
+		Assert.Equal(GameController.State.Start, Game.stateMachine.state);
+		Assert.Equal("First Steps", Text("Title"));
+		Assert.Equal("50", Text("Coin Total"));
+		Play();
+		SmashCamp();
+		Commands.Execute("touch");
+		Host.RunSeconds(1);
+		Assert.Equal("COOL.....", Text("Rating Text"));
+		Commands.Execute("tap Continue");
+		Host.RunSeconds(2);
+		Assert.Equal("Level_1_1", Application.loadedLevelName);
+		Assert.Null(GameObject.Find("Loading Panel"));
+		Assert.Equal(GameController.State.Start, Game.stateMachine.state);
+		Assert.Equal("Dusty Trail", Text("Title"));
+		Assert.Equal("50", Text("Coin Total"));
+		SaveSettings.LevelSaveInfo saved = SaveSettings.rhinoSave.saveInfo.First(i => i != null && i.levelName == "Level_1_1");
+		Assert.True(saved.completed);
+		Assert.Equal(1, saved.starRating);
+		Assert.Equal(0, Host.exceptionCount);
+	}
+
+	[Fact]
+	public void KeysAndSwipesJumpSlideAndCharge()
+	{
+		Open(1, 0);
+		Play();
+		Commands.Execute("key UpArrow");
+		Host.RunSeconds(0.1f);
+		Assert.Equal(Rhino.State.Jumping, Player.stateMachine.state);
+		Host.RunSeconds(2);
+		Assert.Equal(Rhino.State.Running, Player.stateMachine.state);
+		Commands.Execute("swipe down");
+		Assert.Equal(Rhino.State.Sliding, Player.stateMachine.state);
+		Host.RunSeconds(1.5f);
+		Commands.Execute("swipe right");
+		Assert.Equal(Rhino.State.Charging, Player.stateMachine.state);
+	}
+
+	[Fact]
+	public void CoinsAndCratesScoreAndAChargeBreaksTheObstacle()
+	{
+		Open(1, 0);
+		Play();
+		Host.RunSeconds(15);
+		Assert.True(ScoreController.instance.coinsCollected > 0);
+		Assert.Equal(ScoreController.instance.coinsCollected.ToString(), Text("Coins"));
+		Player.transform.position = new Vector3(LevelX + 140f, 0f, -1f);
+		Host.RunSeconds(2);
+		Assert.Equal(1, ScoreController.instance.cratesDestroyed);
+		Player.transform.position = new Vector3(LevelX + 185f, 0f, -1f);
+		Commands.Execute("key RightArrow");
+		Host.RunSeconds(2);
+		Assert.False(GameObject.Find("Obstacle").collider.enabled);
+		Assert.True(Player.transform.position.x > LevelX + 196f);
+	}
+
+	[Fact]
+	public void TheFlowerSequenceEndsLevel_4_2()
+	{
+		Open(4, 1);
+		Play();
+		Commands.Execute("tap Skip Level");
+		Host.RunSeconds(3);
+		Assert.Equal(Rhino.State.FlowerSequence, Player.stateMachine.state);
+		Commands.Execute("send Rhino OnFlowerSequenceFinished");
+		Host.RunSeconds(0.5f);
+		Assert.Equal(GameController.State.Finish, Game.stateMachine.state);
+	}
+
+	[Fact]
+	public void PauseResumeSoundQuickRetryAndBackToMenu()
+	{
+		Open(1, 0);
+		Play();
+		Commands.Execute("tap Pause");
+		float x = Player.transform.position.x;
+		Host.RunSeconds(1);
+		Assert.Equal(x, Player.transform.position.x);
+		Commands.Execute("tap Sound On");
+		Assert.False(SaveSettings.rhinoSave.soundOn);
+		Commands.Execute("tap Resume");
+		Host.RunSeconds(1);
+		Assert.True(Player.transform.position.x > x);
+		Commands.Execute("tap Pause");
+		Commands.Execute("tap Restart");
+		Host.RunSeconds(2);
+		Assert.Equal(GameController.State.Running, Game.stateMachine.state);
+		Assert.Equal(1f, Time.timeScale);
+		// The results screen after a quick retry tallies the level's poachers.
+		SmashCamp();
+		Commands.Execute("touch");
+		Host.RunSeconds(1);
+		Assert.Equal(0, Host.exceptionCount);
+		Commands.Execute("tap Menu");
+		Host.RunSeconds(3);
+		Assert.Equal("newMainMenu", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void AnOpeningComicCarriesOnIntoTheRunWithItsPoachersCounted()
+	{
+		Open(3, 0);
+		Assert.Equal(GameController.State.DisplayComic, Game.stateMachine.state);
+		for (int i = 0; i < 10 && Game.stateMachine.state == GameController.State.DisplayComic; i++)
+		{
+			Host.RunSeconds(1);
+			Commands.Execute("tap Comic Next(Clone)");
+		}
+		Host.RunSeconds(1);
+		Assert.Equal(GameController.State.Running, Game.stateMachine.state);
+		Assert.True(ScoreController.instance.numberOfPoachers > 0);
+	}
+
+	[Fact]
+	public void TheCameraFollowsAndTheLevelIsTinted()
+	{
+		Open(1, 0);
+		Play();
+		float camera = Game.gameCamera.transform.position.x;
+		Host.RunSeconds(3);
+		Assert.True(Game.gameCamera.transform.position.x > camera + 10f);
+		Assert.True(Mathf.Abs(Game.gameCamera.transform.position.x - Player.transform.position.x) < 5f);
+		Assert.Equal(SessionController.instance.currentLevel.levelTintColor, LightSettings.instance.globalTintColor);
+	}
+}

@@ -1,0 +1,131 @@
+// Poachers and hazards, the bosses, the hornbill and the tutorial, run from the player; animation events
+// come from the `send` command as a person would type them.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PoacherTests
+{
+	static Rhino Player { get { return GameController.instance.player; } }
+
+	static void Run(params string[] commands)
+	{
+		foreach (string command in commands) Commands.Execute(command);
+	}
+
+	/// <summary>Opens a level from the dev launcher and presses Play.</summary>
+	static void Play(int world, int level)
+	{
+		GameRun.Start();
+		LevelSettings.Level settings = ScriptableObjectSingleton<LevelSettings>.instance.worlds[world].levels[level];
+		Run("load MainMenu", "tap [" + world + "-" + level + "] " + settings.title + " - " + settings.scene, "wait 5", "tap Tap To Start", "wait 1", "tap Play", "wait 1");
+	}
+
+	static Enemy.State Poacher(string name)
+	{
+		return GameObject.Find(name).GetComponent<Enemy>().stateMachine.state;
+	}
+
+	[Fact]
+	public void PoachersDieToAChargeAndWearTheRhinoDownUntilTheLevelReloadsBehindTheFailScreen()
+	{
+		Play(1, 0);
+		Run("wait 12.4", "swipe right", "wait 1");
+		Assert.Equal(Enemy.State.Dead, Poacher("Melee_Poacher"));
+		Assert.Equal("1", GameObject.Find("Poachers").GetComponent<SpriteText>().Text);
+		Run("wait 1.8", "send Gun_Poacher OnWeaponFire");
+		Assert.Equal(2, Player.healthPoints);
+		Run("wait 5");
+		Assert.Equal(1, Player.healthPoints);
+		Assert.Equal(Enemy.State.Victory, Poacher("Poison_Poacher"));
+		Run("wait 6.5", "send Grenade_Poacher OnWeaponFire", "wait 3");
+		Assert.Equal(0, Player.healthPoints);
+		Assert.Equal(Rhino.State.Dead, Player.stateMachine.state);
+		Assert.Equal(GameController.State.GameOver, GameController.instance.stateMachine.state);
+		Assert.Empty(Object.FindObjectsOfType(typeof(Projectile)));
+		Run("wait 3");
+		Assert.NotNull(GameObject.Find("Fail Loading Panel"));
+		Assert.Equal(GameController.State.Loading, GameController.instance.stateMachine.state);
+		Assert.Equal(0, Host.exceptionCount);
+	}
+
+	[Fact]
+	public void TheTruckThrowsAndIsRammedUntilItExplodesAndTheLevelEnds()
+	{
+		Play(1, 2);
+		Run("wait 13");
+		TruckBoss truck = Object.FindObjectOfType(typeof(TruckBoss)) as TruckBoss;
+		Assert.Equal(TruckBoss.State.Active, truck.stateMachine.state);
+		Assert.Null(Object.FindObjectOfType(typeof(JeepBoss)));
+		Run("send Truck OnThrow hand");
+		Rigidbody grenade = ((Projectile)Object.FindObjectOfType(typeof(Projectile))).rigidbody;
+		Assert.True(grenade.velocity.y > 0f);
+		Run("wait 5");
+		for (int round = 0; round < 3; round++)
+		{
+			for (int i = 0; i < 6; i++) Run("swipe right", "wait 1.6");
+			Assert.Equal(2 - round, truck.hitPoints);
+			Run("wait 2", "send Truck OnNextPoacherArrived hand", "wait 7");
+		}
+		Assert.Equal(TruckBoss.State.Dead, truck.stateMachine.state);
+		Assert.NotEqual(GameController.State.Running, GameController.instance.stateMachine.state);
+		Assert.Equal(0, Host.exceptionCount);
+	}
+
+	[Fact]
+	public void BeatingTheFinalBossRamsTheJeepAndBringsInTheGameFinishedScreen()
+	{
+		Play(4, 2);
+		Run("wait 18");
+		for (int round = 0; round < 3; round++)
+		{
+			for (int i = 0; i < 6; i++) Run("swipe right", "wait 1.6");
+			Run("wait 2", "send Truck OnNextPoacherArrived hand", "wait 7");
+		}
+		Run("wait 1");
+		for (int i = 0; i < 6; i++) Run("swipe right", "wait 1.6");
+		Assert.Equal(JeepBoss.State.Smashed, ((JeepBoss)Object.FindObjectOfType(typeof(JeepBoss))).stateMachine.state);
+		Run("send Rhino OnCampSmashFinished", "wait 3");
+		Assert.NotNull(GameObject.Find("Game_Finished_Panel"));
+		Run("tap Finished_WWF", "wait 6");
+		Assert.Equal("newMainMenu", Application.loadedLevelName);
+		Assert.Equal(0, Host.exceptionCount);
+	}
+
+	[Fact]
+	public void TheHornbillIsRiddenUntilTheRhinoIsHurt()
+	{
+		Play(1, 1);
+		Run("wait 14");
+		Hornbill hornbill = (Hornbill)Object.FindObjectOfType(typeof(Hornbill));
+		Assert.Equal(Hornbill.State.Riding, hornbill.stateMachine.state);
+		Assert.Same(hornbill, Player.currentHornbill);
+		Run("wait 3.5", "send Gun_Poacher OnWeaponFire");
+		Assert.Null(Player.currentHornbill);
+		Assert.Equal(Hornbill.State.Exiting, hornbill.stateMachine.state);
+		Assert.Equal(3, Player.healthPoints);
+	}
+
+	[Fact]
+	public void TutorialTipsStopTimeUntilTheirActionAndTheControlsUnlockAtTheirTrigger()
+	{
+		GameRun.Start();
+		Run("wait 4", "tap Comic Next(Clone)", "wait 1", "tap Comic Next(Clone)", "wait 1", "tap Comic Next(Clone)", "wait 14");
+		Assert.NotNull(GameObject.Find("Start Tip"));
+		Assert.True(Time.timeScale < 0.1f);
+		Run("frames 1", "touch", "wait 0.5");
+		Assert.Null(GameObject.Find("Start Tip"));
+		Assert.Equal(1f, Time.timeScale);
+		Run("swipe up", "wait 1");
+		Assert.Equal(Rhino.State.Running, Player.stateMachine.state);
+		Run("wait 3");
+		Assert.NotNull(GameObject.Find("Jump Tip"));
+		Run("swipe up");
+		Assert.Equal(Rhino.State.Jumping, Player.stateMachine.state);
+		Assert.True(TutorialController.instance.controlsLocked);
+		Run("wait 3.5", "swipe down", "wait 3", "swipe right", "wait 3");
+		Assert.Equal(Enemy.State.Dead, Poacher("Tutorial_Poacher"));
+		Assert.False(TutorialController.instance.controlsLocked);
+		Assert.Equal(0, Host.exceptionCount);
+	}
+}
