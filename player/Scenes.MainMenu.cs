@@ -50,6 +50,8 @@ public static partial class Scenes
 		Build.Button("Donate Button", main.gameObject, functions, "ShowDonationScreen");
 		Build.Button("WWF Button", main.gameObject, functions, "WWFButtonPressed");
 		Build.Button("Rhino Button", main.gameObject, functions, "WWFRhinoButtonPressed");
+		UIButton devScreen = Build.Button("Dev Screen Button", main.gameObject, null, "GoToDevScene");
+		devScreen.scriptWithMethodToInvoke = devScreen.gameObject.AddComponent<GoToDevScreen>();
 
 		LevelEnabler levels = BuildLevelMap(menu, panels, functions);
 		ChangePanel("Start Button", main, "Map", levels, "MapComingIntoView");

@@ -161,4 +161,15 @@ public class MainMenuTests
 		Assert.True(Local.authenticated);
 		Assert.Equal(new[] { "achievements", "leaderboard" }, Local.viewsOpened);
 	}
+
+	[Fact]
+	public void TheDevScreenButtonOpensTheDebugLauncher()
+	{
+		Menu();
+		Tap("Starting comic Back Button", "Dev Screen Button");
+		Host.RunSeconds(4);
+		Tap("Tap To Start");
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Equal(0, Host.exceptionCount);
+	}
 }
