@@ -285,8 +285,17 @@ public static partial class Scenes
 		GameObject next = Build.Button("Comic Next", story, null, "").gameObject;
 		next.AddComponent<Animation>();
 		next.SetActive(false);
+		PlayAndDonate("Comic", panel.gameObject);
 		Build.Add<StoryPanel>(story, "_storyPanel", panel,
 			"_startStoryScroller", Scroller("Start Story", panel.gameObject, next), "_endStoryScroller", Scroller("End Story", panel.gameObject, next));
+	}
+
+	/// <summary>The comic screen's Play and Donate buttons.</summary>
+	static void PlayAndDonate(string name, GameObject panel)
+	{
+		PlayDonateFunctions functions = panel.AddComponent<PlayDonateFunctions>();
+		Build.Button(name + " Play Button", panel, functions, "PlayPressed");
+		Build.Button(name + " Donate Button", panel, functions, "DonatePressed");
 	}
 
 	static StoryScroller Scroller(string name, GameObject panel, GameObject next)

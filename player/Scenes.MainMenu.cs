@@ -24,8 +24,10 @@ public static partial class Scenes
 		nextButton.SetActive(false);
 
 		MainMenuFunctions functions = menu.AddComponent<MainMenuFunctions>();
+		StoryScroller startingComic = BuildComicBook("Starting comic", panels, nextButton, CallToActionStory, functions);
+		PlayAndDonate("Starting comic", startingComic.gameObject);
 		Build.Wire(functions,
-			"_startingStoryScoller", BuildComicBook("Starting comic", panels, nextButton, CallToActionStory, functions),
+			"_startingStoryScoller", startingComic,
 			"_mainStoryScroller", BuildComicBook("Comic Book", panels, nextButton, -1, functions));
 
 		UIPanel main = Build.Panel("Main", panels, true);
