@@ -25,7 +25,7 @@ public class DonationTotal : MonoBehaviour
 
 		private void Donate1 ()
 				{
-				// Adds only when the purchase reports PurchaseComplete. Donate2 and Donate5 add
+				// Adds only when the purchase reports Successful. Donate2 and Donate5 add
 				// straight away.
 				PurchaseSystem.instance.PurchaseProduct("SMALL_UNLOCK", 1, (string id, PurchaseResponse response) => 
 				{
