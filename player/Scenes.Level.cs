@@ -9,7 +9,7 @@
 //   level.levelLength (300 in LevelSettings); the ground's top is at y 0 (box "Ground", layer "Ground",
 //   4 deep around the rails at z -1 and 1). LevelTransition moves the root to where the rhino meets it
 //   (x 680 for the first level). Coins in rows at 15, 50, 85, 120 and 235 (y 1); "Crate" at 150 (a trigger);
-//   "Obstacle" at 195 (a trigger on the Obstacle layer: it breaks on contact and hurts a rhino that isn't charging); "Poacher Camp" (the camp-smash trigger) at length - 20.
+//   "Obstacle" at 195 (a trigger on the Obstacle layer: it breaks on contact and hurts the rhino unless it is invulnerable); "Poacher Camp" (the camp-smash trigger) at length - 20.
 //   Level_4_2 ends with a "Flower Trigger" there instead.
 // - Layers named here: Ground 8, Player 9, Enemy 10, Obstacle 11, Projectile 12, Spikes 13, Trigger 14.
 // - The transition pieces: scene "Level Transition" holds "Level piece", 40 long, ground top at y 0.

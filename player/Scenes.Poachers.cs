@@ -63,10 +63,10 @@ public static partial class Scenes
 		Build.Add<ShootingBehaviour>(thrower.gameObject, "_projectilePrefab", _grenadePrefab, "_shootPosition", hand.transform,
 			"_hideOnFire", true, "_attackTimeDistance", 2f);
 
-		GameObject trap = Box("Snap_Trap", content, new Vector3(185f, 0.25f, 0f), new Vector3(1f, 0.5f, 4f), true, "Obstacle");
+		GameObject trap = Block("Snap_Trap", content, new Vector3(185f, 0.25f, 0f), new Vector3(1f, 0.5f, 4f), true, "Obstacle");
 		Build.Add<SnapTrap>(trap, "_animation", Anim(trap, "Snap"));
 
-		Box("Spikes", content, new Vector3(210f, 0.25f, 0f), new Vector3(3f, 0.5f, 4f), true, "Spikes");
+		Block("Spikes", content, new Vector3(210f, 0.25f, 0f), new Vector3(3f, 0.5f, 4f), true, "Spikes");
 		Pit(content, 240f, 250f);
 
 		if (level.scene == "Level_1_2") Hornbill(content, new Vector3(25f, 6f, -1f), false);
@@ -99,13 +99,13 @@ public static partial class Scenes
 		TipTrigger("Tip_Charge", content, 100f, PlayerControls.Action.Charge, "Charge Tip");
 		Enemy poacher = Poacher("Tutorial_Poacher", content, 110f, "Skin_Poacher");
 		Build.Add<MeleeBehaviour>(poacher.gameObject, "_attackTrigger", Tracker("Attack_Range", poacher.gameObject, new Vector3(-1f, 0f, 0f), new Vector3(4f, 3f, 4f)));
-		Build.Add<TutorialTrigger>(Box("Unlock_Controls", content, new Vector3(130f, 2f, 0f), new Vector3(1f, 10f, 10f), true, "Ignore Raycast"),
+		Build.Add<TutorialTrigger>(Block("Unlock_Controls", content, new Vector3(130f, 2f, 0f), new Vector3(1f, 10f, 10f), true, "Ignore Raycast"),
 			"_eventType", TutorialTrigger.TutorialEvent.UnlockControls);
 	}
 
 	static void TipTrigger(string name, GameObject content, float x, PlayerControls.Action action, string panel)
 	{
-		Build.Add<TutorialTrigger>(Box(name, content, new Vector3(x, 2f, 0f), new Vector3(1f, 10f, 10f), true, "Ignore Raycast"),
+		Build.Add<TutorialTrigger>(Block(name, content, new Vector3(x, 2f, 0f), new Vector3(1f, 10f, 10f), true, "Ignore Raycast"),
 			"_requiredAction", action, "_tipPanel", panel);
 	}
 
@@ -120,7 +120,7 @@ public static partial class Scenes
 		});
 		if (_grenadePrefab == null) _grenadePrefab = Host.BuildPrefab("Grenade", () =>
 		{
-			GameObject grenade = Box("Grenade", null, Vector3.zero, new Vector3(0.5f, 0.5f, 4f), true, "Projectile");
+			GameObject grenade = Block("Grenade", null, Vector3.zero, new Vector3(0.5f, 0.5f, 4f), true, "Projectile");
 			grenade.AddComponent<Rigidbody>().useGravity = false;
 			Build.Add<Projectile>(grenade, "_moveSpeed", new Vector3(-6f, 6f, 0f), "_acceleration", new Vector3(0f, -12f, 0f),
 				"_bouncing", true, "_bounceFactor", 0.5f, "_bounceCollisionArea", 0.25f, "_timeToLive", 2f,
@@ -157,7 +157,7 @@ public static partial class Scenes
 	/// <summary>A poacher standing on the near rail: its body is the death trigger, with an activation trigger 30 units ahead.</summary>
 	static Enemy Poacher(string name, GameObject parent, float x, string skin)
 	{
-		GameObject go = Box(name, parent, new Vector3(x, 1f, 0f), new Vector3(1f, 2f, 4f), true, "Enemy");
+		GameObject go = Block(name, parent, new Vector3(x, 1f, 0f), new Vector3(1f, 2f, 4f), true, "Enemy");
 		Build.Object("Body", go).AddComponent<MeshRenderer>();
 		return Build.Add<Enemy>(go,
 			"_animationTree", go.AddComponent<AnimationTree>(),
@@ -170,7 +170,7 @@ public static partial class Scenes
 
 	static GameObject Cloud(string name, Enemy owner, float y)
 	{
-		GameObject cloud = Box(name, owner.gameObject, new Vector3(-3f, y, 0f), new Vector3(2f, 1.4f, 4f), true, "Projectile");
+		GameObject cloud = Block(name, owner.gameObject, new Vector3(-3f, y, 0f), new Vector3(2f, 1.4f, 4f), true, "Projectile");
 		Build.Object("Spray", cloud).AddComponent<ParticleSystem>();
 		Build.Add<PoisonCloud>(cloud, "_owner", owner.gameObject);
 		return cloud;
@@ -199,7 +199,7 @@ public static partial class Scenes
 	/// sends a hornbill), driving off when the rhino reaches its trigger.</summary>
 	static TruckBoss Truck(GameObject content, float x)
 	{
-		GameObject truck = Box("Truck", content, new Vector3(x, 1.5f, 0f), new Vector3(6f, 3f, 4f), false, null);
+		GameObject truck = Block("Truck", content, new Vector3(x, 1.5f, 0f), new Vector3(6f, 3f, 4f), false, null);
 		GameObject poacher = Build.Object("Truck_Poacher", truck);
 		poacher.transform.localPosition = new Vector3(-2f, 2.5f, 0f);
 		Build.Object("Body", poacher).AddComponent<MeshRenderer>();
@@ -279,23 +279,12 @@ public static partial class Scenes
 		float end = ground.transform.localPosition.x + ground.size.x / 2f;
 		ground.transform.localPosition = new Vector3(x / 2f, -0.5f, 0f);
 		ground.size = new Vector3(x, 1f, 4f);
-		Box("Ground_After_Pit", content, new Vector3((x2 + end) / 2f, -0.5f, 0f), new Vector3(end - x2, 1f, 4f), false, "Ground");
-	}
-
-	static GameObject Box(string name, GameObject parent, Vector3 position, Vector3 size, bool trigger, string layer)
-	{
-		GameObject go = Build.Object(name, parent);
-		go.transform.localPosition = position;
-		BoxCollider box = go.AddComponent<BoxCollider>();
-		box.size = size;
-		box.isTrigger = trigger;
-		if (layer != null) go.layer = LayerMask.NameToLayer(layer);
-		return go;
+		Block("Ground_After_Pit", content, new Vector3((x2 + end) / 2f, -0.5f, 0f), new Vector3(end - x2, 1f, 4f), false, "Ground");
 	}
 
 	static TriggerTracker Tracker(string name, GameObject parent, Vector3 position, Vector3 size)
 	{
-		return Box(name, parent, position, size, true, "Ignore Raycast").AddComponent<TriggerTracker>();
+		return Block(name, parent, position, size, true, "Ignore Raycast").AddComponent<TriggerTracker>();
 	}
 
 	static ParticleSystem Particles(string name, GameObject parent)

@@ -50,6 +50,35 @@ public class PoacherTests
 	}
 
 	[Fact]
+	public void TheTrapAndSpikesTakeHealthTheRhinoRecoversFromAndThePitKillsItAtItsLast()
+	{
+		Play(1, 0);
+		Run("wait 13.2", "swipe down", "wait 1");
+		Assert.Equal(Enemy.State.Dead, Poacher("Melee_Poacher"));
+		Assert.Equal("1", GameObject.Find("Poachers").GetComponent<SpriteText>().Text);
+		// Over the poison cloud, then into the snap trap.
+		Run("wait 6.1", "swipe up", "wait 11.7");
+		Assert.Equal(2, Player.healthPoints);
+		Assert.True(Player.invunerable);
+		Assert.Equal(Rhino.State.Running, Player.stateMachine.state);
+		// Over the obstacle, then onto the spikes.
+		Run("wait 0.2", "swipe up", "wait 3");
+		Assert.Equal(1, Player.healthPoints);
+		Assert.Equal(Rhino.State.SpikeDeath, Player.stateMachine.state);
+		Run("wait 1");
+		Assert.Equal(Rhino.State.Recovering, Player.stateMachine.state);
+		Run("wait 1");
+		Assert.Equal(Rhino.State.Running, Player.stateMachine.state);
+		Run("wait 5");
+		Assert.Equal(0, Player.healthPoints);
+		Assert.Equal(Rhino.State.Dead, Player.stateMachine.state);
+		Assert.Contains(Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>(), a => a.isPlaying && a.clip != null && a.clip.name == "Music_Level_Lose");
+		Run("wait 3");
+		Assert.NotNull(GameObject.Find("Fail Loading Panel"));
+		Assert.Equal(0, Host.exceptionCount);
+	}
+
+	[Fact]
 	public void TheTruckThrowsAndIsRammedUntilItExplodesAndTheLevelEnds()
 	{
 		Play(1, 2);
