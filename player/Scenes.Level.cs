@@ -72,6 +72,7 @@ public static partial class Scenes
 			BuildCamp(content, length - 20f);
 		}
 		AddPoachersAndHazards(level, content);
+		AddDressing(level, game, content);
 	}
 
 	/// <summary>The scene LevelTransition loads for its looping pieces.</summary>
