@@ -7,20 +7,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
-	public enum AnimationBlendMode { Blend, Additive }
-	public enum AnimationCullingType { AlwaysAnimate, BasedOnRenderers, BasedOnClipBounds, BasedOnUserBounds }
 
 	public class AnimationEvent
 	{
-		public float time;
-		public string functionName;
-		public string stringParameter;
-		public float floatParameter;
-		public int intParameter;
-		public Object objectReferenceParameter;
 	}
 
 	public class AnimationClip : Object
@@ -28,7 +19,6 @@ namespace UnityEngine
 		[SerializeField] float m_Length = 1f;
 		[SerializeField] float m_FrameRate = 30f;
 		[SerializeField] WrapMode m_WrapMode;
-		[NonSerialized] List<AnimationEvent> m_Events;
 
 		public AnimationClip() { }
 		public AnimationClip(string name, float length) { this.name = name; m_Length = length; }
@@ -36,8 +26,6 @@ namespace UnityEngine
 		public float length { get { return m_Length; } set { m_Length = value; } }
 		public float frameRate { get { return m_FrameRate; } set { m_FrameRate = value; } }
 		public WrapMode wrapMode { get { return m_WrapMode; } set { m_WrapMode = value; } }
-		public AnimationEvent[] events { get { return m_Events == null ? new AnimationEvent[0] : m_Events.ToArray(); } set { m_Events = new List<AnimationEvent>(value); } }
-		public void AddEvent(AnimationEvent e) { if (m_Events == null) m_Events = new List<AnimationEvent>(); m_Events.Add(e); }
 	}
 
 	public class AnimationState
@@ -51,24 +39,10 @@ namespace UnityEngine
 		public float weight { get; set; }
 		public int layer { get; set; }
 		public WrapMode wrapMode { get; set; }
-		public AnimationBlendMode blendMode { get; set; }
 
 		public AnimationState() { speed = 1f; weight = 1f; }
 
 		public float length { get { return clip != null ? clip.length : 0f; } }
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
-		public float normalizedSpeed
-		{
-			get { return length > 0f ? speed / length : 0f; }
-			set { speed = value * length; }
-		}
-		public void AddMixingTransform(Transform mix) { }
-		public void AddMixingTransform(Transform mix, bool recursive) { }
-		public void RemoveMixingTransform(Transform mix) { }
 
 		internal WrapMode EffectiveWrap
 		{
@@ -87,8 +61,6 @@ namespace UnityEngine
 		[SerializeField] AnimationClip[] m_Animations = new AnimationClip[0];
 		[SerializeField] bool m_PlayAutomatically = true;
 		[SerializeField] WrapMode m_WrapMode;
-		[SerializeField] bool m_AnimatePhysics;
-		[SerializeField] AnimationCullingType m_CullingType;
 		[NonSerialized] List<AnimationState> m_States;
 		[NonSerialized] bool m_AutoPlayed;
 
@@ -99,9 +71,6 @@ namespace UnityEngine
 			get { return m_WrapMode; }
 			set { m_WrapMode = value; foreach (AnimationState s in States) s.wrapMode = value; }
 		}
-		public bool animatePhysics { get { return m_AnimatePhysics; } set { m_AnimatePhysics = value; } }
-		public AnimationCullingType cullingType { get { return m_CullingType; } set { m_CullingType = value; } }
-		public int GetClipCount() { return States.Count; }
 
 		List<AnimationState> States
 		{
@@ -145,11 +114,8 @@ namespace UnityEngine
 			if (m_Animations == null) m_Animations = new AnimationClip[0];
 			if (Array.IndexOf(m_Animations, clip) < 0) { Array.Resize(ref m_Animations, m_Animations.Length + 1); m_Animations[m_Animations.Length - 1] = clip; }
 		}
-		public void RemoveClip(string name) { AnimationState s = this[name]; if (s != null) m_States.Remove(s); }
-		public void RemoveClip(AnimationClip clip) { States.RemoveAll(s => s.clip == clip); }
 
 		public bool isPlaying { get { foreach (AnimationState s in States) if (s.enabled) return true; return false; } }
-		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 
 		public bool Play() { return Play(PlayMode.StopSameLayer); }
 		public bool Play(PlayMode mode)
@@ -176,35 +142,11 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void CrossFade(string animation) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
-		public void Blend(string animation) { Blend(animation, 1f, 0.3f); }
-		public void Blend(string animation, float targetWeight) { Blend(animation, targetWeight, 0.3f); }
-		public void Blend(string animation, float targetWeight, float fadeLength)
-		{
-			AnimationState s = this[animation];
-			if (s == null) return;
-			if (!s.enabled) s.time = 0f;
-			s.enabled = true;
-			s.weight = targetWeight;
-		}
-		public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers); }
-		public AnimationState PlayQueued(string animation, QueueMode queue)
-		{
-			// Plain: queued clips start at once.
-			Play(animation);
-			return this[animation];
-		}
-		public AnimationState CrossFadeQueued(string animation) { return PlayQueued(animation); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return PlayQueued(animation, queue); }
 
 		public void Stop() { m_AutoPlayed = true; foreach (AnimationState s in States) { s.enabled = false; s.time = 0f; } }
-		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0f; } }
 		public void Rewind() { foreach (AnimationState s in States) s.time = 0f; }
-		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
 		public void Sample() { }
-		public void SyncLayer(int layer) { }
 
 		public IEnumerator GetEnumerator() { return States.ToArray().GetEnumerator(); }
 

@@ -17,7 +17,6 @@ namespace UnityEngine
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<InvokeEntry> invokes = new List<InvokeEntry>();
 		internal static List<Object> destroyQueue = new List<Object>();
-		internal static List<KeyValuePair<double, Object>> timedDestroys = new List<KeyValuePair<double, Object>>();
 		internal static List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
 		internal static Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 		internal static List<AsyncOperation> pendingLoads = new List<AsyncOperation>();
@@ -25,9 +24,8 @@ namespace UnityEngine
 
 		internal static double time, fixedTime, realtime, levelLoadTime;
 		internal static float deltaTime, timeScale = 1f, fixedDeltaTime = 0.02f;
-		internal static int frameCount, fixedCount;
+		internal static int frameCount;
 		internal static bool inFixed, inFrame;
-		internal static int loadedLevel = -1;
 		internal static string loadedLevelName = "";
 
 		internal class InvokeEntry { public MonoBehaviour owner; public string method; public double due; public float rate; }
@@ -36,11 +34,11 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in objects.ToArray()) if (!go.destroyed && go.transform.parentField == null) DestroyNow(go);
 			objects.Clear(); behaviours.Clear(); startQueue.Clear(); coroutines.Clear(); invokes.Clear();
-			destroyQueue.Clear(); timedDestroys.Clear(); scenes.Clear(); prefabs.Clear(); pendingLoads.Clear();
+			destroyQueue.Clear(); scenes.Clear(); prefabs.Clear(); pendingLoads.Clear();
 			building = prefabBuilding = 0;
 			time = fixedTime = realtime = levelLoadTime = 0; deltaTime = 0f; timeScale = 1f; fixedDeltaTime = 0.02f;
-			frameCount = fixedCount = 0; inFixed = inFrame = false;
-			loadedLevel = -1; loadedLevelName = "";
+			frameCount = 0; inFixed = inFrame = false;
+			loadedLevelName = "";
 		}
 
 		// ---- reflection helpers ----
@@ -61,15 +59,6 @@ namespace UnityEngine
 			}
 			table[name] = m;
 			return m;
-		}
-
-		internal static Type FindType(string name)
-		{
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies()) {
-				Type t = a.GetType(name) ?? a.GetType("UnityEngine." + name);
-				if (t != null) return t;
-			}
-			return null;
 		}
 
 		internal static object Call(object target, MethodInfo m, object[] args)
@@ -241,16 +230,10 @@ namespace UnityEngine
 		}
 
 		// ---- messages ----
-		internal static void SendMessage(GameObject go, string methodName, object value, bool hasValue, SendMessageOptions options)
-		{
-			SendToAll(new List<GameObject> { go }, methodName, value, hasValue, options);
-		}
-
-		internal static void SendToAll(List<GameObject> targets, string methodName, object value, bool hasValue, SendMessageOptions options)
+		internal static void SendMessage(GameObject go, string methodName, object value, SendMessageOptions options)
 		{
 			bool received = false;
-			foreach (GameObject go in targets) {
-				if (Object.IsNull(go) || !go.activeInHierarchy) continue;
+			if (!Object.IsNull(go) && go.activeInHierarchy) {
 				foreach (Component c in go.components.ToArray()) {
 					MonoBehaviour mb = c as MonoBehaviour;
 					if (mb == null || mb.destroyed) continue;
@@ -290,7 +273,7 @@ namespace UnityEngine
 		internal static void StopCoroutines(MonoBehaviour owner, string methodName)
 		{
 			foreach (Coroutine c in coroutines)
-				if (c.owner == owner && (methodName == null || c.methodName == methodName)) c.done = true;
+				if (c.owner == owner && c.methodName == methodName) c.done = true;
 		}
 
 		static void StopObjectCoroutines(GameObject go)
@@ -310,37 +293,24 @@ namespace UnityEngine
 			}
 			if (!more) { c.done = true; return; }
 			object y = c.routine.Current;
-			c.kind = Coroutine.Kind.Frame;
 			c.resumeFrame = frameCount + 1;
-			c.waitFor = null;
-			if (y is WaitForSeconds) { c.kind = Coroutine.Kind.Time; c.resumeTime = time + ((WaitForSeconds)y).seconds; }
-			else if (y is WaitForFixedUpdate) { c.kind = Coroutine.Kind.Fixed; c.resumeFixed = fixedCount + 1; }
-			else if (y is WaitForEndOfFrame) { c.kind = Coroutine.Kind.EndOfFrame; c.resumeFrame = frameCount; }
-			else if (y is AsyncOperation || y is Coroutine) { c.kind = Coroutine.Kind.Wait; c.waitFor = y; }
-			else if (y is IEnumerator) { c.kind = Coroutine.Kind.Wait; c.waitFor = StartCoroutine(c.owner, (IEnumerator)y, null); }
+			c.resumeTime = y is WaitForSeconds ? time + ((WaitForSeconds)y).seconds : 0;
+			c.waitFor = y is IEnumerator ? StartCoroutine(c.owner, (IEnumerator)y, null) : y;
 		}
 
-		static bool Ready(Coroutine c, Coroutine.Kind phase)
+		static bool Ready(Coroutine c)
 		{
-			switch (c.kind) {
-				case Coroutine.Kind.Fixed: return phase == Coroutine.Kind.Fixed && fixedCount >= c.resumeFixed;
-				case Coroutine.Kind.EndOfFrame: return phase == Coroutine.Kind.EndOfFrame && frameCount >= c.resumeFrame;
-			}
-			if (phase != Coroutine.Kind.Frame || frameCount < c.resumeFrame) return false;
-			if (c.kind == Coroutine.Kind.Time) return time >= c.resumeTime - 1e-6;
-			if (c.kind == Coroutine.Kind.Wait) {
-				if (c.waitFor is AsyncOperation) return ((AsyncOperation)c.waitFor).isDone;
-				return c.waitFor == null || ((Coroutine)c.waitFor).done;
-			}
-			return true;
+			if (frameCount < c.resumeFrame || time < c.resumeTime - 1e-6) return false;
+			if (c.waitFor is AsyncOperation) return ((AsyncOperation)c.waitFor).isDone;
+			return !(c.waitFor is Coroutine) || ((Coroutine)c.waitFor).done;
 		}
 
-		static void RunCoroutines(Coroutine.Kind phase)
+		static void RunCoroutines()
 		{
 			foreach (Coroutine c in coroutines.ToArray()) {
 				if (c.done) continue;
 				if (Object.IsNull(c.owner) || !c.owner.gameObjectField.activeInHierarchy) { c.done = true; continue; }
-				if (Ready(c, phase)) Advance(c);
+				if (Ready(c)) Advance(c);
 			}
 			coroutines.RemoveAll(c => c.done);
 		}
@@ -350,7 +320,7 @@ namespace UnityEngine
 			foreach (InvokeEntry e in invokes.ToArray()) {
 				if (Object.IsNull(e.owner)) { invokes.Remove(e); continue; }
 				if (time < e.due - 1e-6 || !e.owner.gameObjectField.activeInHierarchy) continue;
-				if (e.rate > 0f) e.due += e.rate; else invokes.Remove(e);
+				e.due += e.rate;
 				MethodInfo m = FindMethod(e.owner.GetType(), e.method);
 				if (m == null) Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
 				else Call(e.owner, m, m.GetParameters().Length == 0 ? null : new object[] { null });
@@ -358,11 +328,9 @@ namespace UnityEngine
 		}
 
 		// ---- destruction ----
-		internal static void QueueDestroy(Object obj, float t)
+		internal static void QueueDestroy(Object obj)
 		{
-			if (Object.IsNull(obj)) return;
-			if (t > 0f) timedDestroys.Add(new KeyValuePair<double, Object>(time + t, obj));
-			else if (!destroyQueue.Contains(obj)) destroyQueue.Add(obj);
+			if (!Object.IsNull(obj) && !destroyQueue.Contains(obj)) destroyQueue.Add(obj);
 		}
 
 		internal static void DestroyNow(Object obj)
@@ -409,8 +377,6 @@ namespace UnityEngine
 
 		static void RunDestroys()
 		{
-			foreach (KeyValuePair<double, Object> p in timedDestroys.ToArray())
-				if (time >= p.Key - 1e-6) { timedDestroys.Remove(p); if (!destroyQueue.Contains(p.Value)) destroyQueue.Add(p.Value); }
 			while (destroyQueue.Count > 0) {
 				Object[] batch = destroyQueue.ToArray();
 				destroyQueue.Clear();
@@ -425,9 +391,10 @@ namespace UnityEngine
 			return -1;
 		}
 
-		internal static AsyncOperation RequestLoad(int index, string name, bool additive, bool async)
+		internal static AsyncOperation RequestLoad(string name, bool additive, bool async)
 		{
-			if (index < 0 || index >= scenes.Count) {
+			int index = SceneIndex(name);
+			if (index < 0) {
 				Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
 				return null;
 			}
@@ -440,8 +407,7 @@ namespace UnityEngine
 		static void RunLoads()
 		{
 			foreach (AsyncOperation op in pendingLoads.ToArray()) {
-				if (op.requestFrame >= frameCount) continue;
-				if (!op.allowSceneActivation) { op.progressField = 0.9f; continue; }
+				if (op.requestFrame >= frameCount || !op.allowSceneActivation) continue;
 				pendingLoads.Remove(op);
 				LoadScene(op);
 			}
@@ -455,7 +421,6 @@ namespace UnityEngine
 				foreach (GameObject go in objects.ToArray())
 					if (!go.destroyed && go.transform.parentField == null && !go.keepOnLoad) DestroyNow(go);
 				destroyQueue.RemoveAll(o => Object.IsNull(o));
-				loadedLevel = op.sceneIndex;
 				loadedLevelName = scene.Key;
 				levelLoadTime = time;
 			}
@@ -473,7 +438,6 @@ namespace UnityEngine
 			List<GameObject> created = objects.GetRange(first, objects.Count - first);
 			foreach (GameObject go in created) if (!go.destroyed && go.activeInHierarchy) WakeObject(go);
 			op.isDoneField = true;
-			op.progressField = 1f;
 			if (!op.additive) SendToBehaviours("OnLevelWasLoaded", op.sceneIndex);
 		}
 
@@ -507,10 +471,8 @@ namespace UnityEngine
 			inFixed = true;
 			while (fixedDeltaTime > 0f && time - fixedTime >= fixedDeltaTime - 1e-7) {
 				fixedTime += fixedDeltaTime;
-				fixedCount++;
 				CallAll("FixedUpdate");
 				Physics.EngineFixedStep(fixedDeltaTime);
-				RunCoroutines(Coroutine.Kind.Fixed);
 			}
 			inFixed = false;
 			RunStarts();
@@ -519,12 +481,11 @@ namespace UnityEngine
 				foreach (Component c in go.components.ToArray()) if (!c.destroyed) c.EngineFrame(deltaTime);
 			}
 			CallAll("Update");
-			RunCoroutines(Coroutine.Kind.Frame);
+			RunCoroutines();
 			RunInvokes();
 			CallAll("LateUpdate");
 			CallAll("OnGUI");
 			GUI.EngineEndFrame();
-			RunCoroutines(Coroutine.Kind.EndOfFrame);
 			RunDestroys();
 			RunLoads();
 			inFrame = false;

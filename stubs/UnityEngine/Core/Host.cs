@@ -16,8 +16,6 @@ namespace UnityEngine
 		public static bool debugBuild;
 		public static int exceptionCount;
 
-		public static int frameCount { get { return Engine.frameCount; } }
-
 		// Live objects of the loaded scenes (prefab templates excluded).
 		public static GameObject[] AllGameObjects
 		{
@@ -79,13 +77,6 @@ namespace UnityEngine
 
 		// Sends OnApplicationPause(paused) to the scripts, as the player does when sent to the background.
 		public static void Pause(bool paused) { Engine.SendToBehaviours("OnApplicationPause", paused); }
-
-		// Sends OnApplicationQuit and saves PlayerPrefs.
-		public static void Quit()
-		{
-			Engine.SendToBehaviours("OnApplicationQuit");
-			PlayerPrefs.Save();
-		}
 
 		// Destroys everything and clears scenes, prefabs, time, input and GUI state (for tests).
 		public static void Reset()

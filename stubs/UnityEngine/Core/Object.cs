@@ -13,7 +13,6 @@ namespace UnityEngine
 		int m_Id;
 		string m_Name = "";
 		internal bool destroyed;
-		public HideFlags hideFlags;
 
 		public string name
 		{
@@ -36,10 +35,8 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 
-		public static void Destroy(Object obj) { Engine.QueueDestroy(obj, 0f); }
-		public static void Destroy(Object obj, float t) { Engine.QueueDestroy(obj, t); }
+		public static void Destroy(Object obj) { Engine.QueueDestroy(obj); }
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject;
@@ -47,7 +44,6 @@ namespace UnityEngine
 			if (go != null) go.keepOnLoad = true;
 		}
 
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null); }
 
@@ -56,7 +52,6 @@ namespace UnityEngine
 			Object[] all = FindObjectsOfType(type);
 			return all.Length > 0 ? all[0] : null;
 		}
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> result = new List<Object>();
@@ -66,13 +61,6 @@ namespace UnityEngine
 				foreach (Component c in go.components) if (!c.destroyed && type.IsInstanceOfType(c)) result.Add(c);
 			}
 			return result.ToArray();
-		}
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			Object[] all = FindObjectsOfType(typeof(T));
-			T[] r = new T[all.Length];
-			for (int i = 0; i < all.Length; i++) r[i] = (T)all[i];
-			return r;
 		}
 
 		internal Object ShallowCopy() { Object o = (Object)MemberwiseClone(); o.m_Id = 0; o.destroyed = false; return o; }

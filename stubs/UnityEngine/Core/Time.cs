@@ -4,12 +4,8 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		public static float time { get { return (float)(Engine.inFixed ? Engine.fixedTime : Engine.time); } }
 		public static float deltaTime { get { return Engine.inFixed ? Engine.fixedDeltaTime : Engine.deltaTime; } }
-		public static float smoothDeltaTime { get { return Engine.deltaTime; } }
-		public static float unscaledDeltaTime { get { return (float)Engine.FrameSeconds; } }
 		public static float fixedDeltaTime { get { return Engine.fixedDeltaTime; } set { Engine.fixedDeltaTime = value; } }
-		public static float fixedTime { get { return (float)Engine.fixedTime; } }
 		public static float timeScale { get { return Engine.timeScale; } set { Engine.timeScale = value < 0f ? 0f : value; } }
 		public static float realtimeSinceStartup { get { return (float)Engine.realtime; } }
 		public static float timeSinceLevelLoad { get { return (float)(Engine.time - Engine.levelLoadTime); } }

@@ -8,8 +8,6 @@ namespace UnityEngine
 	{
 		int m_Mask;
 
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
-
 		// Unity's built-in layer names; the rest are unnamed unless the player names them.
 		public static readonly string[] layerNames = new string[32] { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
 			"", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "" };

@@ -11,16 +11,10 @@ namespace UnityEngine
 {
 	public static class Physics
 	{
-		public const int IgnoreRaycastLayer = 4;
-		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = -1;
 		const float Skin = 0.0001f;
 		const float Touch = 0.01f;
 
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-		public static float bounceThreshold = 2f;
-		public static float sleepVelocity = 0.15f;
-		public static float minPenetrationForPenalty = 0.01f;
 
 		static HashSet<Pair> s_Triggers = new HashSet<Pair>();
 		static HashSet<Pair> s_Collisions = new HashSet<Pair>();
@@ -44,12 +38,6 @@ namespace UnityEngine
 				if (c.Live) list.Add(c);
 			}
 			return list;
-		}
-
-		public static void IgnoreCollision(Collider a, Collider b) { IgnoreCollision(a, b, true); }
-		public static void IgnoreCollision(Collider a, Collider b, bool ignore)
-		{
-			if (ignore) s_Ignored.Add(new Pair(a, b)); else s_Ignored.Remove(new Pair(a, b));
 		}
 
 		// Clears pair state (for Host.Reset).
@@ -300,20 +288,11 @@ namespace UnityEngine
 			return hits;
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(origin, direction, out h, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { RaycastHit h; return Raycast(origin, direction, out h, distance, DefaultRaycastLayers); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { RaycastHit h; return Raycast(origin, direction, out h, distance, layerMask); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(origin, direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { return Raycast(origin, direction, out hitInfo, distance, DefaultRaycastLayers); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
 		{
 			return Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask);
 		}
-		public static bool Raycast(Ray ray) { RaycastHit h; return Raycast(ray, out h, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, float distance) { RaycastHit h; return Raycast(ray, out h, distance, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, float distance, int layerMask) { RaycastHit h; return Raycast(ray, out h, distance, layerMask); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
 		{
 			List<RaycastHit> hits = Cast(ray, 0f, distance, layerMask);
@@ -321,28 +300,7 @@ namespace UnityEngine
 			return hits.Count > 0;
 		}
 
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction) { return RaycastAll(new Ray(origin, direction), Mathf.Infinity, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance) { return RaycastAll(new Ray(origin, direction), distance, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance, int layerMask) { return RaycastAll(new Ray(origin, direction), distance, layerMask); }
-		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Ray ray, float distance) { return RaycastAll(ray, distance, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask) { return Cast(ray, 0f, distance, layerMask).ToArray(); }
-
-		public static bool Linecast(Vector3 start, Vector3 end) { RaycastHit h; return Linecast(start, end, out h, DefaultRaycastLayers); }
-		public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { RaycastHit h; return Linecast(start, end, out h, layerMask); }
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) { return Linecast(start, end, out hitInfo, DefaultRaycastLayers); }
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
-		{
-			Vector3 d = end - start;
-			return Raycast(start, d, out hitInfo, d.magnitude, layerMask);
-		}
-
-		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo) { return SphereCast(new Ray(origin, direction), radius, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float distance) { return SphereCast(new Ray(origin, direction), radius, out hitInfo, distance, DefaultRaycastLayers); }
 		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask) { return SphereCast(new Ray(origin, direction), radius, out hitInfo, distance, layerMask); }
-		public static bool SphereCast(Ray ray, float radius) { RaycastHit h; return SphereCast(ray, radius, out h, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo) { return SphereCast(ray, radius, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float distance) { return SphereCast(ray, radius, out hitInfo, distance, DefaultRaycastLayers); }
 		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float distance, int layerMask)
 		{
 			hitInfo = new RaycastHit();
@@ -350,17 +308,6 @@ namespace UnityEngine
 			List<RaycastHit> hits = Cast(ray, radius, distance, layerMask);
 			if (hits.Count > 0) hitInfo = hits[0];
 			return hits.Count > 0;
-		}
-
-		public static bool CheckSphere(Vector3 position, float radius) { return CheckSphere(position, radius, DefaultRaycastLayers); }
-		public static bool CheckSphere(Vector3 position, float radius, int layerMask) { return OverlapSphere(position, radius, layerMask).Length > 0; }
-		public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, AllLayers); }
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
-		{
-			List<Collider> list = new List<Collider>();
-			foreach (Collider c in LiveColliders())
-				if ((layerMask & (1 << c.gameObject.layer)) != 0 && c.bounds.SqrDistance(position) <= radius * radius) list.Add(c);
-			return list.ToArray();
 		}
 	}
 }

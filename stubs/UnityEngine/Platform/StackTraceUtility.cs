@@ -4,6 +4,5 @@ namespace UnityEngine
 	public static class StackTraceUtility
 	{
 		public static string ExtractStackTrace() { return new System.Diagnostics.StackTrace(1, true).ToString(); }
-		public static string ExtractStringFromException(object exception) { return exception != null ? exception.ToString() : ""; }
 	}
 }

@@ -9,15 +9,12 @@ namespace UnityEngine
 		[SerializeField] Vector3[] m_Vertices = new Vector3[0];
 		[SerializeField] Vector3[] m_Normals = new Vector3[0];
 		[SerializeField] Vector2[] m_UV = new Vector2[0];
-		[SerializeField] Color[] m_Colors = new Color[0];
 		[SerializeField] List<int[]> m_SubMeshes = new List<int[]> { new int[0] };
 		[SerializeField] Bounds m_Bounds;
 
 		public Vector3[] vertices { get { return (Vector3[])m_Vertices.Clone(); } set { m_Vertices = value ?? new Vector3[0]; RecalculateBounds(); } }
 		public Vector3[] normals { get { return (Vector3[])m_Normals.Clone(); } set { m_Normals = value ?? new Vector3[0]; } }
 		public Vector2[] uv { get { return (Vector2[])m_UV.Clone(); } set { m_UV = value ?? new Vector2[0]; } }
-		public Color[] colors { get { return (Color[])m_Colors.Clone(); } set { m_Colors = value ?? new Color[0]; } }
-		public int vertexCount { get { return m_Vertices.Length; } }
 		public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
 
 		public int subMeshCount
@@ -32,7 +29,6 @@ namespace UnityEngine
 			set { m_SubMeshes = new List<int[]> { value ?? new int[0] }; }
 		}
 
-		public int[] GetTriangles(int submesh) { return (int[])m_SubMeshes[submesh].Clone(); }
 		public void SetTriangles(int[] tris, int submesh) { subMeshCount = Math.Max(subMeshCount, submesh + 1); m_SubMeshes[submesh] = tris ?? new int[0]; }
 
 		public void RecalculateBounds()
@@ -42,15 +38,12 @@ namespace UnityEngine
 			foreach (Vector3 v in m_Vertices) b.Encapsulate(v);
 			m_Bounds = b;
 		}
-		public void RecalculateNormals() { }
 		public void Optimize() { }
-		public void Clear() { m_Vertices = new Vector3[0]; m_Normals = new Vector3[0]; m_UV = new Vector2[0]; m_Colors = new Color[0]; m_SubMeshes = new List<int[]> { new int[0] }; m_Bounds = new Bounds(); }
 	}
 
 	public class MeshFilter : Component
 	{
 		[SerializeField] Mesh m_Mesh;
 		public Mesh mesh { get { return m_Mesh; } set { m_Mesh = value; } }
-		public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Renderer, MeshRenderer and SkinnedMeshRenderer: state only (enabled, materials, visibility); nothing is drawn.
+// Stand-in for Unity's Renderer and MeshRenderer: state only (enabled, materials, visibility); nothing is drawn.
 using System;
 
 namespace UnityEngine
@@ -7,14 +7,8 @@ namespace UnityEngine
 	{
 		[SerializeField] bool m_Enabled = true;
 		[SerializeField] Material[] m_Materials = new Material[0];
-		[SerializeField] bool m_CastShadows = true;
-		[SerializeField] bool m_ReceiveShadows = true;
-		[SerializeField] int m_SortingOrder;
 
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-		public bool castShadows { get { return m_CastShadows; } set { m_CastShadows = value; } }
-		public bool receiveShadows { get { return m_ReceiveShadows; } set { m_ReceiveShadows = value; } }
-		public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
 
 		// Nothing is culled: an enabled renderer on an active object counts as visible.
 		public bool isVisible { get { return m_Enabled && gameObject != null && gameObject.activeInHierarchy; } }
@@ -45,17 +39,9 @@ namespace UnityEngine
 				if (m_Materials[i] != null && !m_Materials[i].isInstance)
 					m_Materials[i] = new Material(m_Materials[i]) { name = m_Materials[i].name + " (Instance)", isInstance = true };
 		}
-
-		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 
 	public class MeshRenderer : Renderer
 	{
-	}
-
-	public class SkinnedMeshRenderer : Renderer
-	{
-		[SerializeField] Mesh m_SharedMesh;
-		public Mesh sharedMesh { get { return m_SharedMesh; } set { m_SharedMesh = value; } }
 	}
 }

@@ -7,9 +7,9 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
 {
-	public enum UserState { Online, OnlineAndAway, OnlineAndBusy, Offline, Playing }
-	public enum UserScope { Global, FriendsOnly }
-	public enum TimeScope { Today, Week, AllTime }
+	public enum UserState { Online }
+	public enum UserScope { }
+	public enum TimeScope { }
 
 	public struct Range
 	{
