@@ -33,10 +33,9 @@ public class UIButton : AutoSpriteControlBase
 {
 }
 
-// Radio buttons with the same radioGroup number form a group: setting one true sets the others false.
+// The radio buttons form one group: setting one true sets the others false.
 public class UIRadioBtn : AutoSpriteControlBase
 {
-	public int radioGroup;
 	[SerializeField] private bool _value;
 
 	public bool Value
@@ -49,7 +48,7 @@ public class UIRadioBtn : AutoSpriteControlBase
 				return;
 			foreach (UIRadioBtn other in FindObjectsOfType(typeof(UIRadioBtn)))
 			{
-				if (other != this && other.radioGroup == radioGroup)
+				if (other != this)
 					other._value = false;
 			}
 		}
@@ -67,22 +66,15 @@ public class UIStateToggleBtn : AutoSpriteControlBase
 	public string[] states = new string[] { "On", "Off" };
 	[SerializeField] private int _stateIndex;
 
-	public int StateNum { get { return _stateIndex; } }
-
 	public string StateName { get { return _stateIndex < states.Length ? states[_stateIndex] : string.Empty; } }
-
-	public void SetToggleState(int index)
-	{
-		if (index >= 0 && index < states.Length)
-			_stateIndex = index;
-	}
 
 	public void SetToggleState(string stateName)
 	{
 		int index = System.Array.IndexOf(states, stateName);
 		if (index < 0)
 			Debug.LogWarning(name + " has no toggle state " + stateName);
-		SetToggleState(index);
+		else
+			_stateIndex = index;
 	}
 
 	protected override void OnTapped()

@@ -53,7 +53,7 @@ public class UIPanel : MonoBehaviour
 public class UIPanelManager : MonoBehaviour
 {
 	public enum SHOW_MODE { BringInForward, BringInBack, DismissForward, DismissBack }
-	public enum MENU_DIRECTION { Auto, Forwards, Backwards }
+	public enum MENU_DIRECTION { Forwards }
 
 	private static UIPanelManager _instance;
 
@@ -67,7 +67,7 @@ public class UIPanelManager : MonoBehaviour
 		}
 	}
 
-	public UIPanel CurrentPanel { get; private set; }
+	private UIPanel _currentPanel;
 
 	private void Awake()
 	{
@@ -94,15 +94,15 @@ public class UIPanelManager : MonoBehaviour
 			if (panel != next && panel.gameObject.activeSelf)
 				panel.StartTransition(SHOW_MODE.DismissForward);
 		}
-		CurrentPanel = next;
+		_currentPanel = next;
 		next.StartTransition(SHOW_MODE.BringInForward);
 	}
 
 	public void Dismiss(MENU_DIRECTION direction)
 	{
-		if (CurrentPanel != null)
-			CurrentPanel.StartTransition(SHOW_MODE.DismissForward);
-		CurrentPanel = null;
+		if (_currentPanel != null)
+			_currentPanel.StartTransition(SHOW_MODE.DismissForward);
+		_currentPanel = null;
 	}
 
 	private List<UIPanel> Panels()
@@ -125,12 +125,10 @@ public class UIPanelManager : MonoBehaviour
 	}
 }
 
-// Keeps the UI cameras registered by index.
+// Takes the UI cameras' registrations (nothing reads them).
 public class UIManager : MonoBehaviour
 {
 	private static UIManager _instance;
-
-	public Dictionary<int, Camera> uiCameras = new Dictionary<int, Camera>();
 
 	public static UIManager instance
 	{
@@ -149,12 +147,10 @@ public class UIManager : MonoBehaviour
 
 	public void AddCamera(Camera cam, int mask, float depth, int index)
 	{
-		uiCameras[index] = cam;
 	}
 
 	public void RemoveCamera(int index)
 	{
-		uiCameras.Remove(index);
 	}
 }
 

@@ -11,8 +11,6 @@ public class UIScrollList : MonoBehaviour
 	public float extraEndSpacing;
 	public float itemSpacing;
 	public bool touchScroll = true;
-	public bool snap = true;
-	public float snapTime = 0.25f;
 
 	private List<IUIListObject> _items = new List<IUIListObject>();
 	private GameObject _mover;
@@ -124,8 +122,7 @@ public class UIScrollList : MonoBehaviour
 			IsDragging = false;
 			_snappedIndex = NearestIndex();
 			CallInputDelegate(false);
-			if (snap && !IsDragging)
-				ScrollToItem(_snappedIndex, snapTime);
+			ScrollToItem(_snappedIndex, 0.25f);
 		}
 		if (_scrollTime > 0f)
 		{

@@ -1,10 +1,7 @@
 // Stand-in for Prime31's MiniJSON: real JSON. jsonDecode gives Hashtable for objects, ArrayList for
 // arrays, string, double, bool or null (null for text that is not JSON); jsonEncode writes
-// dictionaries, lists, strings, numbers, bools and null.
+// any of these (System.Text.Json).
 using System.Collections;
-using System.Globalization;
-using System.Text;
-using System.Text.Encodings.Web;
 using System.Text.Json;
 
 public class MiniJSON
@@ -26,16 +23,7 @@ public class MiniJSON
 
 	public static string jsonEncode(object json)
 	{
-		StringBuilder sb = new StringBuilder();
-		Write(sb, json);
-		return sb.ToString();
-	}
-
-	private static readonly JsonSerializerOptions _options = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
-
-	private static string Quote(string s)
-	{
-		return JsonSerializer.Serialize(s, _options);
+		return JsonSerializer.Serialize(json);
 	}
 
 	private static object Convert(JsonElement e)
@@ -58,44 +46,5 @@ public class MiniJSON
 		case JsonValueKind.False: return false;
 		default: return null;
 		}
-	}
-
-	private static void Write(StringBuilder sb, object value)
-	{
-		if (value == null)
-			sb.Append("null");
-		else if (value is string || value is char)
-			sb.Append(Quote(value.ToString()));
-		else if (value is bool)
-			sb.Append((bool)value ? "true" : "false");
-		else if (value is IDictionary)
-		{
-			sb.Append('{');
-			bool first = true;
-			foreach (DictionaryEntry entry in (IDictionary)value)
-			{
-				if (!first) sb.Append(',');
-				first = false;
-				sb.Append(Quote(entry.Key.ToString())).Append(':');
-				Write(sb, entry.Value);
-			}
-			sb.Append('}');
-		}
-		else if (value is IEnumerable)
-		{
-			sb.Append('[');
-			bool first = true;
-			foreach (object item in (IEnumerable)value)
-			{
-				if (!first) sb.Append(',');
-				first = false;
-				Write(sb, item);
-			}
-			sb.Append(']');
-		}
-		else if (value is System.IConvertible)
-			sb.Append(System.Convert.ToDouble(value, CultureInfo.InvariantCulture).ToString("R", CultureInfo.InvariantCulture));
-		else
-			sb.Append(Quote(value.ToString()));
 	}
 }
