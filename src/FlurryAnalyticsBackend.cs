@@ -1,8 +1,5 @@
-using System.Collections.Generic;
-
 /// <summary>
-/// Analytics backend over Flurry's Android plugin: a session per view, and every hook logged as a
-/// Flurry event with its details as parameters.
+/// Analytics backend over Flurry's Android plugin: a session per view (the game logs no events).
 /// </summary>
 public class FlurryAnalyticsBackend : AnalyticsBackend
 {
@@ -30,47 +27,5 @@ public class FlurryAnalyticsBackend : AnalyticsBackend
 	public override void EndView()
 	{
 		FlurryAndroid.onEndSession();
-	}
-
-	public override void StartGame()
-	{
-		FlurryAndroid.logEvent("StartGame");
-	}
-
-	public override void Event(string eventName, string group = null, bool unique = false)
-	{
-		if (string.IsNullOrEmpty(group))
-		{
-			FlurryAndroid.logEvent(eventName);
-		}
-		else
-		{
-			var parameters = new Dictionary<string, string>();
-			parameters["group"] = group;
-			FlurryAndroid.logEvent(eventName, parameters);
-		}
-	}
-
-	public override void CounterMetric(string eventName, string level, bool unique = false)
-	{
-		var parameters = new Dictionary<string, string>();
-		parameters["level"] = level;
-		FlurryAndroid.logEvent(eventName, parameters);
-	}
-
-	public override void AverageMetric(string eventName, string level, double value, bool unique = false)
-	{
-		var parameters = new Dictionary<string, string>();
-		parameters["level"] = level;
-		parameters["value"] = value.ToString();
-		FlurryAndroid.logEvent(eventName, parameters);
-	}
-
-	public override void RangedMetric(string eventName, string level, int value, bool unique = false)
-	{
-		var parameters = new Dictionary<string, string>();
-		parameters["level"] = level;
-		parameters["value"] = value.ToString();
-		FlurryAndroid.logEvent(eventName, parameters);
 	}
 }

@@ -4,6 +4,5 @@
 public enum QualityLevel
 {
 	Low,
-	Medium,
-	High
+	Medium
 }

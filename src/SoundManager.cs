@@ -11,25 +11,22 @@ public class SoundManager : SingletonBehaviour<SoundManager>
 	private class Fade
 	{
 		public AudioChannel channel;
-		public float from;
-		public float to;
-		public float startTime;
-		public float length;
+		public float from, to, startTime, length;
 		public bool keepAfterFade;
 	}
 
 	private float _soundLevel = 1.0f;
 	private float _musicLevel = 1.0f;
 
-	private List<AudioSource> _sources = new List<AudioSource>();
-	// The channel each pooled source was last handed out on.
+	// The pooled sources, each with the channel it was last handed out on.
 	private Dictionary<AudioSource, AudioChannel> _owners = new Dictionary<AudioSource, AudioChannel>();
 	private List<AudioChannel> _music = new List<AudioChannel>();
 	private List<Fade> _fades = new List<Fade>();
 
 	// External sources with the volume they had when registered.
 	private Dictionary<AudioSource, float> _externalSources = new Dictionary<AudioSource, float>();
-	private List<AudioSource> _pausedExternalSources = new List<AudioSource>();
+	// Channel and external sources held by PauseAllEffects.
+	private List<AudioSource> _paused = new List<AudioSource>();
 
 	public float SoundLevel
 	{
@@ -104,9 +101,8 @@ public class SoundManager : SingletonBehaviour<SoundManager>
 		if (channel.m_source != null)
 		{
 			channel.m_source.Stop();
-			_owners.Remove(channel.m_source);
+			_paused.Remove(channel.m_source);
 		}
-		channel.m_paused = false;
 		// A stopped channel lets go of its source, so a stale id cannot reach the next sound on it.
 		channel.m_source = null;
 	}
@@ -115,37 +111,30 @@ public class SoundManager : SingletonBehaviour<SoundManager>
 	{
 		foreach (AudioChannel channel in _owners.Values)
 		{
-			if (!_music.Contains(channel) && channel.m_source.isPlaying)
-			{
-				channel.m_source.Pause();
-				channel.m_paused = true;
-			}
+			if (!_music.Contains(channel)) Pause(channel.m_source);
 		}
 		foreach (AudioSource source in _externalSources.Keys)
 		{
-			if (source != null && source.isPlaying)
-			{
-				source.Pause();
-				_pausedExternalSources.Add(source);
-			}
+			Pause(source);
+		}
+	}
+
+	private void Pause(AudioSource source)
+	{
+		if (source != null && source.isPlaying)
+		{
+			source.Pause();
+			_paused.Add(source);
 		}
 	}
 
 	public void ResumeAllEffects()
 	{
-		foreach (AudioChannel channel in _owners.Values)
-		{
-			if (channel.m_paused)
-			{
-				channel.m_source.Play();
-				channel.m_paused = false;
-			}
-		}
-		foreach (AudioSource source in _pausedExternalSources)
+		foreach (AudioSource source in _paused)
 		{
 			if (source != null) source.Play();
 		}
-		_pausedExternalSources.Clear();
+		_paused.Clear();
 	}
 
 	/// <summary>
@@ -153,19 +142,11 @@ public class SoundManager : SingletonBehaviour<SoundManager>
 	/// </summary>
 	public void CancelPausedEffects()
 	{
-		foreach (AudioChannel channel in _owners.Values)
-		{
-			if (channel.m_paused)
-			{
-				channel.m_source.Stop();
-				channel.m_paused = false;
-			}
-		}
-		foreach (AudioSource source in _pausedExternalSources)
+		foreach (AudioSource source in _paused)
 		{
 			if (source != null) source.Stop();
 		}
-		_pausedExternalSources.Clear();
+		_paused.Clear();
 	}
 
 	public void RegisterExternalSource(AudioSource source)
@@ -173,7 +154,7 @@ public class SoundManager : SingletonBehaviour<SoundManager>
 		if (source == null || _externalSources.ContainsKey(source)) return;
 
 		_externalSources[source] = source.volume;
-		source.volume = _externalSources[source] * _soundLevel;
+		source.volume *= _soundLevel;
 	}
 
 	public void DeregisterExternalSource(AudioSource source)
@@ -181,14 +162,14 @@ public class SoundManager : SingletonBehaviour<SoundManager>
 		if (source == null) return;
 
 		_externalSources.Remove(source);
-		_pausedExternalSources.Remove(source);
+		_paused.Remove(source);
 	}
 
 	private void Update()
 	{
-		for (int i = _fades.Count - 1; i >= 0; i--)
+		foreach (Fade fade in _fades.ToArray())
 		{
-			if (i < _fades.Count) UpdateFade(_fades[i]);
+			UpdateFade(fade);
 		}
 	}
 
@@ -217,7 +198,6 @@ public class SoundManager : SingletonBehaviour<SoundManager>
 		source.pitch = pitch;
 		source.loop = loop;
 		channel.m_volume = volume;
-		channel.m_paused = false;
 		ApplyVolume(channel);
 		source.Play();
 	}
@@ -246,24 +226,22 @@ public class SoundManager : SingletonBehaviour<SoundManager>
 	private AudioChannel GetFreeChannel()
 	{
 		AudioSource free = null;
-		foreach (AudioSource source in _sources)
+		foreach (KeyValuePair<AudioSource, AudioChannel> owner in _owners)
 		{
-			AudioChannel owner;
-			if (!_owners.TryGetValue(source, out owner) || (!source.isPlaying && !owner.m_paused))
+			if (!owner.Key.isPlaying && !_paused.Contains(owner.Key))
 			{
-				free = source;
-				if (owner != null) StopChannel(owner);
+				free = owner.Key;
+				StopChannel(owner.Value);
 				break;
 			}
 		}
 
 		if (free == null)
 		{
-			GameObject child = new GameObject("Sound Channel " + _sources.Count);
+			GameObject child = new GameObject("Sound Channel " + _owners.Count);
 			child.transform.parent = transform;
 			free = child.AddComponent<AudioSource>();
 			free.playOnAwake = false;
-			_sources.Add(free);
 		}
 
 		AudioChannel channel = new AudioChannel();

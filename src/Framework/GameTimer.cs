@@ -61,7 +61,7 @@ namespace Framework
 
 		public float GetTimeRemaining()
 		{
-			return _elapsed >= _length ? 0f : _length - _elapsed;
+			return hasFinished ? 0f : _length - _elapsed;
 		}
 	}
 }
