@@ -108,9 +108,7 @@ public static partial class Scenes
 		UIPanel total = Build.Panel("Donation Total", null, true);
 		DonationTotal sum = Build.Add<DonationTotal>(Build.Object("Donation Total Controller"),
 			"_spriteText", Build.Text("Total Donated", total.gameObject, "$0.00"));
-		Build.Button("Donate 1", total.gameObject, sum, "Donate1");
-		Build.Button("Donate 2", total.gameObject, sum, "Donate2");
-		Build.Button("Donate 5", total.gameObject, sum, "Donate5");
+		foreach (int amount in new[] { 1, 2, 5 }) Build.Button("Donate " + amount, total.gameObject, sum, "Donate" + amount);
 	}
 
 	/// <summary>The Samsung billing test screen: OnGUI buttons calling the plugin, its answers in a label.</summary>

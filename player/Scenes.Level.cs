@@ -56,13 +56,8 @@ public static partial class Scenes
 		{
 			for (int i = 0; i < 10; i++) Coin(content, new Vector3(x + i, 1f, 0f));
 		}
-		GameObject crate = Block("Crate", content, new Vector3(150f, 1f, 0f), new Vector3(1f, 2f, 4f), true, null);
-		Build.Add<BreakableObstacle>(crate, "_destroyEffect", Build.Object("Crate Splinters", crate).AddComponent<ParticleSystem>(),
-			"_renderersToDisable", new Renderer[0], "_collidersToDisable", new Collider[0]);
-		crate.AddComponent<Crate>();
-		GameObject obstacle = Block("Obstacle", content, new Vector3(195f, 1.5f, 0f), new Vector3(1f, 3f, 4f), true, "Obstacle");
-		Build.Add<BreakableObstacle>(obstacle, "_destroyEffect", Build.Object("Obstacle Rubble", obstacle).AddComponent<ParticleSystem>(),
-			"_renderersToDisable", new Renderer[0], "_collidersToDisable", new Collider[0]);
+		Breakable("Crate", content, 150f, 2f, null, "Crate Splinters").AddComponent<Crate>();
+		Breakable("Obstacle", content, 195f, 3f, "Obstacle", "Obstacle Rubble");
 		if (level.scene == "Level_4_2")
 		{
 			Block("Flower Trigger", content, new Vector3(length - 20f, 2f, 0f), new Vector3(1f, 10f, 10f), true, "Trigger").tag = "FlowerSequenceTrigger";
@@ -93,6 +88,14 @@ public static partial class Scenes
 		return go;
 	}
 
+	/// <summary>A trigger standing on the ground that breaks on contact into the named effect.</summary>
+	static GameObject Breakable(string name, GameObject content, float x, float height, string layer, string effect)
+	{
+		GameObject go = Block(name, content, new Vector3(x, height / 2f, 0f), new Vector3(1f, height, 4f), true, layer);
+		Build.Add<BreakableObstacle>(go, "_destroyEffect", Particles(effect, go), "_renderersToDisable", new Renderer[0], "_collidersToDisable", new Collider[0]);
+		return go;
+	}
+
 	static void Coin(GameObject content, Vector3 position)
 	{
 		GameObject coin = Block("Coin", content, position, new Vector3(0.8f, 0.8f, 4f), true, null);
@@ -116,20 +119,26 @@ public static partial class Scenes
 
 	static void BuildLevelPrefabs()
 	{
-		if (_poacherIconPrefab == null) _poacherIconPrefab = Host.BuildPrefab("Poacher Icon", () =>
-		{
-			UIStateToggleBtn icon = Build.Object("Poacher Icon").AddComponent<UIStateToggleBtn>();
-			icon.states = new[] { "Normal", "Defeated" };
-			icon.gameObject.AddComponent<Animation>();
-			return icon.gameObject;
-		});
-		if (_campEffectPrefab == null) _campEffectPrefab = Host.BuildPrefab("Camp Smash Effect", () =>
-		{
-			GameObject effect = Build.Object("Camp Smash Effect");
-			Build.Add<AutoDestroyParticleSystem>(effect, "_systems", new[] { effect.AddComponent<ParticleSystem>() },
-				"_animations", new Animation[0], "_playOnStart", true);
-			return effect;
-		});
+		if (_poacherIconPrefab == null) _poacherIconPrefab = Host.BuildPrefab("Poacher Icon", () => PoacherIcon("Poacher Icon", null).gameObject);
+		if (_campEffectPrefab == null) _campEffectPrefab = Host.BuildPrefab("Camp Smash Effect", () => Effect("Camp Smash Effect"));
+	}
+
+	/// <summary>A poacher's icon on the results screen and the boss's heads on the HUD.</summary>
+	static UIStateToggleBtn PoacherIcon(string name, GameObject parent)
+	{
+		UIStateToggleBtn icon = Build.Object(name, parent).AddComponent<UIStateToggleBtn>();
+		icon.states = new[] { "Normal", "Defeated" };
+		icon.gameObject.AddComponent<Animation>();
+		return icon;
+	}
+
+	/// <summary>A particle effect that plays on start and then removes itself.</summary>
+	static GameObject Effect(string name)
+	{
+		GameObject effect = Build.Object(name);
+		Build.Add<AutoDestroyParticleSystem>(effect, "_systems", new[] { effect.AddComponent<ParticleSystem>() },
+			"_animations", new Animation[0], "_playOnStart", true);
+		return effect;
 	}
 
 	static Rhino BuildRhino(GameObject game)
@@ -173,10 +182,9 @@ public static partial class Scenes
 		stars.AddComponent<Animation>();
 		Build.Add<RhinoEffects>(go,
 			"_rammingTrail", Trail("Ram Trail", go), "_shieldTrail", Trail("Shield Trail", go),
-			"_runningParticles", new[] { Build.Object("Dust", go).AddComponent<ParticleSystem>() },
-			"_slidingParticles", new[] { Build.Object("Slide Dust", go).AddComponent<ParticleSystem>() },
+			"_runningParticles", new[] { Particles("Dust", go) }, "_slidingParticles", new[] { Particles("Slide Dust", go) },
 			"_ramHitEffect", hit, "_rhinoMeshRenderer", renderer, "_dazedStars", stars,
-			"_chargeSparkSprite", sparks, "_chargeSparkParticles", Build.Object("Spark Particles", go).AddComponent<ParticleSystem>());
+			"_chargeSparkSprite", sparks, "_chargeSparkParticles", Particles("Spark Particles", go));
 		return rhino;
 	}
 
@@ -224,12 +232,7 @@ public static partial class Scenes
 		GameObject normal = Build.Object("Level Status", hud.gameObject);
 		GameObject boss = Build.Object("Boss Status", hud.gameObject);
 		UIStateToggleBtn[] heads = new UIStateToggleBtn[5];
-		for (int i = 0; i < heads.Length; i++)
-		{
-			heads[i] = Build.Object("Boss Head " + (i + 1), boss).AddComponent<UIStateToggleBtn>();
-			heads[i].states = new[] { "Normal", "Defeated" };
-			heads[i].gameObject.AddComponent<Animation>();
-		}
+		for (int i = 0; i < heads.Length; i++) heads[i] = PoacherIcon("Boss Head " + (i + 1), boss);
 		GameObject poacherHead = Build.Object("Poacher Head", normal);
 		poacherHead.AddComponent<Animation>();
 		GameObject coinIcon = Build.Object("Coin Icon", hud.gameObject);
@@ -283,12 +286,19 @@ public static partial class Scenes
 	{
 		GameObject story = Build.Object("Story", game);
 		UIPanel panel = Build.Panel("Story Comic", story, false);
-		GameObject next = Build.Button("Comic Next", story, null, "").gameObject;
-		next.AddComponent<Animation>();
-		next.SetActive(false);
+		GameObject next = NextButton("Comic Next", story);
 		PlayAndDonate("Comic", panel.gameObject);
 		Build.Add<StoryPanel>(story, "_storyPanel", panel,
-			"_startStoryScroller", Scroller("Start Story", panel.gameObject, next), "_endStoryScroller", Scroller("End Story", panel.gameObject, next));
+			"_startStoryScroller", Scroller(Build.Object("Start Story", panel.gameObject), next),
+			"_endStoryScroller", Scroller(Build.Object("End Story", panel.gameObject), next));
+	}
+
+	static GameObject NextButton(string name, GameObject parent)
+	{
+		GameObject next = Build.Button(name, parent, null, "").gameObject;
+		next.AddComponent<Animation>();
+		next.SetActive(false);
+		return next;
 	}
 
 	/// <summary>The comic screen's Play and Donate buttons.</summary>
@@ -299,14 +309,14 @@ public static partial class Scenes
 		Build.Button(name + " Donate Button", panel, functions, "DonatePressed");
 	}
 
-	static StoryScroller Scroller(string name, GameObject panel, GameObject next)
+	/// <summary>A StoryScroller on go paging through its comic panels with copies of the next button.</summary>
+	static StoryScroller Scroller(GameObject go, GameObject next)
 	{
-		GameObject go = Build.Object(name, panel);
-		UIScrollList list = Build.Object(name + " List", go).AddComponent<UIScrollList>();
+		UIScrollList list = Build.Object(go.name + " List", go).AddComponent<UIScrollList>();
 		list.touchScroll = false;
 		list.viewableArea = new Vector2(1152, 768);
 		return Build.Add<StoryScroller>(go, "_scrollList", list, "_nextButtonReference", next,
-			"rightCenterObject", Build.Object(name + " Right", go).AddComponent<EZScreenPlacement>());
+			"rightCenterObject", Build.Object(go.name + " Right", go).AddComponent<EZScreenPlacement>());
 	}
 
 	static void BuildBackground(GameObject game, GameCamera camera)

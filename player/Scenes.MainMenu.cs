@@ -19,9 +19,7 @@ public static partial class Scenes
 		panels.AddComponent<UIPanelManager>();
 
 		// Templates the scripts copy.
-		GameObject nextButton = Build.Button("Next Button", menu, null, "").gameObject;
-		nextButton.AddComponent<Animation>();
-		nextButton.SetActive(false);
+		GameObject nextButton = NextButton("Next Button", menu);
 
 		MainMenuFunctions functions = menu.AddComponent<MainMenuFunctions>();
 		StoryScroller startingComic = BuildComicBook("Starting comic", panels, nextButton, CallToActionStory, functions);
@@ -116,14 +114,7 @@ public static partial class Scenes
 	{
 		UIPanel panel = Build.Panel(name, panels, false);
 		Build.Button(name + " Back Button", panel.gameObject, functions, "ShowMainMenu");
-		UIScrollList list = Build.Object(name + " List", panel.gameObject).AddComponent<UIScrollList>();
-		list.touchScroll = false;
-		list.viewableArea = new Vector2(1152, 768);
-		return Build.Add<StoryScroller>(panel.gameObject,
-			"_storyIndex", story,
-			"_scrollList", list,
-			"_nextButtonReference", nextButton,
-			"rightCenterObject", Build.Object(name + " Right", panel.gameObject).AddComponent<EZScreenPlacement>());
+		return Build.Wire(Scroller(panel.gameObject, nextButton), "_storyIndex", story);
 	}
 
 	/// <summary>
@@ -161,15 +152,13 @@ public static partial class Scenes
 	{
 		UIPanel mapPanel = Build.Panel("Map", panels, false);
 		SpriteText levelName = Build.Text("Level Name", mapPanel.gameObject);
-		GameObject play = Build.Object("Play Button", mapPanel.gameObject);
-		play.AddComponent<Animation>();
+		UIButton play = Build.Button("Play Button", mapPanel.gameObject, null, "GoToSelectedLevel");
+		play.gameObject.AddComponent<Animation>();
 		Build.Button("Map Back Button", mapPanel.gameObject, functions, "ShowMainMenu");
 
 		GameObject map = Build.Object("Level Map", menu);
 		LevelSelect select = map.AddComponent<LevelSelect>();
-		UIButton playButton = play.AddComponent<UIButton>();
-		playButton.scriptWithMethodToInvoke = select;
-		playButton.methodToInvoke = "GoToSelectedLevel";
+		play.scriptWithMethodToInvoke = select;
 		UIScrollList scroller = Build.Object("Map Scroller", map).AddComponent<UIScrollList>();
 		scroller.touchScroll = false;
 		LevelSettings.World[] worlds = ScriptableObjectSingleton<LevelSettings>.instance.worlds;
@@ -198,7 +187,7 @@ public static partial class Scenes
 			}
 		}
 		scroller.sceneItems = pieces;
-		return Build.Add<LevelEnabler>(map, "_mapScrollItems", scroller.gameObject, "_mapScroller", scroller, "_playButton", play);
+		return Build.Add<LevelEnabler>(map, "_mapScrollItems", scroller.gameObject, "_mapScroller", scroller, "_playButton", play.gameObject);
 	}
 
 	/// <summary>

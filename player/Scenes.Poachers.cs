@@ -46,8 +46,8 @@ public static partial class Scenes
 		muzzle.transform.localPosition = new Vector3(-0.8f, 0.2f, -1f);
 		Build.Add<ShootingBehaviour>(gunner.gameObject,
 			"_projectilePrefab", _bulletPrefab, "_shootPosition", muzzle.transform, "_attackTimeDistance", 1.5f,
-			"_muzzleFlash", Flash(muzzle));
-		Laser(muzzle, PlayerMask());
+			"_muzzleFlash", Build.Object("Muzzle_Flash", muzzle).AddComponent<MeshRenderer>().gameObject);
+		Laser(muzzle);
 
 		Enemy poisoner = Poacher("Poison_Poacher", content, 100f, skin);
 		Build.Add<PoisonBehaviour>(poisoner.gameObject,
@@ -115,7 +115,7 @@ public static partial class Scenes
 		{
 			GameObject bullet = Build.Object("Bullet_Tracer");
 			bullet.AddComponent<LineRenderer>();
-			Build.Add<BulletTracer>(bullet, "_layerMask", (LayerMask)(PlayerMask() | (1 << LayerMask.NameToLayer("Ground"))), "_drawDuration", 0.3f);
+			Build.Add<BulletTracer>(bullet, "_layerMask", PlayerAndGround(), "_drawDuration", 0.3f);
 			return bullet;
 		});
 		if (_grenadePrefab == null) _grenadePrefab = Host.BuildPrefab("Grenade", () =>
@@ -129,13 +129,7 @@ public static partial class Scenes
 				"_loopStartEvent", "Projectile_FuseLoop_Start", "_loopStopEvent", "Projectile_FuseLoop_Stop");
 			return grenade;
 		});
-		if (_effectPrefab == null) _effectPrefab = Host.BuildPrefab("Ram Effect", () =>
-		{
-			GameObject effect = Build.Object("Ram_Effect");
-			effect.AddComponent<ParticleSystem>();
-			Build.Add<AutoDestroyParticleSystem>(effect, "_systems", new[] { effect.GetComponent<ParticleSystem>() }, "_animations", new Animation[0], "_playOnStart", true);
-			return effect;
-		});
+		if (_effectPrefab == null) _effectPrefab = Host.BuildPrefab("Ram Effect", () => Effect("Ram_Effect"));
 		if (_hornbillPrefab == null) _hornbillPrefab = Host.BuildPrefab("Hornbill", () => Hornbill(null, Vector3.zero, true));
 		if (_tipScreensPrefab == null) _tipScreensPrefab = Host.BuildPrefab("Tutorial Screens", () =>
 		{
@@ -171,28 +165,22 @@ public static partial class Scenes
 	static GameObject Cloud(string name, Enemy owner, float y)
 	{
 		GameObject cloud = Block(name, owner.gameObject, new Vector3(-3f, y, 0f), new Vector3(2f, 1.4f, 4f), true, "Projectile");
-		Build.Object("Spray", cloud).AddComponent<ParticleSystem>();
+		Particles("Spray", cloud);
 		Build.Add<PoisonCloud>(cloud, "_owner", owner.gameObject);
 		return cloud;
 	}
 
-	static GameObject Flash(GameObject parent)
-	{
-		GameObject flash = Build.Object("Muzzle_Flash", parent);
-		flash.AddComponent<MeshRenderer>();
-		return flash;
-	}
-
-	static LaserSight Laser(GameObject go, int mask)
+	static LaserSight Laser(GameObject go)
 	{
 		go.AddComponent<LineRenderer>();
 		go.transform.rotation = Quaternion.LookRotation(Vector3.left, Vector3.up);
-		return Build.Add<LaserSight>(go, "_layerMask", (LayerMask)(mask | (1 << LayerMask.NameToLayer("Ground"))));
+		return Build.Add<LaserSight>(go, "_layerMask", PlayerAndGround());
 	}
 
-	static int PlayerMask()
+	/// <summary>What shots and laser sights hit: the rhino and the ground.</summary>
+	static LayerMask PlayerAndGround()
 	{
-		return 1 << LayerMask.NameToLayer("Player");
+		return (1 << LayerMask.NameToLayer("Player")) | (1 << LayerMask.NameToLayer("Ground"));
 	}
 
 	/// <summary>The truck boss: three poachers in turn (a grenade thrower, a gunman with a laser sight, a dart gunman who
@@ -208,7 +196,7 @@ public static partial class Scenes
 		GameObject aim = Build.Object("Aim", truck);
 		aim.transform.localPosition = new Vector3(-3f, 3f, -1f);
 		aim.transform.rotation = Quaternion.Euler(15f, 270f, 0f);
-		LaserSight laser = Laser(aim, PlayerMask());
+		LaserSight laser = Laser(aim);
 		GameObject limiter = Build.Object("Camera_Limit", truck);
 		limiter.transform.localPosition = new Vector3(4f, 0f, 0f);
 		GameObject helicopter = Build.Object("Helicopter", truck);

@@ -2,6 +2,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 public class DebugScreenTests
 {
@@ -12,11 +13,6 @@ public class DebugScreenTests
 		Host.RunSeconds(0.5f);
 		Assert.Equal(scene, Application.loadedLevelName);
 		Assert.Equal(0, Host.exceptionCount);
-	}
-
-	static string Text(string name)
-	{
-		return GameObject.Find(name).GetComponent<SpriteText>().Text;
 	}
 
 	[Fact]

@@ -31,6 +31,22 @@ public static class GameRun
 		typeof(SaveSettings).GetField("_rhinoSave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 	}
 
+	/// <summary>Starts the player and opens a level from the dev launcher, past its loading screen.</summary>
+	public static void OpenLevel(int world, int level)
+	{
+		Start();
+		LevelSettings.Level settings = ScriptableObjectSingleton<LevelSettings>.instance.worlds[world].levels[level];
+		Commands.Execute("load MainMenu");
+		Commands.Execute("tap [" + world + "-" + level + "] " + settings.title + " - " + settings.scene);
+		Host.RunSeconds(5);
+		Commands.Execute("tap Tap To Start");
+		Host.RunSeconds(1);
+	}
+
+	public static string Text(string name) { return GameObject.Find(name).GetComponent<SpriteText>().Text; }
+
+	public static bool Shown(string name) { return GameObject.Find(name) != null; }
+
 	/// <summary>A clean engine on a new, empty save folder, without loading a scene.</summary>
 	public static string NewSave()
 	{

@@ -3,28 +3,12 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 public class LevelTests
 {
 	static GameController Game { get { return GameController.instance; } }
 	static Rhino Player { get { return GameController.instance.player; } }
-
-	/// <summary>Opens a level from the dev launcher, past its loading screen.</summary>
-	static void Open(int world, int level)
-	{
-		GameRun.Start();
-		LevelSettings.Level settings = ScriptableObjectSingleton<LevelSettings>.instance.worlds[world].levels[level];
-		Commands.Execute("load MainMenu");
-		Commands.Execute("tap [" + world + "-" + level + "] " + settings.title + " - " + settings.scene);
-		Host.RunSeconds(5);
-		Commands.Execute("tap Tap To Start");
-		Host.RunSeconds(1);
-	}
-
-	static string Text(string name)
-	{
-		return GameObject.Find(name).GetComponent<SpriteText>().Text;
-	}
 
 	static void Play()
 	{
@@ -49,7 +33,7 @@ public class LevelTests
 	[Fact]
 	public void LevelRunsFromTheStartScreenToTheNextLevelStreamedIn()
 	{
-		Open(1, 0);
+		OpenLevel(1, 0);
 		Assert.Equal(GameController.State.Start, Game.stateMachine.state);
 		Assert.Equal("First Steps", Text("Title"));
 		Assert.Equal("50", Text("Coin Total"));
@@ -74,7 +58,7 @@ public class LevelTests
 	[Fact]
 	public void KeysAndSwipesJumpSlideAndCharge()
 	{
-		Open(1, 0);
+		OpenLevel(1, 0);
 		Play();
 		Commands.Execute("key UpArrow");
 		Host.RunSeconds(0.1f);
@@ -91,7 +75,7 @@ public class LevelTests
 	[Fact]
 	public void CoinsAndCratesScoreAndAChargeBreaksTheObstacle()
 	{
-		Open(1, 0);
+		OpenLevel(1, 0);
 		Play();
 		Host.RunSeconds(15);
 		Assert.True(ScoreController.instance.coinsCollected > 0);
@@ -109,7 +93,7 @@ public class LevelTests
 	[Fact]
 	public void TheFlowerSequenceEndsLevel_4_2()
 	{
-		Open(4, 1);
+		OpenLevel(4, 1);
 		Play();
 		Commands.Execute("tap Skip Level");
 		Host.RunSeconds(3);
@@ -122,7 +106,7 @@ public class LevelTests
 	[Fact]
 	public void PauseResumeSoundQuickRetryAndBackToMenu()
 	{
-		Open(1, 0);
+		OpenLevel(1, 0);
 		Play();
 		Commands.Execute("tap Pause");
 		float x = Player.transform.position.x;
@@ -151,7 +135,7 @@ public class LevelTests
 	[Fact]
 	public void AnOpeningComicCarriesOnIntoTheRunWithItsPoachersCounted()
 	{
-		Open(3, 0);
+		OpenLevel(3, 0);
 		Assert.Equal(GameController.State.DisplayComic, Game.stateMachine.state);
 		for (int i = 0; i < 10 && Game.stateMachine.state == GameController.State.DisplayComic; i++)
 		{
@@ -166,7 +150,7 @@ public class LevelTests
 	[Fact]
 	public void TheCameraFollowsAndTheLevelIsTinted()
 	{
-		Open(1, 0);
+		OpenLevel(1, 0);
 		Play();
 		float camera = Game.gameCamera.transform.position.x;
 		Host.RunSeconds(3);

@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using Xunit;
+using static GameRun;
 
 public class MainMenuTests
 {
@@ -30,10 +31,6 @@ public class MainMenuTests
 			Host.RunSeconds(1);
 		}
 	}
-
-	static bool Shown(string name) { return GameObject.Find(name) != null; }
-
-	static string Text(string name) { return GameObject.Find(name).GetComponent<SpriteText>().Text; }
 
 	[Fact]
 	public void TheSoundButtonTurnsSoundOffForThisAndTheNextRunAndBackOn()

@@ -3,6 +3,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 public class PoacherTests
 {
@@ -16,9 +17,8 @@ public class PoacherTests
 	/// <summary>Opens a level from the dev launcher and presses Play.</summary>
 	static void Play(int world, int level)
 	{
-		GameRun.Start();
-		LevelSettings.Level settings = ScriptableObjectSingleton<LevelSettings>.instance.worlds[world].levels[level];
-		Run("load MainMenu", "tap [" + world + "-" + level + "] " + settings.title + " - " + settings.scene, "wait 5", "tap Tap To Start", "wait 1", "tap Play", "wait 1");
+		OpenLevel(world, level);
+		Run("tap Play", "wait 1");
 	}
 
 	static Enemy.State Poacher(string name)
@@ -32,7 +32,7 @@ public class PoacherTests
 		Play(1, 0);
 		Run("wait 12.4", "swipe right", "wait 1");
 		Assert.Equal(Enemy.State.Dead, Poacher("Melee_Poacher"));
-		Assert.Equal("1", GameObject.Find("Poachers").GetComponent<SpriteText>().Text);
+		Assert.Equal("1", Text("Poachers"));
 		Run("wait 1.8", "send Gun_Poacher OnWeaponFire");
 		Assert.Equal(2, Player.healthPoints);
 		Run("wait 5");
@@ -55,7 +55,7 @@ public class PoacherTests
 		Play(1, 0);
 		Run("wait 13.2", "swipe down", "wait 1");
 		Assert.Equal(Enemy.State.Dead, Poacher("Melee_Poacher"));
-		Assert.Equal("1", GameObject.Find("Poachers").GetComponent<SpriteText>().Text);
+		Assert.Equal("1", Text("Poachers"));
 		// Over the poison cloud, then into the snap trap.
 		Run("wait 6.1", "swipe up", "wait 11.7");
 		Assert.Equal(2, Player.healthPoints);

@@ -18,16 +18,4 @@ public class StartTests
 		Assert.Equal("newMainMenu", Application.loadedLevelName);
 		Assert.Equal(0, PlayerPrefs.GetInt("FIRST_TIME_PLAY", 1));
 	}
-
-	[Fact]
-	public void SoundLevelsFollowTheSavedSoundFlag()
-	{
-		string save = GameRun.Start();
-		SaveSettings.SaveMusicAndSoundSettings(false);
-		PlayerPrefs.Save();
-		GameRun.Restart(save);
-		Host.RunSeconds(1);
-		Assert.Equal(0f, SoundManager.instance.SoundLevel);
-		Assert.Equal(0f, SoundManager.instance.MusicLevel);
-	}
 }

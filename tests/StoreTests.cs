@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using Xunit;
+using static GameRun;
 
 /// <summary>Donations, restore, tweets, Game Center, analytics and the back button (jobs 23-28).</summary>
 public class StoreTests : IDisposable
@@ -21,10 +22,6 @@ public class StoreTests : IDisposable
 	}
 
 	readonly List<bool> _answers = new List<bool>();
-
-	static string Text(string name) { return GameObject.Find(name).GetComponent<SpriteText>().Text; }
-
-	static bool Shown(string name) { return GameObject.Find(name) != null; }
 
 	static void Tap(string name, float seconds = 1.5f)
 	{
