@@ -104,7 +104,7 @@ public static class Commands
 		Host.Step();
 	}
 
-	/// <summary>send NAME MESSAGE [ARG]: stands in for an animation event.</summary>
+	/// <summary>send NAME MESSAGE [ARG]: pokes an object with a message.</summary>
 	static void Send(string[] words)
 	{
 		GameObject target = GameObject.Find(words[1]);

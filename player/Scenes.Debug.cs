@@ -16,27 +16,29 @@ public static partial class Scenes
 		Build.Object("Debug Serialize").AddComponent<DebugSerialize>();
 	}
 
-	/// <summary>The older level select: a button per level opens its details, shown in the load level dialog.</summary>
+	/// <summary>The older level select: a button per level brings in the load level dialog (a panel of the scene's
+	/// panel manager) and shows that level's details in it.</summary>
 	static void BuildLevelSelectPrototype()
 	{
 		Required();
 		Build.Object("Level Select Camera").AddComponent<Camera>();
 		LevelSelectMenu menu = Build.Object("Level Select Menu").AddComponent<LevelSelectMenu>();
 		UIPanel buttons = Build.Panel("Level Buttons", null, true);
-		Build.Button("Tutorial", buttons.gameObject, menu, "TutorialSelect");
+		ChangePanel("Tutorial", buttons, "Level Dialog", menu, "TutorialSelect");
 		LevelSettings.World[] worlds = ScriptableObjectSingleton<LevelSettings>.instance.worlds;
 		for (int w = 1; w < worlds.Length && w <= 3; w++)
 		{
 			for (int l = 0; l < worlds[w].levels.Length && l < 4; l++)
 			{
-				Build.Button("World " + w + " Level " + (l + 1), buttons.gameObject, menu, "World" + w + "Level" + (l + 1) + "Dialog");
+				ChangePanel("World " + w + " Level " + (l + 1), buttons, "Level Dialog", menu, "World" + w + "Level" + (l + 1) + "Dialog");
 			}
 		}
 
-		UIPanel main = Build.Panel("Level Dialog Main", null, true);
-		UIPanel dialog = Build.Panel("Level Dialog", main.gameObject, true);
+		GameObject panels = Build.Object("Level Select Panels");
+		panels.AddComponent<UIPanelManager>();
+		UIPanel dialog = Build.Panel("Level Dialog", panels, false);
 		LoadLevelDialogBox box = Build.Add<LoadLevelDialogBox>(Build.Object("Load Level Dialog Box"),
-			"_mainPanel", main,
+			"_mainPanel", dialog,
 			"_dialogPanel", dialog,
 			"_title", Build.Text("Dialog Title", dialog.gameObject),
 			"_message", Build.Text("Dialog Message", dialog.gameObject),

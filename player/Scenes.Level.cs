@@ -3,7 +3,7 @@
 // Layout (what Scenes.Poachers.cs builds on):
 // - Root "Game" (EnforceUnique, not kept across loads): GameController, ScoreController, LevelTransition,
 //   PlayerControls, LightSettings; "Rhino" (tag and layer "Player", Rigidbody, pivot at its feet, box colliders
-//   2 wide, 2 high; child "Saddle" is hornbillSaddle); "Game Camera"; "Game UI"; "Story"; "Background".
+//   2 wide, 2 high; child "Saddle" is hornbillSaddle); "Game Camera"; "Game UI"; "Story".
 //   A second copy of the scene, streamed in additively by LevelTransition, loses this root to the first.
 // - Root "Level" (content root, passed to AddPoachersAndHazards): x runs from the level's start (0) to
 //   level.levelLength (300 in LevelSettings); the ground's top is at y 0 (box "Ground", layer "Ground",
@@ -12,6 +12,7 @@
 //   "Obstacle" at 195 (a trigger on the Obstacle layer: it breaks on contact and hurts the rhino unless it is invulnerable); "Poacher Camp" (the camp-smash trigger) at length - 20.
 //   Level_4_2 ends with a "Flower Trigger" there instead.
 // - Layers named here: Ground 8, Player 9, Enemy 10, Obstacle 11, Projectile 12, Spikes 13, Trigger 14.
+// - Root "Background": the level's own, in world space, new with each load of the level.
 // - The transition pieces: scene "Level Transition" holds "Level piece", 40 long, ground top at y 0.
 using UnityEngine;
 
@@ -40,7 +41,6 @@ public static partial class Scenes
 		preload.enabled = false;
 		BuildGameUI(game);
 		BuildStory(game);
-		BuildBackground(game, camera);
 		// Last, so the scripts that follow its state have started when its state machine first runs.
 		GameObject controller = Build.Object("Game Controller", game);
 		controller.AddComponent<ScoreController>();
@@ -49,6 +49,7 @@ public static partial class Scenes
 		Build.Add<LevelTransition>(controller, "_levelTransitionName", "Level Transition", "_assetPreloadCamera", preload);
 		Build.Add<GameController>(controller, "_player", rhino, "_camera", camera, "_assetPreloadCamera", preload);
 
+		BuildBackground();
 		GameObject content = Build.Object("Level");
 		float length = level.levelLength;
 		Block("Ground", content, new Vector3(length / 2f, -0.5f, 0f), new Vector3(length, 1f, 4f), false, "Ground");
@@ -146,7 +147,6 @@ public static partial class Scenes
 		GameObject go = Build.Object("Rhino", game);
 		go.tag = "Player";
 		go.layer = LayerMask.NameToLayer("Player");
-		go.transform.position = new Vector3(600f, 1f, -1f);
 		Rigidbody body = go.AddComponent<Rigidbody>();
 		body.freezeRotation = true;
 		GameObject model = Build.Object("Rhino Model", go);
@@ -157,6 +157,7 @@ public static partial class Scenes
 		AnimationTree tree = model.AddComponent<AnimationTree>();
 		tree._rootBone = Build.Object("Root Bone", model).transform;
 		AT_State reset = Build.Object("Movement", model).AddComponent<AT_State>();
+		StateEvents(model, go, "CampSmash", 4f, "OnCampSmashFinished", "FlowerSequence", 4f, "OnFlowerSequenceFinished");
 		BoxCollider body0 = Block("Rhino Body", go, new Vector3(0f, 1f, 0f), new Vector3(2f, 2f, 1f), false, "Player").GetComponent<BoxCollider>();
 		BoxCollider slide = Block("Rhino Slide", go, new Vector3(0f, 0.5f, 0f), new Vector3(2f, 1f, 1f), false, "Player").GetComponent<BoxCollider>();
 		body0.gameObject.tag = slide.gameObject.tag = "Player";
@@ -185,6 +186,8 @@ public static partial class Scenes
 			"_runningParticles", new[] { Particles("Dust", go) }, "_slidingParticles", new[] { Particles("Slide Dust", go) },
 			"_ramHitEffect", hit, "_rhinoMeshRenderer", renderer, "_dazedStars", stars,
 			"_chargeSparkSprite", sparks, "_chargeSparkParticles", Particles("Spark Particles", go));
+		// Placed last, so its children are built at the rhino.
+		go.transform.position = new Vector3(600f, 1f, -1f);
 		return rhino;
 	}
 
@@ -319,9 +322,12 @@ public static partial class Scenes
 			"rightCenterObject", Build.Object(go.name + " Right", go).AddComponent<EZScreenPlacement>());
 	}
 
-	static void BuildBackground(GameObject game, GameCamera camera)
+	/// <summary>The level's background, a root of its own that each load of the level brings (LevelBackground keeps
+	/// its tiles in world space, so no root that LevelTransition moves holds it); its tiles follow the main camera
+	/// from where the rhino starts.</summary>
+	static void BuildBackground()
 	{
-		GameObject background = Build.Object("Background", game);
+		GameObject background = Build.Object("Background");
 		GameObject tiles = Build.Object("Background Tiles", background);
 		for (int i = 0; i < 3; i++)
 		{
@@ -329,7 +335,6 @@ public static partial class Scenes
 			tile.transform.position = new Vector3(560f + i * 60f, 10f, 30f);
 			tile.AddComponent<MeshRenderer>();
 		}
-		Build.Add<LevelBackground>(background, "_camera", camera.cameraComponent.transform, "_tileWidth", 60f,
-			"_tiles", new GameObject[0], "_tileGroup", tiles);
+		Build.Add<LevelBackground>(background, "_tileWidth", 60f, "_tiles", new GameObject[0], "_tileGroup", tiles);
 	}
 }

@@ -1,6 +1,6 @@
 // A level's poachers, hazards, bosses, hornbill and tutorial tips, laid out along the level's content
-// (x from the level's start; the ground's top at y 0). Their names have no spaces, so the `send` command can
-// deliver their animation events, e.g. `send Gun_Poacher OnWeaponFire`, `send Truck OnThrow hand`.
+// (x from the level's start; the ground's top at y 0). The animation events their scripts listen for sit on
+// the states of their animation trees (StateEvents). Their names have no spaces, so the `send` command can poke them.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -40,6 +40,7 @@ public static partial class Scenes
 		Build.Add<MeleeBehaviour>(melee.gameObject,
 			"_attackTrigger", Tracker("Attack_Range", melee.gameObject, new Vector3(-1f, 0f, 0f), new Vector3(4f, 3f, 4f)),
 			"_attackTimeDistance", 0.5f);
+		StateEvents(melee.gameObject, null, "Attacking", 0.12f, "OnMeleeAttack");
 
 		Enemy gunner = Poacher("Gun_Poacher", content, 70f, skin);
 		GameObject muzzle = Build.Object("Muzzle", gunner.gameObject);
@@ -47,6 +48,7 @@ public static partial class Scenes
 		Build.Add<ShootingBehaviour>(gunner.gameObject,
 			"_projectilePrefab", _bulletPrefab, "_shootPosition", muzzle.transform, "_attackTimeDistance", 1.5f,
 			"_muzzleFlash", Build.Object("Muzzle_Flash", muzzle).AddComponent<MeshRenderer>().gameObject);
+		StateEvents(gunner.gameObject, null, "Attacking", 0.24f, "OnWeaponFire");
 		Laser(muzzle);
 
 		Enemy poisoner = Poacher("Poison_Poacher", content, 100f, skin);
@@ -56,12 +58,14 @@ public static partial class Scenes
 		Enemy runner = Poacher("Running_Poacher", content, 130f, skin);
 		runner.gameObject.AddComponent<FollowGround>();
 		Build.Add<RunningBehaviour>(runner.gameObject, "_runSpeed", 4f, "_animationTree", runner.animationTree);
+		StateEvents(runner.gameObject, null, "Active", 0.15f, "OnTurnAndRun");
 
 		Enemy thrower = Poacher("Grenade_Poacher", content, 160f, skin);
 		GameObject hand = Build.Object("Hand", thrower.gameObject);
 		hand.transform.localPosition = new Vector3(-0.8f, 1f, -1f);
 		Build.Add<ShootingBehaviour>(thrower.gameObject, "_projectilePrefab", _grenadePrefab, "_shootPosition", hand.transform,
 			"_hideOnFire", true, "_attackTimeDistance", 2f);
+		StateEvents(thrower.gameObject, null, "Attacking", 0.24f, "OnWeaponFire");
 
 		GameObject trap = Block("Snap_Trap", content, new Vector3(185f, 0.25f, 0f), new Vector3(1f, 0.5f, 4f), true, "Obstacle");
 		Build.Add<SnapTrap>(trap, "_animation", Anim(trap, "Snap"));
@@ -99,6 +103,7 @@ public static partial class Scenes
 		TipTrigger("Tip_Charge", content, 100f, PlayerControls.Action.Charge, "Charge Tip");
 		Enemy poacher = Poacher("Tutorial_Poacher", content, 110f, "Skin_Poacher");
 		Build.Add<MeleeBehaviour>(poacher.gameObject, "_attackTrigger", Tracker("Attack_Range", poacher.gameObject, new Vector3(-1f, 0f, 0f), new Vector3(4f, 3f, 4f)));
+		StateEvents(poacher.gameObject, null, "Attacking", 0.12f, "OnMeleeAttack");
 		Build.Add<TutorialTrigger>(Block("Unlock_Controls", content, new Vector3(130f, 2f, 0f), new Vector3(1f, 10f, 10f), true, "Ignore Raycast"),
 			"_eventType", TutorialTrigger.TutorialEvent.UnlockControls);
 	}
@@ -220,6 +225,7 @@ public static partial class Scenes
 			"_aimTransform", aim.transform, "_laserSight", laser, "_hornbillPrefab", _hornbillPrefab,
 			"_animationsToPlayOnActivate", new[] { Anim(helicopter, "Fly") },
 			"_ramEffectRoot", truck.transform, "_ramEffectPrefab", _effectPrefab, "_timeToVulnerable", 8f);
+		StateEvents(poacher, truck, "Attacking", 0.15f, "OnThrow", "Walking", 2f, "OnNextPoacherArrived");
 		return truck.GetComponent<TruckBoss>();
 	}
 
@@ -235,7 +241,8 @@ public static partial class Scenes
 		GameObject female = Build.Object("Female_Rhino", jeep);
 		Anim(female, "IdleTruckLoop", "RamEnding");
 		GameObject cues = Build.Object("Sound_Cues", jeep);
-		Anim(cues, "Jeep smash");
+		Anim(cues, "Jeep smash").GetClip("Jeep smash").AddEvent(new AnimationEvent { time = 0.2f, functionName = "FireSoundEvent", stringParameter = "CratePile_Hit" });
+		cues.AddComponent<SoundOnAnimationEvent>();
 		Build.Add<TextureSwapper>(jeep, "_targetRenderer", female.AddComponent<MeshRenderer>(), "_swapTargets", new List<TextureSwapper.SwapTarget>());
 		return Build.Add<JeepBoss>(jeep, "_cage", cage, "_femaleRhino", female, "_jeep", body,
 			"_wheels", new[] { Build.Object("Wheel", body), Build.Object("Wheel", body) },
@@ -278,6 +285,30 @@ public static partial class Scenes
 	static ParticleSystem Particles(string name, GameObject parent)
 	{
 		return Build.Object(name, parent).AddComponent<ParticleSystem>();
+	}
+
+	/// <summary>The animation events on an animated object's tree states, held by the game's AnimationEventController
+	/// (target null: the animated object): (state, time, function) triples. Its Animation holds a clip per state,
+	/// long enough for the event. Times are written as that controller reads them: seconds, then hundredths as
+	/// frames (0.15 is 0 s and 15 frames, half a second).</summary>
+	static void StateEvents(GameObject animated, GameObject target, params object[] events)
+	{
+		Animation animation = animated.AddComponent<Animation>();
+		animation.playAutomatically = false;
+		var groups = new List<AnimationEventController.AnimationEventGroup>();
+		for (int i = 0; i + 2 < events.Length; i += 3)
+		{
+			string state = (string)events[i];
+			float time = (float)events[i + 1];
+			animation.AddClip(new AnimationClip(state, Mathf.Floor(time) + 1f), state);
+			var added = new AnimationEventController.AddedAnimationEvent
+			{
+				eventType = AnimationEventController.AddedAnimationEvent.AddedEventType.FunctionCall,
+				eventTime = time, functionName = (string)events[i + 2], stringParameter = "", targetObject = target,
+			};
+			groups.Add(new AnimationEventController.AnimationEventGroup { clipName = state, events = new[] { added } });
+		}
+		Build.Add<AnimationEventController>(animated, "subject", animation, "_eventGroups", groups);
 	}
 
 	/// <summary>An Animation holding one-second placeholder clips of these names.</summary>

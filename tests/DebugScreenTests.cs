@@ -56,6 +56,11 @@ public class DebugScreenTests
 	public void TheOldLevelSelectShowsALevelsDetailsAndLoadsIt()
 	{
 		Open("LevelSelect");
+		Assert.False(Shown("Level Dialog"));
+		Commands.Execute("tap World 1 Level 1");
+		Commands.Execute("tap Close");
+		Host.RunSeconds(1);
+		Assert.False(Shown("Level Dialog"));
 		Commands.Execute("tap World 1 Level 2");
 		Host.RunSeconds(2);
 		Assert.Equal("Crates destroyed: 16", Text("Level Details"));
@@ -82,9 +87,10 @@ public class DebugScreenTests
 	{
 		Open("ComicScroll");
 		Assert.Equal("o....", Text("Progress Indicator"));
-		GameObject.Find("Comic Scroll List").GetComponent<UIScrollList>().SimulateDrag(new Vector2(-Screen.width, 0f));
+		Commands.Execute("swipe left");
+		Commands.Execute("swipe left");
 		Host.RunSeconds(0.5f);
-		Assert.Equal(".o...", Text("Progress Indicator"));
+		Assert.Equal("..o..", Text("Progress Indicator"));
 	}
 
 	[Fact]

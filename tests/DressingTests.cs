@@ -11,7 +11,7 @@ public class DressingTests
 
 	static void Listen(float seconds)
 	{
-		for (float t = 0f; t < seconds; t += Time.deltaTime)
+		for (int frame = 0; frame < seconds * 30f; frame++)
 		{
 			Host.Step();
 			_heard.UnionWith(Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name));
@@ -39,15 +39,20 @@ public class DressingTests
 		Assert.Equal(new Vector2(1024f, ui.orthographicSize * 2f), new Vector2(dimmer.width, dimmer.height));
 		Assert.Equal(new Vector2(1024f, 768f), new Vector2(art.width, art.height));
 
-		Commands.Execute("tap Play");
-		Commands.Execute("wait 1");
+		GameRun.Play();
 		Commands.Execute("key UpArrow");
 		Host.RunSeconds(0.5f);
 		Transform shadow = GameObject.Find("Blob Shadow").transform;
 		Assert.Equal(GameController.instance.player.transform.position.x, shadow.position.x, 3);
 		Assert.True(shadow.GetComponent<Projector>().orthographicSize < 1f);
 		_heard.Clear();
-		Listen(25);
+		// The poachers on the way are charged, slid into and jumped, as the level test plays them.
+		foreach (string step in new[] { "13.4 swipe right", "15.9 swipe down", "18.5 swipe up", "26" })
+		{
+			string[] parts = step.Split(' ');
+			Listen(float.Parse(parts[0], System.Globalization.CultureInfo.InvariantCulture) - GameRun.sincePlay);
+			if (parts.Length > 1) Commands.Execute(parts[1] + " " + parts[2]);
+		}
 		Assert.Contains("Ambient_Monkey", _heard);
 		Assert.Contains("Ambient_Elephant", _heard);
 		Assert.False(GameObject.Find("Elephant").GetComponent<AmbientDecorationSound>().enabled);

@@ -1,5 +1,6 @@
 // Test helper: a fresh engine and save for each test, started through the player's own code.
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -41,6 +42,39 @@ public static class GameRun
 		Host.RunSeconds(5);
 		Commands.Execute("tap Tap To Start");
 		Host.RunSeconds(1);
+	}
+
+	static float _playTime;
+
+	public static float sincePlay { get { return Time.realtimeSinceStartup - _playTime; } }
+
+	/// <summary>Taps Play on the level's start screen and runs a second.</summary>
+	public static void Play()
+	{
+		_playTime = Time.realtimeSinceStartup;
+		Commands.Execute("tap Play");
+		Host.RunSeconds(1);
+	}
+
+	/// <summary>Types each "T command" T seconds after Play was tapped, as a player times it ("T" alone runs to T).</summary>
+	public static void At(params string[] steps)
+	{
+		foreach (string step in steps)
+		{
+			string[] parts = step.Split(new[] { ' ' }, 2);
+			Host.RunSeconds(float.Parse(parts[0], CultureInfo.InvariantCulture) - sincePlay);
+			if (parts.Length > 1) Commands.Execute(parts[1]);
+		}
+	}
+
+	/// <summary>Charges the given number of times, one charge every 1.8 seconds.</summary>
+	public static void Charges(int count)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			Commands.Execute("swipe right");
+			Host.RunSeconds(1.6f);
+		}
 	}
 
 	public static string Text(string name) { return GameObject.Find(name).GetComponent<SpriteText>().Text; }

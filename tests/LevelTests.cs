@@ -10,22 +10,18 @@ public class LevelTests
 	static GameController Game { get { return GameController.instance; } }
 	static Rhino Player { get { return GameController.instance.player; } }
 
-	static void Play()
-	{
-		Commands.Execute("tap Play");
-		Host.RunSeconds(1);
-		Assert.Equal(GameController.State.Running, Game.stateMachine.state);
-	}
 
-	/// <summary>Skips to the level's end; the camp is smashed and its animation event ends the level.</summary>
-	static void SmashCamp()
+	/// <summary>Skips to the level's end: the rhino plays its end sequence, the camera on it, until the
+	/// sequence's animation event ends the level.</summary>
+	static void EndSequence(Rhino.State sequence)
 	{
 		Commands.Execute("tap Skip Level");
-		Host.RunSeconds(3);
-		Assert.Equal(Rhino.State.SmashCamp, Player.stateMachine.state);
-		Commands.Execute("send Rhino OnCampSmashFinished");
-		Host.RunSeconds(0.5f);
+		Host.RunSeconds(4);
+		Assert.Equal(sequence, Player.stateMachine.state);
+		Assert.True(Mathf.Abs(Game.gameCamera.transform.position.x - Player.transform.position.x) < 3f);
+		Host.RunSeconds(1.5f);
 		Assert.Equal(GameController.State.Finish, Game.stateMachine.state);
+		Assert.True(Mathf.Abs(Game.gameCamera.transform.position.x - Player.transform.position.x) < 3f);
 	}
 
 	static float LevelX { get { return LevelTransition.instance.levelObject.transform.position.x; } }
@@ -38,7 +34,13 @@ public class LevelTests
 		Assert.Equal("First Steps", Text("Title"));
 		Assert.Equal("50", Text("Coin Total"));
 		Play();
-		SmashCamp();
+		// Swipes alone: a charge into the first poacher, a slide under the shot into the gunman, a jump over the
+		// poison, charges into the runner and the grenade thrower, jumps over the trap and obstacle, the spikes and
+		// the pit; the camp smash's animation event ends the level.
+		At("13.4 swipe right", "15.9 swipe down", "18.5 swipe up", "21.2 swipe right", "22.9 swipe right", "26.9 swipe up",
+			"28.95 swipe up", "32.5 swipe up", "43");
+		Assert.Equal(GameController.State.Finish, Game.stateMachine.state);
+		Assert.Equal(3, Player.healthPoints);
 		Commands.Execute("touch");
 		Host.RunSeconds(1);
 		Assert.Equal("COOL.....", Text("Rating Text"));
@@ -49,6 +51,9 @@ public class LevelTests
 		Assert.Equal(GameController.State.Start, Game.stateMachine.state);
 		Assert.Equal("Dusty Trail", Text("Title"));
 		Assert.Equal("50", Text("Coin Total"));
+		// The streamed level brings its own background, in view where the rhino starts it.
+		Assert.Contains(Object.FindObjectsOfType(typeof(MeshRenderer)).Cast<MeshRenderer>(),
+			r => r.name.StartsWith("Background Tile") && Mathf.Abs(r.transform.position.x - Game.gameCamera.transform.position.x) < 30f);
 		SaveSettings.LevelSaveInfo saved = SaveSettings.rhinoSave.saveInfo.First(i => i != null && i.levelName == "Level_1_1");
 		Assert.True(saved.completed);
 		Assert.Equal(1, saved.starRating);
@@ -95,12 +100,9 @@ public class LevelTests
 	{
 		OpenLevel(4, 1);
 		Play();
-		Commands.Execute("tap Skip Level");
-		Host.RunSeconds(3);
-		Assert.Equal(Rhino.State.FlowerSequence, Player.stateMachine.state);
-		Commands.Execute("send Rhino OnFlowerSequenceFinished");
-		Host.RunSeconds(0.5f);
-		Assert.Equal(GameController.State.Finish, Game.stateMachine.state);
+		EndSequence(Rhino.State.FlowerSequence);
+		// Each world has its own light.
+		Assert.NotEqual(ScriptableObjectSingleton<LevelSettings>.instance.worlds[1].levels[0].levelTintColor, LightSettings.instance.globalTintColor);
 	}
 
 	[Fact]
@@ -123,7 +125,7 @@ public class LevelTests
 		Assert.Equal(GameController.State.Running, Game.stateMachine.state);
 		Assert.Equal(1f, Time.timeScale);
 		// The results screen after a quick retry tallies the level's poachers.
-		SmashCamp();
+		EndSequence(Rhino.State.SmashCamp);
 		Commands.Execute("touch");
 		Host.RunSeconds(1);
 		Assert.Equal(0, Host.exceptionCount);
@@ -156,6 +158,11 @@ public class LevelTests
 		Host.RunSeconds(3);
 		Assert.True(Game.gameCamera.transform.position.x > camera + 10f);
 		Assert.True(Mathf.Abs(Game.gameCamera.transform.position.x - Player.transform.position.x) < 5f);
-		Assert.Equal(SessionController.instance.currentLevel.levelTintColor, LightSettings.instance.globalTintColor);
+		// The light blends from the last world's tint at the level's start to this world's at its end.
+		Assert.Equal(SessionController.instance.previousLevel.levelTintColor, LightSettings.instance.globalTintColor);
+		Commands.Execute("tap Skip Level");
+		Host.RunSeconds(1);
+		Color tint = SessionController.instance.currentLevel.levelTintColor;
+		Assert.True(Mathf.Abs(LightSettings.instance.globalTintColor.b - tint.b) < 0.02f);
 	}
 }

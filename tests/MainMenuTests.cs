@@ -119,6 +119,12 @@ public class MainMenuTests
 		Tap("Starting comic Back Button", "Credits Button");
 		Assert.StartsWith("CREDITS", Text("Credits Text"));
 		Assert.False(Shown("Credits Menu Button"));
+		// A drag pauses them.
+		UIScrollList list = GameObject.Find("Credits List").GetComponent<UIScrollList>();
+		float position = list.ScrollPosition;
+		Commands.Execute("swipe up");
+		Host.RunSeconds(2);
+		Assert.True(list.ScrollPosition - position < 0.01f);
 		Host.RunSeconds(10);
 		Tap("Credits Menu Button");
 		Assert.True(Shown("Main"));

@@ -1,5 +1,5 @@
-// Poachers and hazards, the bosses, the hornbill and the tutorial, run from the player; animation events
-// come from the `send` command as a person would type them.
+// Poachers and hazards, the bosses, the hornbill and the tutorial, run from the player with a user's input
+// alone; the animation events come by themselves from the states that carry them.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -18,7 +18,7 @@ public class PoacherTests
 	static void Play(int world, int level)
 	{
 		OpenLevel(world, level);
-		Run("tap Play", "wait 1");
+		GameRun.Play();
 	}
 
 	static Enemy.State Poacher(string name)
@@ -33,12 +33,12 @@ public class PoacherTests
 		Run("wait 12.4", "swipe right", "wait 1");
 		Assert.Equal(Enemy.State.Dead, Poacher("Melee_Poacher"));
 		Assert.Equal("1", Text("Poachers"));
-		Run("wait 1.8", "send Gun_Poacher OnWeaponFire");
+		Run("wait 1.8");
 		Assert.Equal(2, Player.healthPoints);
 		Run("wait 5");
 		Assert.Equal(1, Player.healthPoints);
 		Assert.Equal(Enemy.State.Victory, Poacher("Poison_Poacher"));
-		Run("wait 6.5", "send Grenade_Poacher OnWeaponFire", "wait 3");
+		Run("wait 9.5");
 		Assert.Equal(0, Player.healthPoints);
 		Assert.Equal(Rhino.State.Dead, Player.stateMachine.state);
 		Assert.Equal(GameController.State.GameOver, GameController.instance.stateMachine.state);
@@ -53,23 +53,23 @@ public class PoacherTests
 	public void TheTrapAndSpikesTakeHealthTheRhinoRecoversFromAndThePitKillsItAtItsLast()
 	{
 		Play(1, 0);
-		Run("wait 13.2", "swipe down", "wait 1");
+		At("14.2 swipe down", "15.5");
 		Assert.Equal(Enemy.State.Dead, Poacher("Melee_Poacher"));
 		Assert.Equal("1", Text("Poachers"));
-		// Over the poison cloud, then into the snap trap.
-		Run("wait 6.1", "swipe up", "wait 11.7");
+		// Under the gunman's shot, over the poison cloud, then into the snap trap.
+		At("17.8 swipe down", "21.5 swipe up", "33.4");
 		Assert.Equal(2, Player.healthPoints);
 		Assert.True(Player.invunerable);
 		Assert.Equal(Rhino.State.Running, Player.stateMachine.state);
 		// Over the obstacle, then onto the spikes.
-		Run("wait 0.2", "swipe up", "wait 3");
+		At("33.6 swipe up", "36.8");
 		Assert.Equal(1, Player.healthPoints);
 		Assert.Equal(Rhino.State.SpikeDeath, Player.stateMachine.state);
-		Run("wait 1");
+		At("37.8");
 		Assert.Equal(Rhino.State.Recovering, Player.stateMachine.state);
-		Run("wait 1");
+		At("38.8");
 		Assert.Equal(Rhino.State.Running, Player.stateMachine.state);
-		Run("wait 5");
+		At("43.8");
 		Assert.Equal(0, Player.healthPoints);
 		Assert.Equal(Rhino.State.Dead, Player.stateMachine.state);
 		Assert.Contains(Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>(), a => a.isPlaying && a.clip != null && a.clip.name == "Music_Level_Lose");
@@ -82,19 +82,22 @@ public class PoacherTests
 	public void TheTruckThrowsAndIsRammedUntilItExplodesAndTheLevelEnds()
 	{
 		Play(1, 2);
-		Run("wait 13");
+		At("14");
 		TruckBoss truck = Object.FindObjectOfType(typeof(TruckBoss)) as TruckBoss;
 		Assert.Equal(TruckBoss.State.Active, truck.stateMachine.state);
 		Assert.Null(Object.FindObjectOfType(typeof(JeepBoss)));
-		Run("send Truck OnThrow hand");
+		// The thrower's throw comes from its attack's animation event; the rhino jumps the grenade.
+		At("15.5");
 		Rigidbody grenade = ((Projectile)Object.FindObjectOfType(typeof(Projectile))).rigidbody;
 		Assert.True(grenade.velocity.y > 0f);
-		Run("wait 5");
+		At("16.3 swipe up", "22");
+		// Each ram brings the next poacher, who arrives by his walk's animation event.
 		for (int round = 0; round < 3; round++)
 		{
-			for (int i = 0; i < 6; i++) Run("swipe right", "wait 1.6");
+			Charges(6);
+			Run("wait 1");
 			Assert.Equal(2 - round, truck.hitPoints);
-			Run("wait 2", "send Truck OnNextPoacherArrived hand", "wait 7");
+			Run("wait 8");
 		}
 		Assert.Equal(TruckBoss.State.Dead, truck.stateMachine.state);
 		Assert.NotEqual(GameController.State.Running, GameController.instance.stateMachine.state);
@@ -105,16 +108,16 @@ public class PoacherTests
 	public void BeatingTheFinalBossRamsTheJeepAndBringsInTheGameFinishedScreen()
 	{
 		Play(4, 2);
-		Run("wait 18");
-		for (int round = 0; round < 3; round++)
-		{
-			for (int i = 0; i < 6; i++) Run("swipe right", "wait 1.6");
-			Run("wait 2", "send Truck OnNextPoacherArrived hand", "wait 7");
-		}
-		Run("wait 1");
-		for (int i = 0; i < 6; i++) Run("swipe right", "wait 1.6");
+		// Over the grenade, four charges to the first ram, over the obstacle, then charges while the truck drops back.
+		At("16.3 swipe up", "19");
+		Charges(4);
+		At("27.6 swipe up", "33.5");
+		Charges(5);
+		At("49.5");
+		Charges(6);
 		Assert.Equal(JeepBoss.State.Smashed, ((JeepBoss)Object.FindObjectOfType(typeof(JeepBoss))).stateMachine.state);
-		Run("send Rhino OnCampSmashFinished", "wait 3");
+		// The smash's animation event ends the level; a touch skips the tally to the game-finished screen.
+		Run("wait 4", "touch", "wait 3");
 		Assert.NotNull(GameObject.Find("Game_Finished_Panel"));
 		Run("tap Finished_WWF", "wait 6");
 		Assert.Equal("newMainMenu", Application.loadedLevelName);
@@ -125,11 +128,12 @@ public class PoacherTests
 	public void TheHornbillIsRiddenUntilTheRhinoIsHurt()
 	{
 		Play(1, 1);
-		Run("wait 14");
+		At("13");
 		Hornbill hornbill = (Hornbill)Object.FindObjectOfType(typeof(Hornbill));
 		Assert.Equal(Hornbill.State.Riding, hornbill.stateMachine.state);
 		Assert.Same(hornbill, Player.currentHornbill);
-		Run("wait 3.5", "send Gun_Poacher OnWeaponFire");
+		// The first poacher's strike lands on the rider's hornbill.
+		At("15.5");
 		Assert.Null(Player.currentHornbill);
 		Assert.Equal(Hornbill.State.Exiting, hornbill.stateMachine.state);
 		Assert.Equal(3, Player.healthPoints);

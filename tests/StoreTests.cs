@@ -18,7 +18,6 @@ public class StoreTests : IDisposable
 		GoogleIAB.owned.Clear();
 		SamsungiapActivityStandIn.testPurchasesSucceed = false;
 		TwitterAndroid.testLoginSucceeds = false;
-		AndroidDialogStandIn.nextAnswer = "option2";
 	}
 
 	readonly List<bool> _answers = new List<bool>();
@@ -196,11 +195,13 @@ public class StoreTests : IDisposable
 		GameRun.Start();
 		Host.RunSeconds(3);
 		Commands.Execute("key Escape");
-		Host.RunFrames(2);
+		Host.RunSeconds(1);
 		Assert.False(Host.quitRequested);
-		AndroidDialogStandIn.nextAnswer = "option1";
+		Commands.Execute("tap Cancel");
+		Assert.False(Host.quitRequested);
 		Commands.Execute("key Escape");
-		Host.RunFrames(2);
+		Host.RunSeconds(1);
+		Commands.Execute("tap Quit");
 		Assert.True(Host.quitRequested);
 	}
 }

@@ -1,5 +1,9 @@
 // Stand-in for the AnimationTree plugin (AnimationTree, AT_State, AT_Animation): state only.
 // SendRequest("ToX") moves the tree to state "X", ControlVariables keep their values, SetState resets.
+// A state lasts as long as the clip of its name on the tree's Animation (a placeholder with a length; a state
+// without one lasts on): asking for the state that is playing carries it on, asking again once it has played
+// out starts it again. The animation events of the state's clip, held by the game's AnimationEventController
+// on the tree's object, are fired once the state has played for their time.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -11,6 +15,7 @@ public class AnimationTree : MonoBehaviour
 	public AT_State currentState;
 	public string lastRequest = string.Empty;
 	[SerializeField] private AT_ControlVariables _controlVariables = new AT_ControlVariables();
+	private float _stateTime;
 
 	public AT_ControlVariables ControlVariables { get { return _controlVariables; } }
 
@@ -23,7 +28,12 @@ public class AnimationTree : MonoBehaviour
 	public void SendRequest(string request)
 	{
 		lastRequest = request;
-		currentStateName = request.StartsWith("To") ? request.Substring(2) : request;
+		string stateName = request.StartsWith("To") ? request.Substring(2) : request;
+		AnimationClip clip = animation != null ? animation.GetClip(stateName) : null;
+		if (stateName == currentStateName && (clip == null || _stateTime < clip.length))
+			return;
+		currentStateName = stateName;
+		_stateTime = 0f;
 		currentState = null;
 		foreach (AT_State state in GetComponentsInChildren<AT_State>())
 		{
@@ -36,6 +46,22 @@ public class AnimationTree : MonoBehaviour
 	{
 		currentState = state;
 		currentStateName = state != null ? state.name : string.Empty;
+		_stateTime = 0f;
+	}
+
+	private void Update()
+	{
+		float from = _stateTime;
+		_stateTime += Time.deltaTime;
+		AnimationEventController controller = GetComponent<AnimationEventController>();
+		AnimationEventController.AddedAnimationEvent[] events = controller != null ? controller.GetEventsForClip(currentStateName) : null;
+		if (events == null)
+			return;
+		foreach (AnimationEventController.AddedAnimationEvent added in events)
+		{
+			if (added.eventTime >= from && added.eventTime < _stateTime)
+				added.FireEvent();
+		}
 	}
 
 	public void ForceUpdateAnimation()

@@ -1,6 +1,8 @@
 // Stand-in for EZ GUI's UIScrollList and UIListItemContainer: a horizontal list whose items sit one
 // item width (plus itemSpacing) apart under a mover object; scrolling moves the mover. ScrollPosition
-// runs 0..1 from the first item centred to the last. SimulateDrag is the player's drag.
+// runs 0..1 from the first item centred to the last. A list that allows touch scrolling is dragged by the
+// touches (the player's swipes): the pointer held and moved drags it; on release a list that moved snaps to
+// the nearest item, or, when the drag has not reached another item, to the next one in its direction (a flick).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -20,6 +22,9 @@ public class UIScrollList : MonoBehaviour
 	private EZInputDelegate _inputDelegate;
 	private int _dragUpdates;
 	private Vector3 _lastDelta;
+	private Vector2 _touchPosition;
+	private int _dragStartIndex;
+	private float _dragStartPos;
 	private float _scrollFrom, _scrollTo, _scrollStart, _scrollTime = -1f;
 
 	public bool IsDragging { get; private set; }
@@ -95,11 +100,15 @@ public class UIScrollList : MonoBehaviour
 		SetScroll(0f);
 	}
 
-	// The player's drag: the pointer is held and moved by delta (screen units) now, and released
-	// after the next frame; then the list snaps to the nearest item.
-	public void SimulateDrag(Vector2 delta)
+	// The pointer is held and moved by delta (screen units) now, and released after the next frame
+	// unless it moves again.
+	private void Drag(Vector2 delta)
 	{
-		Init();
+		if (!IsDragging)
+		{
+			_dragStartIndex = _snappedIndex;
+			_dragStartPos = _scrollPos;
+		}
 		IsDragging = true;
 		_dragUpdates = 1;
 		_lastDelta = delta;
@@ -117,12 +126,25 @@ public class UIScrollList : MonoBehaviour
 	private void Update()
 	{
 		Init();
+		foreach (Touch touch in Input.touches)
+		{
+			if (touchScroll && touch.phase == TouchPhase.Moved)
+				Drag(touch.position - _touchPosition);
+			_touchPosition = touch.position;
+		}
 		if (IsDragging && _dragUpdates-- <= 0)
 		{
 			IsDragging = false;
-			_snappedIndex = NearestIndex();
+			bool moved = _scrollPos != _dragStartPos;
+			if (moved)
+			{
+				_snappedIndex = NearestIndex();
+				if (_snappedIndex == _dragStartIndex)
+					_snappedIndex = Mathf.Clamp(_snappedIndex + (_scrollPos > _dragStartPos ? 1 : -1), 0, _items.Count - 1);
+			}
 			CallInputDelegate(false);
-			ScrollToItem(_snappedIndex, 0.25f);
+			if (moved)
+				ScrollToItem(_snappedIndex, 0.25f);
 		}
 		if (_scrollTime > 0f)
 		{

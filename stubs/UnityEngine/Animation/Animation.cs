@@ -1,6 +1,7 @@
 // Stand-in for Unity's Animation, AnimationState, AnimationClip and AnimationEvent: which clips play, their time and wrap mode.
 // A clip is a placeholder with a length; time advances each frame (EngineFrame) and a non-looping clip stops at its length.
-// Nothing is sampled onto the transforms; events are delivered by the player's `send` command.
+// Nothing is sampled onto the transforms. A clip's events (AddEvent) are sent, as Unity does, to the scripts of
+// the animated object once the playing clip reaches their time.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,6 +13,9 @@ namespace UnityEngine
 
 	public class AnimationEvent
 	{
+		public float time;
+		public string functionName;
+		public string stringParameter;
 	}
 
 	public class AnimationClip : Object
@@ -19,6 +23,7 @@ namespace UnityEngine
 		[SerializeField] float m_Length = 1f;
 		[SerializeField] float m_FrameRate = 30f;
 		[SerializeField] WrapMode m_WrapMode;
+		internal List<AnimationEvent> m_Events = new List<AnimationEvent>();
 
 		public AnimationClip() { }
 		public AnimationClip(string name, float length) { this.name = name; m_Length = length; }
@@ -26,6 +31,7 @@ namespace UnityEngine
 		public float length { get { return m_Length; } set { m_Length = value; } }
 		public float frameRate { get { return m_FrameRate; } set { m_FrameRate = value; } }
 		public WrapMode wrapMode { get { return m_WrapMode; } set { m_WrapMode = value; } }
+		public void AddEvent(AnimationEvent evt) { m_Events.Add(evt); }
 	}
 
 	public class AnimationState
@@ -161,7 +167,11 @@ namespace UnityEngine
 			foreach (AnimationState s in States)
 			{
 				if (!s.enabled) continue;
+				float from = s.time;
 				s.time += deltaTime * s.speed;
+				if (s.clip != null)
+					foreach (AnimationEvent e in s.clip.m_Events.ToArray())
+						if (e.time >= from && e.time < s.time) gameObject.SendMessage(e.functionName, e.stringParameter, SendMessageOptions.DontRequireReceiver);
 				float len = s.length;
 				switch (s.EffectiveWrap)
 				{
