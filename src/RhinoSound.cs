@@ -14,7 +14,6 @@ public class RhinoSound : MonoBehaviour {
 	void Awake () {
 		_player = GetComponent(typeof(Rhino)) as Rhino;
 		_runLoopId = -1;
-		_sparksLoopId = -1;
 		
 		_lastCoinCollectionTime = 0;
 		_coinCollectionIndex = 1;
