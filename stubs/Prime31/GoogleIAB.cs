@@ -11,7 +11,7 @@ public static class GoogleIAB
 	// Test-only: makes purchases succeed. Nothing outside the tests sets it.
 	public static bool testPurchasesSucceed;
 
-	// The purchases on record with the account (kept across runs, as the store keeps them; a test may clear it).
+	// The purchases on record with the account, kept in memory only (for the life of the process; a test may clear it).
 	public static List<GooglePurchase> owned = new List<GooglePurchase>();
 
 	public static void init(string publicKey)
