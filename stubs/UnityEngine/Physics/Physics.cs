@@ -1,6 +1,6 @@
 // Stand-in for Unity's Physics: plain axis-aligned-box physics.
-// Each fixed step (EngineFixedStep, called by the core after the FixedUpdate calls): every live non-kinematic Rigidbody
-// integrates its forces, gravity and drag, then moves axis by axis and stops (per axis) against the non-trigger boxes it
+// Each fixed step (EngineFixedStep, called by the core after the FixedUpdate calls): every live Rigidbody
+// integrates its forces and gravity, then moves axis by axis and stops (per axis) against the non-trigger boxes it
 // runs into; then box overlaps send OnTriggerEnter/Stay/Exit (either side a trigger) and OnCollisionEnter/Stay/Exit
 // (both solid, touching) to both objects' scripts. As in Unity, a pair needs a Rigidbody on at least one side.
 // Raycasts hit the boxes honouring layer masks, and skip boxes the ray starts inside.
@@ -68,31 +68,16 @@ namespace UnityEngine
 				Rigidbody rb = (Rigidbody)o;
 				if (rb.Live) bodies.Add(rb);
 			}
-			Dictionary<Rigidbody, Vector3> preVelocity = new Dictionary<Rigidbody, Vector3>();
 
 			foreach (Rigidbody rb in bodies)
 			{
-				if (rb.isKinematic) { rb.accel = rb.deltaV = rb.angularDeltaV = Vector3.zero; continue; }
 				Vector3 v = rb.velocity + rb.accel * dt + rb.deltaV;
 				if (rb.useGravity) v += gravity * dt;
-				v *= Mathf.Clamp01(1f - rb.drag * dt);
-				RigidbodyConstraints k = rb.constraints;
-				if ((k & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
-				if ((k & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
-				if ((k & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
-				Vector3 w = (rb.angularVelocity + rb.angularDeltaV) * Mathf.Clamp01(1f - rb.angularDrag * dt);
-				if ((k & RigidbodyConstraints.FreezeRotationX) != 0) w.x = 0f;
-				if ((k & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0f;
-				if ((k & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0f;
-				rb.accel = rb.deltaV = rb.angularDeltaV = Vector3.zero;
-				preVelocity[rb] = v;
-				v = Move(rb, v, dt, colliders, bodyOf);
-				rb.velocity = v;
-				rb.angularVelocity = w;
-				if (w.sqrMagnitude > 0f) rb.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w) * rb.rotation;
+				rb.accel = rb.deltaV = Vector3.zero;
+				rb.velocity = Move(rb, v, dt, colliders, bodyOf);
 			}
 
-			SendContacts(colliders, bodyOf, preVelocity);
+			SendContacts(colliders, bodyOf);
 		}
 
 		// Moves the body axis by axis; an axis whose move would run into a solid box stops at the box's face.
@@ -102,7 +87,7 @@ namespace UnityEngine
 			foreach (Collider c in colliders)
 				if (bodyOf[c] == rb && !c.isTrigger) own.Add(c);
 			Vector3 pos = rb.position;
-			if (own.Count == 0 || !rb.detectCollisions) { rb.position = pos + v * dt; return v; }
+			if (own.Count == 0) { rb.position = pos + v * dt; return v; }
 
 			Bounds box = own[0].bounds;
 			for (int i = 1; i < own.Count; i++) box.Encapsulate(own[i].bounds);
@@ -138,7 +123,7 @@ namespace UnityEngine
 			return v;
 		}
 
-		static void SendContacts(List<Collider> colliders, Dictionary<Collider, Rigidbody> bodyOf, Dictionary<Rigidbody, Vector3> preVelocity)
+		static void SendContacts(List<Collider> colliders, Dictionary<Collider, Rigidbody> bodyOf)
 		{
 			int n = colliders.Count;
 			Bounds[] boxes = new Bounds[n];
@@ -164,7 +149,6 @@ namespace UnityEngine
 					}
 					else if (Overlap(boxes[i], boxes[j], -Touch))
 					{
-						if ((ra != null && !ra.detectCollisions) || (rb != null && !rb.detectCollisions)) continue;
 						collisions.Add(p); order.Add(p);
 					}
 				}
@@ -188,8 +172,8 @@ namespace UnityEngine
 				else
 				{
 					string msg = oldCollisions.Contains(p) ? "OnCollisionStay" : "OnCollisionEnter";
-					SendBoth(p.a, msg, MakeCollision(p.a, p.b, preVelocity));
-					SendBoth(p.b, msg, MakeCollision(p.b, p.a, preVelocity));
+					SendBoth(p.a, msg, MakeCollision(p.b));
+					SendBoth(p.b, msg, MakeCollision(p.a));
 				}
 			}
 			foreach (Pair p in exits)
@@ -202,33 +186,13 @@ namespace UnityEngine
 				}
 				else
 				{
-					SendBoth(p.a, "OnCollisionExit", MakeCollision(p.a, p.b, preVelocity));
-					SendBoth(p.b, "OnCollisionExit", MakeCollision(p.b, p.a, preVelocity));
+					SendBoth(p.a, "OnCollisionExit", MakeCollision(p.b));
+					SendBoth(p.b, "OnCollisionExit", MakeCollision(p.a));
 				}
 			}
 		}
 
-		static Collision MakeCollision(Collider self, Collider other, Dictionary<Rigidbody, Vector3> preVelocity)
-		{
-			Rigidbody rs = self.attachedRigidbody, ro = other.attachedRigidbody;
-			Vector3 vs = Vector3.zero, vo = Vector3.zero;
-			if (rs != null && !preVelocity.TryGetValue(rs, out vs)) vs = rs.velocity;
-			if (ro != null && !preVelocity.TryGetValue(ro, out vo)) vo = ro.velocity;
-			Bounds a = self.bounds, b = other.bounds;
-			Vector3 lo = Vector3.Max(a.min, b.min), hi = Vector3.Min(a.max, b.max);
-			Vector3 point = (lo + hi) * 0.5f;
-			Vector3 d = a.center - b.center;
-			Vector3 pen = (a.extents + b.extents) - new Vector3(Mathf.Abs(d.x), Mathf.Abs(d.y), Mathf.Abs(d.z));
-			Vector3 normal;
-			if (pen.x <= pen.y && pen.x <= pen.z) normal = new Vector3(d.x >= 0f ? 1f : -1f, 0f, 0f);
-			else if (pen.y <= pen.z) normal = new Vector3(0f, d.y >= 0f ? 1f : -1f, 0f);
-			else normal = new Vector3(0f, 0f, d.z >= 0f ? 1f : -1f);
-			Collision c = new Collision();
-			c.collider = other;
-			c.relativeVelocity = vo - vs;
-			c.contacts = new ContactPoint[] { new ContactPoint { point = point, normal = normal, thisCollider = self, otherCollider = other } };
-			return c;
-		}
+		static Collision MakeCollision(Collider other) { return new Collision { collider = other }; }
 
 		// To the collider's object, and to its Rigidbody's object when that is another one.
 		static void SendBoth(Collider self, string message, object arg)
