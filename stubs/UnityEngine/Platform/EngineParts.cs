@@ -1,4 +1,4 @@
-// Stand-in support: resets the state kept by the non-core engine parts (physics pairs, GUI, Social, Random, Screen, quality)
+// Stand-in support: resets the state kept by the non-core engine parts (physics pairs, GUI, Social, Random, quality)
 // so Host.Reset can start a test from scratch.
 namespace UnityEngine
 {
@@ -10,7 +10,6 @@ namespace UnityEngine
 			GUI.EngineReset();
 			Social.EngineReset();
 			Random.seed = 0;
-			Screen.SetResolution(960, 640, true);
 			QualitySettings.SetQualityLevel(3);
 			AudioListener.volume = 1f;
 			AudioListener.pause = false;

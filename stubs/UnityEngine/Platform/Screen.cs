@@ -1,5 +1,5 @@
 // Stand-in for Unity's Screen and QualitySettings:
-// fixed, settable values for a phone held landscape (960 x 640); nothing is shown.
+// fixed values for a phone held landscape (960 x 640); nothing is shown.
 using System;
 
 namespace UnityEngine
@@ -11,9 +11,6 @@ namespace UnityEngine
 
 		public static int width { get { return s_Width; } }
 		public static int height { get { return s_Height; } }
-		public static bool fullScreen = true;
-
-		public static void SetResolution(int width, int height, bool fullscreen) { s_Width = width; s_Height = height; fullScreen = fullscreen; }
 	}
 
 	public static class QualitySettings

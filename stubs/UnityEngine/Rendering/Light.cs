@@ -1,12 +1,8 @@
-// Stand-in for Unity's Light and Projector: settings only; nothing is lit or projected.
+// Stand-in for Unity's Projector: settings only; nothing is projected.
 using System;
 
 namespace UnityEngine
 {
-	public class Light : Behaviour
-	{
-	}
-
 	public class Projector : Behaviour
 	{
 		[SerializeField] int m_IgnoreLayers;

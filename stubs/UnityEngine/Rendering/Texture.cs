@@ -1,4 +1,4 @@
-// Stand-in for Unity's Texture, Texture2D and RenderTexture: nothing is held or uploaded.
+// Stand-in for Unity's Texture and Texture2D: nothing is held or uploaded.
 using System;
 
 namespace UnityEngine
@@ -11,9 +11,5 @@ namespace UnityEngine
 	{
 		public Texture2D(int width, int height) { }
 		public Texture2D() { }
-	}
-
-	public class RenderTexture : Texture
-	{
 	}
 }
