@@ -52,8 +52,8 @@ namespace UnityEngine
 			return r;
 		}
 
-		public void SendMessage(string methodName) { Engine.SendMessage(gameObjectField, methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { Engine.SendMessage(gameObjectField, methodName, null, options); }
+		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(gameObjectField, methodName, value, options); }
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }

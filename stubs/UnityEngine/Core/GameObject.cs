@@ -65,15 +65,16 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() { return m_Transform.GetComponentsInChildren<T>(false); }
 		public Component[] GetComponentsInChildren(Type type) { return m_Transform.GetComponentsInChildren(type, false); }
 
-		public void SendMessage(string methodName, object value) { Engine.SendMessage(this, methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { Engine.SendMessage(this, methodName, null, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, methodName, value, options); }
+		// Messages and shortcuts go through the transform, as a component of this object.
+		public void SendMessage(string methodName, object value) { m_Transform.SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, SendMessageOptions options) { m_Transform.SendMessage(methodName, options); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_Transform.SendMessage(methodName, value, options); }
 
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
+		public Renderer renderer { get { return m_Transform.renderer; } }
+		public Rigidbody rigidbody { get { return m_Transform.rigidbody; } }
+		public Collider collider { get { return m_Transform.collider; } }
+		public Animation animation { get { return m_Transform.animation; } }
+		public Camera camera { get { return m_Transform.camera; } }
 
 		// Active objects of the loaded scenes.
 		public static GameObject Find(string name)
