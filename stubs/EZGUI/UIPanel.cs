@@ -59,12 +59,7 @@ public class UIPanelManager : MonoBehaviour
 
 	public static UIPanelManager instance
 	{
-		get
-		{
-			if (_instance == null)
-				_instance = FindObjectOfType(typeof(UIPanelManager)) as UIPanelManager;
-			return _instance;
-		}
+		get { return SceneSingleton.Find(ref _instance); }
 	}
 
 	private UIPanel _currentPanel;
@@ -132,12 +127,7 @@ public class UIManager : MonoBehaviour
 
 	public static UIManager instance
 	{
-		get
-		{
-			if (_instance == null)
-				_instance = FindObjectOfType(typeof(UIManager)) as UIManager;
-			return _instance;
-		}
+		get { return SceneSingleton.Find(ref _instance); }
 	}
 
 	public static bool Exists()
@@ -151,6 +141,17 @@ public class UIManager : MonoBehaviour
 
 	public void RemoveCamera(int index)
 	{
+	}
+}
+
+// The singleton lookup of UIPanelManager and UIManager: the cached object, or else the first one in the scenes.
+static class SceneSingleton
+{
+	public static T Find<T>(ref T cached) where T : Object
+	{
+		if (cached == null)
+			cached = Object.FindObjectOfType(typeof(T)) as T;
+		return cached;
 	}
 }
 
