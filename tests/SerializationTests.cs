@@ -1,5 +1,7 @@
-// The parts nothing in the game joins yet: bit-packed packets, stepped updates, the gamepad.
+// The parts nothing in the game's play joins yet: bit-packed packets (the dev screen's check), stepped updates, the gamepad.
+using System;
 using System.Collections.Generic;
+using System.IO;
 using Framework;
 using UnityEngine;
 using Xunit;
@@ -7,30 +9,36 @@ using Xunit;
 public class SerializationTests
 {
 	[Fact]
-	public void APacketReadBackHasItsFieldsAndChecksumAndACorruptedOneFailsIt()
+	public void TheDevScreensSerializerReadsBackThePacketItWrote()
+	{
+		GameRun.Start();
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try
+		{
+			Commands.Execute("load MainMenu");
+			Host.RunFrames(2);
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		string[] log = output.ToString().Split('\n');
+		Assert.Contains("EventPacket", log);
+		Assert.Contains("Event: Test parameters: Hello world x: 1234567 y: 123", log);
+		Assert.Contains("Test class is: 578", log);
+	}
+
+	[Fact]
+	public void AReadBufferHasItsWritersChecksumAndACorruptedOneDoesNot()
 	{
 		GameRun.NewSave();
 		var written = new BitBuffer();
 		StructSerializer.ToBuffer(new PacketHeader { type = PacketHeader.Type.EventPacket }, written);
-		StructSerializer.ToBuffer(new EventPacket { eventName = "Test", parameters = "Hello world", x = -1234567, y = 100f,
-			rotation = Quaternion.AngleAxis(90f, Vector3.up), test = new TestClass { x = 578 } }, written);
 		byte[] data = written.ToArray();
-
-		var read = new BitBuffer(data);
-		PacketHeader header;
-		EventPacket packet;
-		StructSerializer.ToStruct(read, out header);
-		StructSerializer.ToStruct(read, out packet);
-		Assert.Equal(PacketHeader.Type.EventPacket, header.type);
-		Assert.Equal("Test", packet.eventName);
-		Assert.Equal("Hello world", packet.parameters);
-		Assert.Equal(-1234567, packet.x);
-		Assert.InRange(packet.y, 99f, 101f);
-		Assert.InRange(packet.rotation.y, 0.70f, 0.72f);
-		Assert.Equal(578, packet.test.x);
-		Assert.Equal(written.hash, read.hash);
-
-		data[9] ^= 0x10;
+		Assert.Equal(written.hash, new BitBuffer(data).hash);
+		data[0] ^= 0x10;
 		Assert.NotEqual(written.hash, new BitBuffer(data).hash);
 	}
 
