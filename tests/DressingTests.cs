@@ -11,11 +11,16 @@ public class DressingTests
 
 	static void Listen(float seconds)
 	{
-		for (int frame = 0; frame < seconds * 30f; frame++)
+		for (float t = 0f; t < seconds; t += Time.deltaTime)
 		{
 			Host.Step();
-			_heard.UnionWith(Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name));
+			Note();
 		}
+	}
+
+	static void Note()
+	{
+		_heard.UnionWith(Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name));
 	}
 
 	[Fact]
@@ -47,12 +52,7 @@ public class DressingTests
 		Assert.True(shadow.GetComponent<Projector>().orthographicSize < 1f);
 		_heard.Clear();
 		// The poachers on the way are charged, slid into and jumped, as the level test plays them.
-		foreach (string step in new[] { "13.4 swipe right", "15.9 swipe down", "18.5 swipe up", "26" })
-		{
-			string[] parts = step.Split(' ');
-			Listen(float.Parse(parts[0], System.Globalization.CultureInfo.InvariantCulture) - GameRun.sincePlay);
-			if (parts.Length > 1) Commands.Execute(parts[1] + " " + parts[2]);
-		}
+		GameRun.At(Note, "13.4 swipe right", "15.9 swipe down", "18.5 swipe up", "26");
 		Assert.Contains("Ambient_Monkey", _heard);
 		Assert.Contains("Ambient_Elephant", _heard);
 		Assert.False(GameObject.Find("Elephant").GetComponent<AmbientDecorationSound>().enabled);

@@ -46,7 +46,7 @@ public static class GameRun
 
 	static float _playTime;
 
-	public static float sincePlay { get { return Time.realtimeSinceStartup - _playTime; } }
+	static float sincePlay { get { return Time.realtimeSinceStartup - _playTime; } }
 
 	/// <summary>Taps Play on the level's start screen and runs a second.</summary>
 	public static void Play()
@@ -57,12 +57,19 @@ public static class GameRun
 	}
 
 	/// <summary>Types each "T command" T seconds after Play was tapped, as a player times it ("T" alone runs to T).</summary>
-	public static void At(params string[] steps)
+	public static void At(params string[] steps) { At(null, steps); }
+
+	/// <summary>At, calling eachFrame after every frame it runs.</summary>
+	public static void At(Action eachFrame, params string[] steps)
 	{
 		foreach (string step in steps)
 		{
 			string[] parts = step.Split(new[] { ' ' }, 2);
-			Host.RunSeconds(float.Parse(parts[0], CultureInfo.InvariantCulture) - sincePlay);
+			for (float until = float.Parse(parts[0], CultureInfo.InvariantCulture); sincePlay < until - 1e-4f && !Host.quitRequested; )
+			{
+				Host.Step();
+				eachFrame?.Invoke();
+			}
 			if (parts.Length > 1) Commands.Execute(parts[1]);
 		}
 	}
