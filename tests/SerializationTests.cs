@@ -56,6 +56,43 @@ public class SerializationTests
 		buffer.Seek(buffer.bitCount + 16);
 		buffer.Write(true);
 		Assert.Equal(33, buffer.bitCount);
+
+		var sent = new BitBuffer();
+		StructSerializer.ToBuffer(new PacketHeader { type = PacketHeader.Type.EventPacket }, sent);
+		StructSerializer.ToBuffer(new PacketHeader { type = PacketHeader.Type.UpdatePacket }, sent);
+		var received = new BitBuffer(sent.ToArray());
+		StructSerializer.ToStruct(received, out header);
+		StructSerializer.ToStruct(received, out header);
+		received.Seek(32);
+		StructSerializer.ToStruct(received, out header);
+		Assert.Equal(PacketHeader.Type.UpdatePacket, header.type);
+	}
+
+	struct Fields
+	{
+		public uint count;
+		public ulong id;
+		public short offset;
+		[SerializeAsFixed(8)] public float speed;
+		public string name;
+	}
+
+	[Fact]
+	public void EveryFieldTypeRoundTripsAndACorruptStringLengthReadsAsEmpty()
+	{
+		GameRun.NewSave();
+		Fields read;
+		StructSerializer.ToStruct(StructSerializer.ToBytes(new Fields { count = 4000000000u, id = 1UL << 40, offset = -1234, speed = 2.9f, name = "rhino" }), out read);
+		Assert.Equal(4000000000u, read.count);
+		Assert.Equal(1UL << 40, read.id);
+		Assert.Equal(-1234, read.offset);
+		Assert.Equal(3f, read.speed, 3);
+		Assert.Equal("rhino", read.name);
+
+		byte[] corrupt = StructSerializer.ToBytes(new Fields { name = "rhino" });
+		corrupt[corrupt.Length - 6] = 0x7f;
+		StructSerializer.ToStruct(corrupt, out read);
+		Assert.Equal(string.Empty, read.name);
 	}
 
 	class Stepper : SteppedBehaviour

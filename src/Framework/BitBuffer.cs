@@ -14,10 +14,10 @@ public class BitBuffer
 
 	public BitBuffer(byte[] data)
 	{
-        // Wraps existing data for reading. _bitCount stays 0 because nothing has been written.
+        // Wraps existing data for reading. All of its bits count as written, so Seek can reach them.
         _buffer = new List<byte>(data);
         _bitLocation = 0;
-        _bitCount = 0;
+        _bitCount = data.Length * 8L;
     }
 	
 	public BitBuffer()
@@ -158,7 +158,7 @@ public class BitBuffer
 
     public void Seek(long seekPosition)
     {
-        if (seekPosition > _bitCount)
+        if (seekPosition < 0 || seekPosition > _bitCount)
         {
             DebugUtils.LogError("Cannot seek past end of buffer!");
             return;
@@ -197,6 +197,14 @@ public class BitBuffer
         }
     }
     
+    public long bitsRemaining
+    {
+        get
+        {
+            return _buffer.Count * 8L - _bitLocation;
+        }
+    }
+
     public long bitCount
     {
         get

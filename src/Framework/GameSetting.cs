@@ -113,9 +113,9 @@ namespace Framework
 			Array values = Enum.GetValues(typeof(E));
 			int defaultValue = EnumToInt(_defaultValue);
 			int value = PlayerPrefs.GetInt(_key, defaultValue);
-			// An index past the last member is replaced by the default, both here and in
+			// An index outside the members is replaced by the default, both here and in
 			// PlayerPrefs.
-			if (value < values.Length)
+			if (value >= 0 && value < values.Length)
 			{
 				return (E)values.GetValue(value);
 			}

@@ -138,9 +138,9 @@ public static class StructSerializer
         }
 
         // Type defaults apply when no attribute decided the width.
-        if (obj is int)
+        if (obj is int || obj is uint)
             return 32;
-        if (obj is long)
+        if (obj is long || obj is ulong)
             return 64;
         if (obj is float)
             return 32;
@@ -208,6 +208,10 @@ public static class StructSerializer
             {
                 buffer.Write(BitConverter.GetBytes((uint)val), numBits);
             }
+            else if(val is short)
+            {
+                buffer.Write(BitConverter.GetBytes((short)val), numBits);
+            }
             else if(val is long)
             {
                 buffer.Write(BitConverter.GetBytes((long)val), numBits);
@@ -248,9 +252,9 @@ public static class StructSerializer
                         
                         float normVal = (fVal - fixedPrecision.min) / (fixedPrecision.max - fixedPrecision.min);
                         // With 4 bits, min is -15, max 15 and maxValue 15. The value 3 gives norm
-                        // 0.6 and x = 9, which decodes back to 3. The cast truncates, and the step
-                        // between codes is (max-min)/maxValue, which is 2 for any width.
-                        uint x = (uint)(normVal * maxValue);
+                        // 0.6 and x = 9, which decodes back to 3. The value goes to the nearest code,
+                        // and the step between codes is (max-min)/maxValue, which is 2 for any width.
+                        uint x = (uint)Mathf.RoundToInt(normVal * maxValue);
                         
                         buffer.Write(BitConverter.GetBytes(x), numBits);
                     }
@@ -375,6 +379,10 @@ public static class StructSerializer
             {
                 info.SetValue(obj, (uint)BitConverter.ToUInt32(buffer.Read(numBits, sizeof(uint)), 0));
             }
+            else if (val is short)
+            {
+                info.SetValue(obj, (short)SignExtend(BitConverter.ToUInt32(buffer.Read(numBits, sizeof(uint)), 0), numBits));
+            }
             else if (val is long)
             {
                 info.SetValue(obj, (long)SignExtend(BitConverter.ToUInt64(buffer.Read(numBits, sizeof(ulong)), 0), numBits));
@@ -419,10 +427,14 @@ public static class StructSerializer
 
                 int len = (int)BitConverter.ToUInt32(buffer.Read(lenBits, sizeof(uint)), 0);
 
-                if (len > 0)
+                if (len < 0 || (long)len * 8 > buffer.bitsRemaining)
                 {
-                    // The length comes from the stream. Bytes past the end of the buffer decode as
-                    // zeros.
+                    // The length comes from the stream; one longer than what is left is corrupt.
+                    DebugUtils.LogError("String length past end of buffer: " + len);
+                    info.SetValue(obj, string.Empty);
+                }
+                else if (len > 0)
+                {
                     byte[] strBytes = buffer.Read(len * 8);
 
                     string str = System.Text.Encoding.ASCII.GetString(strBytes);
