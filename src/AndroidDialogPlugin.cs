@@ -23,9 +23,10 @@ public class AndroidDialogPlugin : AutoSingletonBehaviour<AndroidDialogPlugin>
 	{
 		_responseDelegate = response;
 
-		var jc = new AndroidJavaClass( "com.telneno.DialogPlugin.Dialog" );
-
-		jc.CallStatic( "ShowTwoOptionDialog", message, positiveResponse, negativeResponse );
+		using ( var jc = new AndroidJavaClass( "com.telneno.DialogPlugin.Dialog" ) )
+		{
+			jc.CallStatic( "ShowTwoOptionDialog", message, positiveResponse, negativeResponse );
+		}
 	}
 
 	/// <summary>

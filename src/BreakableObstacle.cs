@@ -52,19 +52,18 @@ public class BreakableObstacle : MonoBehaviour
 
 		_broken = true;
 		
-		// Colliders and renderers are disabled only when an effect is assigned; without one the
-		// obstacle stays solid and visible.
+		// Colliders and renderers are disabled whether or not an effect is assigned.
 		if( _destroyEffect != null )
 		{
 			_destroyEffect.Play();
-			collider.enabled = false;
-
-			foreach ( var childCollider in _collidersToDisable )
-				childCollider.enabled = false;
-
-			foreach( var renderer in _renderersToDisable )
-				renderer.enabled = false;
 		}
+		collider.enabled = false;
+
+		foreach ( var childCollider in _collidersToDisable )
+			childCollider.enabled = false;
+
+		foreach( var renderer in _renderersToDisable )
+			renderer.enabled = false;
 
 		// Lets other components on this object react, such as crate scoring.
 		gameObject.SendMessage( "OnObstacleBreak", SendMessageOptions.DontRequireReceiver );

@@ -72,6 +72,9 @@ public class ComicPanel : MonoBehaviour
 			DestroyHiResTexture();
 			DestroyLowResTexture();
 		}
+		Destroy(_lowResMaterial);
+		Destroy(_highResMaterial);
+		Destroy(_lockedMaterial);
 	}
 
 	private void DestroyHiResTexture()

@@ -1,5 +1,6 @@
 using System.Xml;
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public class FadeMusicEvent : MusicEvent{
@@ -13,7 +14,7 @@ public class FadeMusicEvent : MusicEvent{
 		base.DeserializeAttribute( attr );
 		switch ( attr.Name ) {
 		case "targetVolume":
-			targetVolume = Convert.ToSingle( attr.Value );
+			targetVolume = Convert.ToSingle( attr.Value, CultureInfo.InvariantCulture );
 			break;
 		}
 	}

@@ -217,9 +217,9 @@ public class JeepBoss : MonoBehaviour
 
 	private void LateUpdate()
 	{
-		// Radians to degrees times x position times radius; wheel spin follows distance travelled,
+		// Radians to degrees times x position over radius; wheel spin follows distance travelled,
 		// not speed.
-		Quaternion localRotation = Quaternion.Euler(57.29578f * _jeep.transform.position.x * _wheelRadius, 0f, 0f);
+		Quaternion localRotation = Quaternion.Euler(57.29578f * _jeep.transform.position.x / _wheelRadius, 0f, 0f);
 		GameObject[] wheels = _wheels;
 		foreach (GameObject gameObject in wheels)
 		{

@@ -113,13 +113,13 @@ public class LevelSelectMenu : MonoBehaviour
 
 		_isDisplayingLevelInfo = true;
 
-		_levelIsLocked = false;
+		_levelIsLocked = ScriptableObjectSingleton<LevelSettings>.instance.worlds[_selectedWorldIndex].levels[_selectedLevelIndex].isLocked;
 
 		_levelDetails._title = ScriptableObjectSingleton<LevelSettings>.instance.worlds[_selectedWorldIndex].levels[_selectedLevelIndex].title;
 		_levelDetails._infoList = new List<string>();
-		// The index starts at 0 and the first cycle advances it before display, so the second line
+		// The index starts at -1 and the first cycle advances it before display, so the first line
 		// shows first.
-		_levelDetails._infoIndex = 0;
+		_levelDetails._infoIndex = -1;
 
 		if(_levelIsLocked)
 		{

@@ -498,7 +498,8 @@ public class LevelTerrain : MonoBehaviour
             {
                 float bottom = GetTerrainBottom(index);
                 // A second ring at the same x steps to the next node's height, making a vertical
-                // jump.
+                // jump that the triangles between the two rings close.
+                AddTriangleSegment(meshData.vertices, meshData.triangles);
                 AddVertexSegment(meshData.vertices, meshData.uv, meshData.normals, xpos, GetTerrainHeight(index + 1), bottom);
             }
 

@@ -26,6 +26,7 @@ public class LevelTransition : SingletonBehaviour<LevelTransition>
 	private GameObject _levelPiecePrefab;
 	private List<GameObject> _repeatingPieces;
 	private int _scenesLoading = 0;
+	private bool _loadRunning;
 
 	public GameObject levelObject { get { return _currentLevel; } }
 	public State state { get; private set; }
@@ -67,12 +68,13 @@ public class LevelTransition : SingletonBehaviour<LevelTransition>
 	{
 		float startTime = Time.realtimeSinceStartup;
 		_scenesLoading++;
-		// Serialises loads. Each routine counts itself first, then waits until it is the only one
-		// left, so two additive loads never race on GameObject.Find.
-		while (_scenesLoading > 1)
+		// Serialises loads. Each routine counts itself first, then waits until no other load runs,
+		// so two additive loads never race on GameObject.Find.
+		while (_loadRunning)
 		{
 			yield return null;
 		}
+		_loadRunning = true;
 		// When a load starts outside the loop, the pieces and player are snapped back to the start
 		// so the new level can be appended after them.
 		if (state != State.Transitioning)
@@ -121,6 +123,7 @@ public class LevelTransition : SingletonBehaviour<LevelTransition>
 		
 		// Decremented only after the preload, so isLoading stays true until the level has rendered
 		// once.
+		_loadRunning = false;
 		_scenesLoading--;
 		DebugUtils.Log("LevelTransition: Took " + (Time.realtimeSinceStartup - startTime) + " seconds to load level");
 	}
@@ -140,10 +143,11 @@ public class LevelTransition : SingletonBehaviour<LevelTransition>
 		_scenesLoading++;
 		
 		// Wait for other scene loads
-		while (_scenesLoading > 1)
+		while (_loadRunning)
 		{
 			yield return null;
 		}
+		_loadRunning = true;
 		
 		// Destroy the old level
 		if (_nextLevel != null)
@@ -177,6 +181,7 @@ public class LevelTransition : SingletonBehaviour<LevelTransition>
 
 		yield return StartCoroutine(PreloadLevelResources(rightPosition));
 		
+		_loadRunning = false;
 		_scenesLoading--;
 		DebugUtils.Log("LevelTransition: Took " + (Time.realtimeSinceStartup - startTime) + " seconds to cache level");
 	}
@@ -322,6 +327,7 @@ public class LevelTransition : SingletonBehaviour<LevelTransition>
 	private IEnumerator LoadLevelPiece()
 	{
 		_scenesLoading++;
+		_loadRunning = true;
 
 		state = State.Loading;
 		
@@ -367,6 +373,7 @@ public class LevelTransition : SingletonBehaviour<LevelTransition>
 		yield return StartCoroutine(PreloadLevelResources(_currentLevel.transform.position));
 		
 		state = State.Transitioning;
+		_loadRunning = false;
 		_scenesLoading--;
 	}
 

@@ -1,5 +1,6 @@
 using System.Xml;
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public abstract class MusicEvent : SoundEvent{
@@ -14,7 +15,7 @@ public abstract class MusicEvent : SoundEvent{
 		base.DeserializeAttribute( attr );
 		switch ( attr.Name ) {
 		case "fadeTime":
-			fadeTime = Convert.ToSingle( attr.Value );
+			fadeTime = Convert.ToSingle( attr.Value, CultureInfo.InvariantCulture );
 			break;
 			
 		case "startEndVolume":

@@ -39,6 +39,7 @@ public class RealTimeAnimation : MonoBehaviour
 		
 		_isPlaying = true;
 		_time = 0;
+		_lastRealtime = Time.realtimeSinceStartup;
 		
 		animation.Stop();
 		

@@ -27,9 +27,11 @@ public class RhinoEffects : MonoBehaviour {
 	[SerializeField] ParticleSystem _chargeSparkParticles;
 
 	Rhino _rhino;
+	float _fixedDeltaTime;
 	
 	void Awake() {
 		_rhino = GetComponent(typeof(Rhino)) as Rhino;
+		_fixedDeltaTime = Time.fixedDeltaTime;
 	}
 
 	// Use this for initialization
@@ -122,12 +124,13 @@ public class RhinoEffects : MonoBehaviour {
 		effect.renderer.enabled = true;
 		
 		// Slows time to a quarter for the hit flash and scales the physics step to match,
-		// restoring both afterwards.
-		var oldFixedDeltaTime = Time.fixedDeltaTime;
+		// restoring both afterwards. The step is scaled from the unslowed one, so overlapping
+		// flashes don't slow it twice.
+		var oldFixedDeltaTime = _fixedDeltaTime;
 
 		Time.timeScale = 0.25f;
 		var realTime = Time.realtimeSinceStartup;
-		Time.fixedDeltaTime *= Time.timeScale;
+		Time.fixedDeltaTime = oldFixedDeltaTime * Time.timeScale;
 		
 		// Waits in real time, so a 0.1 duration lasts 0.4 real seconds at timeScale 0.25.
 		while( Time.realtimeSinceStartup < realTime + (duration/Time.timeScale) ) {
@@ -154,12 +157,14 @@ public class RhinoEffects : MonoBehaviour {
 		obj.animation.Play(animationName);
 
 		// Deactivation waits until the scale-out animation has finished, otherwise the sprite
-		// would vanish abruptly.
-		while( obj.animation.isPlaying ) {
+		// would vanish abruptly. Another animation replacing it (a new scale-in) keeps it shown.
+		while( obj.animation.IsPlaying( animationName ) ) {
 			yield return null;
 		}
 
-		obj.SetActiveRecursively( false );
+		if( !obj.animation.isPlaying ) {
+			obj.SetActiveRecursively( false );
+		}
 	}
 
 	void OnHitRamTrigger() {

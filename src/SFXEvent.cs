@@ -1,5 +1,6 @@
 using System.Xml;
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public class SFXEvent : SoundEvent{
@@ -15,7 +16,7 @@ public class SFXEvent : SoundEvent{
 		case "pitch":
 			// "pitch" fixes both bounds. "pitchRange" needs exactly two floats (min, max); any
 			// other count leaves the range as it was.
-			minMaxPitchRange.x = minMaxPitchRange.y = Convert.ToSingle( attr.Value );
+			minMaxPitchRange.x = minMaxPitchRange.y = Convert.ToSingle( attr.Value, CultureInfo.InvariantCulture );
 			break;
 		
 		case "pitchRange":

@@ -534,8 +534,8 @@ public class TruckBoss : MonoBehaviour {
 	}
 	
 	void LateUpdate() {
-		// Wheel spin derives from x position, times the wheel radius, converted to degrees.
-		Quaternion desiredRotation = Quaternion.Euler(57.29578f * -transform.position.x * _wheelRadius, 0, 0);
+		// Wheel spin derives from x position, over the wheel radius, converted to degrees.
+		Quaternion desiredRotation = Quaternion.Euler(57.29578f * -transform.position.x / _wheelRadius, 0, 0);
 		foreach(GameObject wheel in _wheels) {
 			wheel.transform.localRotation = desiredRotation;
 		}

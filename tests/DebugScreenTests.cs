@@ -63,7 +63,7 @@ public class DebugScreenTests
 		Assert.False(Shown("Level Dialog"));
 		Commands.Execute("tap World 1 Level 2");
 		Host.RunSeconds(2);
-		Assert.Equal("Crates destroyed: 16", Text("Level Details"));
+		Assert.Equal("Coins collected: 15", Text("Level Details"));
 		Commands.Execute("tap Play Level");
 		Host.RunSeconds(1);
 		Assert.Equal("Level_1_2", Application.loadedLevelName);

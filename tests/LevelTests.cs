@@ -61,6 +61,19 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void ALoadAndACacheAskedForWhileThePiecesLoadRunInTurn()
+	{
+		Start();
+		Commands.Execute("load Level_1_1");
+		Assert.True(LevelTransition.instance.isLoading);
+		LevelTransition.instance.LoadLevel("Level_1_1");
+		LevelTransition.instance.CacheLevel("Level_1_2");
+		Host.RunSeconds(3);
+		Assert.False(LevelTransition.instance.isLoading);
+		Assert.NotNull(GameObject.Find("Next Level"));
+	}
+
+	[Fact]
 	public void KeysAndSwipesJumpSlideAndCharge()
 	{
 		OpenLevel(1, 0);
@@ -85,9 +98,11 @@ public class LevelTests
 		Host.RunSeconds(15);
 		Assert.True(ScoreController.instance.coinsCollected > 0);
 		Assert.Equal(ScoreController.instance.coinsCollected.ToString(), Text("Coins"));
+		Host.SetField(GameObject.Find("Crate").GetComponent<BreakableObstacle>(), "_destroyEffect", null);
 		Player.transform.position = new Vector3(LevelX + 140f, 0f, -1f);
 		Host.RunSeconds(2);
 		Assert.Equal(1, ScoreController.instance.cratesDestroyed);
+		Assert.False(GameObject.Find("Crate").collider.enabled);
 		Player.transform.position = new Vector3(LevelX + 185f, 0f, -1f);
 		Commands.Execute("key RightArrow");
 		Host.RunSeconds(2);

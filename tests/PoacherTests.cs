@@ -47,6 +47,14 @@ public class PoacherTests
 		Assert.NotNull(GameObject.Find("Fail Loading Panel"));
 		Assert.Equal(GameController.State.Loading, GameController.instance.stateMachine.state);
 		Assert.Equal(0, Host.exceptionCount);
+
+		// A truck ram's flash while a poacher ram's flash still runs.
+		float step = Time.fixedDeltaTime;
+		Player.SendMessage("OnHitRamTrigger");
+		Run("wait 0.6");
+		Player.SendMessage("OnTruckRamTrigger");
+		Run("wait 2");
+		Assert.Equal(step, Time.fixedDeltaTime);
 	}
 
 	[Fact]

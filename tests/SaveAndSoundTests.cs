@@ -58,6 +58,27 @@ public class SaveAndSoundTests
 	}
 
 	[Fact]
+	public void EventDataReadsTheSameUnderACommaDecimalLocale()
+	{
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			GameRun.Start();
+			Host.RunFrames(2);
+			int id = SoundController.FireEvent("Music_Title_Start");
+			Host.RunSeconds(1.5f);
+			SoundController.FireEvent("Music_Game_FadeIntoMenu", id);
+			Host.RunSeconds(1);
+			Assert.Equal(0.3f, SoundController.GetAudioChannel(id).m_volume, 3);
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
+	}
+
+	[Fact]
 	public void ASoundBankHandsOutItsClipsInTurn()
 	{
 		GameRun.Start();

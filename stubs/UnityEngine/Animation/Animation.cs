@@ -122,6 +122,7 @@ namespace UnityEngine
 		}
 
 		public bool isPlaying { get { foreach (AnimationState s in States) if (s.enabled) return true; return false; } }
+		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 
 		public bool Play() { return Play(PlayMode.StopSameLayer); }
 		public bool Play(PlayMode mode)
