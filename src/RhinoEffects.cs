@@ -126,11 +126,9 @@ public class RhinoEffects : MonoBehaviour {
 		// Slows time to a quarter for the hit flash and scales the physics step to match,
 		// restoring both afterwards. The step is scaled from the unslowed one, so overlapping
 		// flashes don't slow it twice.
-		var oldFixedDeltaTime = _fixedDeltaTime;
-
 		Time.timeScale = 0.25f;
 		var realTime = Time.realtimeSinceStartup;
-		Time.fixedDeltaTime = oldFixedDeltaTime * Time.timeScale;
+		Time.fixedDeltaTime = _fixedDeltaTime * Time.timeScale;
 		
 		// Waits in real time, so a 0.1 duration lasts 0.4 real seconds at timeScale 0.25.
 		while( Time.realtimeSinceStartup < realTime + (duration/Time.timeScale) ) {
@@ -138,7 +136,7 @@ public class RhinoEffects : MonoBehaviour {
 		}
 
 		Time.timeScale = 1f;
-		Time.fixedDeltaTime = oldFixedDeltaTime;
+		Time.fixedDeltaTime = _fixedDeltaTime;
 	
 		effect.renderer.enabled = false;
 		

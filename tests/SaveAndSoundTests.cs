@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -60,8 +61,8 @@ public class SaveAndSoundTests
 	[Fact]
 	public void EventDataReadsTheSameUnderACommaDecimalLocale()
 	{
-		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
-		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		try
 		{
 			GameRun.Start();
@@ -74,7 +75,7 @@ public class SaveAndSoundTests
 		}
 		finally
 		{
-			System.Globalization.CultureInfo.CurrentCulture = culture;
+			CultureInfo.CurrentCulture = culture;
 		}
 	}
 

@@ -90,7 +90,7 @@ public class SerializationTests
 		Assert.Equal("rhino", read.name);
 
 		byte[] corrupt = StructSerializer.ToBytes(new Fields { name = "rhino" });
-		corrupt[corrupt.Length - 6] = 0x7f;
+		corrupt[corrupt.Length - 6] = 0x7f; // the top byte of the name's length, before its 5 characters
 		StructSerializer.ToStruct(corrupt, out read);
 		Assert.Equal(string.Empty, read.name);
 	}
