@@ -72,14 +72,14 @@ public class BitBuffer
 	{
 		for(int i=0; i<data.Length; i++)
 		{
-			byte bit = data[i];
+			byte dataByte = data[i];
 
             for (int j = 0; j < 8; j++)
             {
                 if (numBits == 0)
                     break;
                 
-                Write((((bit >> j) & 1) != 0));
+                Write((((dataByte >> j) & 1) != 0));
                 numBits--;
             }
 		}
@@ -89,11 +89,11 @@ public class BitBuffer
     {
         for (int i = 0; i < data.Length; i++)
 		{
-			byte bit = data[i];
+			byte dataByte = data[i];
 
 			for(int j=0; j<8; j++)
 			{
-                Write((((bit >> j) & 1) != 0));
+                Write((((dataByte >> j) & 1) != 0));
 			}
 		}
     }
@@ -181,7 +181,7 @@ public class BitBuffer
 
         foreach(byte k in _buffer)
         {
-            str += ((int)k).ToString() + " ";
+            str += k.ToString() + " ";
         }
 
         DebugUtils.Log("buf: " + str);

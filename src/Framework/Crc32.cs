@@ -22,7 +22,7 @@ public class Crc32
             {
                 if ((temp & 1) == 1)
                 {
-                    temp = (uint)((temp >> 1) ^ poly);
+                    temp = (temp >> 1) ^ poly;
                 }
                 else
                 {
@@ -39,7 +39,7 @@ public class Crc32
         for (int i = 0; i < bytes.Length; ++i)
         {
             byte index = (byte)(((crc) & 0xff) ^ bytes[i]);
-            crc = (uint)((crc >> 8) ^ table[index]);
+            crc = (crc >> 8) ^ table[index];
         }
         return ~crc;
     }

@@ -270,14 +270,14 @@ public static class StructSerializer
                 if(val == null)
                 {
                     // Null and empty both write length 0, and both read back as string.Empty.
-                    buffer.Write(BitConverter.GetBytes((int)0), 32);
+                    buffer.Write(BitConverter.GetBytes(0), 32);
                 }
                 else
                 {
                     // ASCII encoding replaces non-ASCII characters with '?'.
                     byte[] strBytes = System.Text.Encoding.ASCII.GetBytes((string)val);
                     
-                    buffer.Write(BitConverter.GetBytes((int)strBytes.Length), 32);
+                    buffer.Write(BitConverter.GetBytes(strBytes.Length), 32);
                     // One byte per character with no terminator. The prefix gives the count.
                     buffer.Write(strBytes);
                 }
@@ -331,11 +331,11 @@ public static class StructSerializer
     static uint SignExtend(uint data, int numBits)
     {
         // Bit numBits-1 is treated as the sign bit, so numBits must be between 1 and 32.
-        uint m = (uint) (1U << (numBits - 1));
+        uint m = 1U << (numBits - 1);
         // XOR then subtract fills the high bits with copies of the sign bit: with 4 bits, 13
         // (1101) becomes -3. Bits above numBits must be zero, which Read ensures because its array
         // starts zeroed.
-        data = (uint) ((data ^ m) - m);
+        data = (data ^ m) - m;
         return data;
     }
     
@@ -377,7 +377,7 @@ public static class StructSerializer
             }
             else if (val is uint)
             {
-                info.SetValue(obj, (uint)BitConverter.ToUInt32(buffer.Read(numBits, sizeof(uint)), 0));
+                info.SetValue(obj, BitConverter.ToUInt32(buffer.Read(numBits, sizeof(uint)), 0));
             }
             else if (val is short)
             {
@@ -389,13 +389,13 @@ public static class StructSerializer
             }
             else if (val is ulong)
             {
-                info.SetValue(obj, (ulong)BitConverter.ToUInt64(buffer.Read(numBits, sizeof(ulong)), 0));
+                info.SetValue(obj, BitConverter.ToUInt64(buffer.Read(numBits, sizeof(ulong)), 0));
             }
             else if (val is float)
             {
                 if (numBits == 32)
                 {
-                    info.SetValue(obj, (float)BitConverter.ToSingle(buffer.Read(numBits, sizeof(float)), 0));
+                    info.SetValue(obj, BitConverter.ToSingle(buffer.Read(numBits, sizeof(float)), 0));
                 }
                 else
                 {
@@ -413,7 +413,7 @@ public static class StructSerializer
                         float normVal = (float)x / maxValue;
                         float fVal = normVal * (fixedPrecision.max - fixedPrecision.min) + fixedPrecision.min;
 
-                        info.SetValue(obj, (float)fVal);
+                        info.SetValue(obj, fVal);
                     }
                 }
             }
