@@ -91,7 +91,7 @@ public class AchievementManager : SingletonBehaviour<AchievementManager> {
 		Save();
 
 		//this tells the SocialNetworkManager to get achievements progress for us:
-		SingletonBehaviour<SocialNetworkManager>.instance.GetAchievementsProgress( CompareAchievementsProgress );
+		SocialNetworkManager.instance.GetAchievementsProgress( CompareAchievementsProgress );
 	}
 	
 	void CompareAchievementsProgress( IAchievement[] achievementsList ) {
@@ -117,7 +117,7 @@ public class AchievementManager : SingletonBehaviour<AchievementManager> {
 	/// Clears progress on the service, then zeroes, saves and reports every local entry.
 	/// </summary>
 	public void ResetAllAchievements(){
-		SingletonBehaviour<SocialNetworkManager>.instance.ResetAchievements();
+		SocialNetworkManager.instance.ResetAchievements();
 		
 		foreach ( AchievementProgress prog in _store.achievements ) {
 			SetProgressForAchievement( prog.id, 0, true );
@@ -178,7 +178,7 @@ public class AchievementManager : SingletonBehaviour<AchievementManager> {
 			// sent as 100, while 5 of 20 is sent as 25.
 			var percentage = Mathf.Clamp01( achieve.progressValue / achieve.targetAmount );
 			percentage *= 100;
-			SingletonBehaviour<SocialNetworkManager>.instance.ReportAchievement( achieve.id, percentage );
+			SocialNetworkManager.instance.ReportAchievement( achieve.id, percentage );
 		}
 	}
 	
@@ -223,7 +223,7 @@ public class AchievementManager : SingletonBehaviour<AchievementManager> {
 		if ( _initialized ) {
 			var percentage = Mathf.Clamp01( prog.progressValue / prog.targetAmount );
 			percentage *= 100;
-			SingletonBehaviour<SocialNetworkManager>.instance.ReportAchievement( prog.id, percentage );
+			SocialNetworkManager.instance.ReportAchievement( prog.id, percentage );
 		}
 	}
 	

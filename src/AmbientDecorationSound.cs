@@ -16,7 +16,7 @@ public class AmbientDecorationSound : MonoBehaviour
 	{
 		// Waits a frame so the camera has been positioned before the first offset is taken.
 		yield return null;
-		_relativePosition = transform.position.x - SingletonBehaviour<GameController>.instance.gameCamera.transform.position.x;
+		_relativePosition = transform.position.x - GameController.instance.gameCamera.transform.position.x;
 	}
 	
 	// Update is called once per frame
@@ -24,8 +24,8 @@ public class AmbientDecorationSound : MonoBehaviour
 	{
 		if (!_fired)
 		{
-			float newRelativePosition = transform.position.x - SingletonBehaviour<GameController>.instance.gameCamera.transform.position.x;
-			if (newRelativePosition < 0f && _relativePosition > 0f && SingletonBehaviour<GameController>.instance.stateMachine.state == GameController.State.Running)
+			float newRelativePosition = transform.position.x - GameController.instance.gameCamera.transform.position.x;
+			if (newRelativePosition < 0f && _relativePosition > 0f && GameController.instance.stateMachine.state == GameController.State.Running)
 			{
 				SoundController.FireEvent(_eventToPlay);
 				_fired = true;

@@ -20,7 +20,7 @@ public class AmbientSounds : MonoBehaviour
 	// Update is called once per frame
 	private void Update ()
 	{
-		if (SingletonBehaviour<GameController>.instance.stateMachine.state == GameController.State.Running)
+		if (GameController.instance.stateMachine.state == GameController.State.Running)
 		{
 			_timer.Update(Time.deltaTime);
 			if (_timer.hasFinished)

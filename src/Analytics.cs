@@ -11,7 +11,7 @@ public class Analytics : AutoSingletonBehaviour<Analytics>
 	public override void Awake()
 	{
 		base.Awake();
-		if( this == AutoSingletonBehaviour<Analytics>.instance)
+		if( this == Analytics.instance)
 		{
 			_backends = new List<AnalyticsBackend>();
 

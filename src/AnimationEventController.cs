@@ -107,7 +107,7 @@ public class AnimationEventController : MonoBehaviour
 	public void PlaySound (string soundEvent)
 	{
 		// Sound events are dropped rather than erroring when no SoundController exists.
-		if (SingletonBehaviour<SoundController>.hasInstance == true)
+		if (SoundController.hasInstance == true)
 		{
 			SoundController.FireEvent(soundEvent);
 		}

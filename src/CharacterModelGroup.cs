@@ -45,12 +45,12 @@ public class CharacterModelGroup : MonoBehaviour
 		{
 			List<CharacterSettings.CharacterDescription> charDescriptions = new List<CharacterSettings.CharacterDescription>();
 			Dictionary<CharacterSkin, CharacterSettings.CharacterDescription> charDict = new Dictionary<CharacterSkin, CharacterSettings.CharacterDescription>();
-			foreach (CharacterSettings.CharacterDescription description in ScriptableObjectSingleton<CharacterSettings>.instance.characterDescriptions)
+			foreach (CharacterSettings.CharacterDescription description in CharacterSettings.instance.characterDescriptions)
 			{
 				charDict.Add(description.characterSkin, description);
 			}
 
-			foreach (LevelSettings.World world in ScriptableObjectSingleton<LevelSettings>.instance.worlds)
+			foreach (LevelSettings.World world in LevelSettings.instance.worlds)
 			{
 				foreach (LevelSettings.Level level in world.levels)
 				{
@@ -193,8 +193,8 @@ public class CharacterModelGroup : MonoBehaviour
 			modelMover.localPosition = Vector3.up * _shadedCameraOffset;
 			if (setPosition == roundedPosition)
 			{
-				_title.Text = ScriptableObjectSingleton<CharacterSettings>.instance.lockedTitle;
-				_info.Text = ScriptableObjectSingleton<CharacterSettings>.instance.lockedInfo;
+				_title.Text = CharacterSettings.instance.lockedTitle;
+				_info.Text = CharacterSettings.instance.lockedInfo;
 			}
 			questionMark.gameObject.active = true;
 		}

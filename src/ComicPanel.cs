@@ -121,7 +121,7 @@ public class ComicPanel : MonoBehaviour
 
 		Debug.Log("Loading in " + panelTextureName + " (Low Res)");
 
-		Texture texture = Resources.Load(ScriptableObjectSingleton<ComicSettings>.instance.GetLowResComicPanelResourceLocation(panelTextureName), typeof(Texture)) as Texture;
+		Texture texture = Resources.Load(ComicSettings.instance.GetLowResComicPanelResourceLocation(panelTextureName), typeof(Texture)) as Texture;
 		_lowResMaterial.mainTexture = texture;
 		_backgroundSprite.renderer.material = _lowResMaterial;
 		loadState = LoadState.LowRes;
@@ -152,7 +152,7 @@ public class ComicPanel : MonoBehaviour
 
 		DebugUtils.Log("Loading in " + panelTextureName + " (Hi Res)");
 
-		Texture texture = Resources.Load(ScriptableObjectSingleton<ComicSettings>.instance.GetHighResComicPanelResourceLocation(panelTextureName), typeof(Texture)) as Texture;
+		Texture texture = Resources.Load(ComicSettings.instance.GetHighResComicPanelResourceLocation(panelTextureName), typeof(Texture)) as Texture;
 		_highResMaterial.mainTexture = texture;
 		_backgroundSprite.renderer.material = _highResMaterial;
 		loadState = LoadState.HighRes;

@@ -112,7 +112,7 @@ public class Enemy : MonoBehaviour
 		_activationTrigger.onTriggerEnter += delegate(Collider other)
 		{
 			// Only an Idle enemy can wake, so re-entering the trigger never restarts activation.
-			if (SingletonBehaviour<GameController>.instance.stateMachine.state == GameController.State.Running && other.tag == "Player" && stateMachine.state == State.Idle)
+			if (GameController.instance.stateMachine.state == GameController.State.Running && other.tag == "Player" && stateMachine.state == State.Idle)
 			{
 				stateMachine.state = State.Active;
 			}
@@ -121,9 +121,9 @@ public class Enemy : MonoBehaviour
 		{
 			// Dead and Victory are final for contact; a second hit is ignored so health is not
 			// reduced twice.
-			if (SingletonBehaviour<GameController>.instance.stateMachine.state == GameController.State.Running && other.tag == "Player" && stateMachine.state != State.Dead && stateMachine.state != State.Victory)
+			if (GameController.instance.stateMachine.state == GameController.State.Running && other.tag == "Player" && stateMachine.state != State.Dead && stateMachine.state != State.Victory)
 			{
-				switch (SingletonBehaviour<GameController>.instance.player.stateMachine.state)
+				switch (GameController.instance.player.stateMachine.state)
 				{
 				case Rhino.State.Charging:
 					if (vulnerableToCharge)
@@ -131,7 +131,7 @@ public class Enemy : MonoBehaviour
 						_deathType = "ToRammingDeath";
 						// Ram feedback is triggered before entering Dead, so OnStateEnter's score
 						// and death sound follow it.
-						SingletonBehaviour<GameController>.instance.player.TriggerRam(false);
+						GameController.instance.player.TriggerRam(false);
 						stateMachine.state = State.Dead;
 						if (_rammedEffect != null)
 						{
@@ -144,7 +144,7 @@ public class Enemy : MonoBehaviour
 						stateMachine.state = State.Victory;
 						// Direction -1 when the hit did not leave the player damaged, 1 when it
 						// did; behaviours read this to pick a victory pose.
-						if (!SingletonBehaviour<GameController>.instance.player.ReduceHealth(base.gameObject, 1, true, false))
+						if (!GameController.instance.player.ReduceHealth(base.gameObject, 1, true, false))
 						{
 							_animationTree.ControlVariables.SetValue("victoryDirection", -1f);
 						}
@@ -159,7 +159,7 @@ public class Enemy : MonoBehaviour
 					{
 						_deathType = "ToSlidingDeath";
 						stateMachine.state = State.Dead;
-						SingletonBehaviour<GameController>.instance.player.TriggerSlideHit();
+						GameController.instance.player.TriggerSlideHit();
 						if (_slidingRammedEffect != null)
 						{
 							GameObject gameObject2 = UnityEngine.Object.Instantiate(_slidingRammedEffect) as GameObject;
@@ -169,7 +169,7 @@ public class Enemy : MonoBehaviour
 					else
 					{
 						stateMachine.state = State.Victory;
-						if (!SingletonBehaviour<GameController>.instance.player.ReduceHealth(base.gameObject, 1, true, false))
+						if (!GameController.instance.player.ReduceHealth(base.gameObject, 1, true, false))
 						{
 							_animationTree.ControlVariables.SetValue("victoryDirection", -1f);
 						}
@@ -193,12 +193,12 @@ public class Enemy : MonoBehaviour
 
 	private void Update()
 	{
-		displacementFromPlayer = base.transform.position.x - SingletonBehaviour<GameController>.instance.player.transform.position.x;
+		displacementFromPlayer = base.transform.position.x - GameController.instance.player.transform.position.x;
 		// Example: enemy 10 units ahead with player at 20 units/s gives 0.5 s.
-		timeToPlayer = displacementFromPlayer / SingletonBehaviour<GameController>.instance.player.rigidbody.velocity.x;
+		timeToPlayer = displacementFromPlayer / GameController.instance.player.rigidbody.velocity.x;
 		// A dead player seen 5 to 15 units ahead makes still-Active enemies gloat; closer or
 		// farther ones stay as they are.
-		if (!SingletonBehaviour<GameController>.instance.player.isAlive && displacementFromPlayer > 5f && displacementFromPlayer < 15f && stateMachine.state == State.Active)
+		if (!GameController.instance.player.isAlive && displacementFromPlayer > 5f && displacementFromPlayer < 15f && stateMachine.state == State.Active)
 		{
 			_animationTree.ControlVariables.SetValue("victoryDirection", -1f);
 			stateMachine.state = State.Victory;
@@ -240,7 +240,7 @@ public class Enemy : MonoBehaviour
 			break;
 		case State.Dead:
 			// Registered on state entry, so each enemy scores once per transition into Dead.
-			SingletonBehaviour<ScoreController>.instance.RegisterPoacherDeath(this);
+			ScoreController.instance.RegisterPoacherDeath(this);
 			if (_dieAudioEvent != string.Empty)
 			{
 				SoundController.FireEvent(_dieAudioEvent);
@@ -295,9 +295,9 @@ public class Enemy : MonoBehaviour
 		if (vulnerableToJump)
 		{
 			_deathType = "ToCrushedDeath";
-			SingletonBehaviour<GameController>.instance.player.TriggerBounce();
+			GameController.instance.player.TriggerBounce();
 			stateMachine.state = State.Dead;
-			SingletonBehaviour<GameController>.instance.player.TriggerSlammedHit();
+			GameController.instance.player.TriggerSlammedHit();
 			if (_slammedEffect != null)
 			{
 				GameObject gameObject = UnityEngine.Object.Instantiate(_slammedEffect) as GameObject;
@@ -307,7 +307,7 @@ public class Enemy : MonoBehaviour
 		else
 		{
 			stateMachine.state = State.Victory;
-			if (!SingletonBehaviour<GameController>.instance.player.ReduceHealth(base.gameObject, 1, true, false))
+			if (!GameController.instance.player.ReduceHealth(base.gameObject, 1, true, false))
 			{
 				_animationTree.ControlVariables.SetValue("victoryDirection", -1f);
 			}

@@ -37,12 +37,12 @@ public class ExternalSiteFunctions : MonoBehaviour {
 	{
 		DebugUtils.Log("Open game center - Achievements");
 		// Achievements open through SocialNetworkManager instead of a URL.
-		SingletonBehaviour<SocialNetworkManager>.instance.OpenAchievements();
+		SocialNetworkManager.instance.OpenAchievements();
 	}
 
 	public void OpenLeaderboard ()
 	{
 		DebugUtils.Log("Open game center - Leaderboard");
-		SingletonBehaviour<SocialNetworkManager>.instance.OpenLeaderboard();
+		SocialNetworkManager.instance.OpenLeaderboard();
 	}
 }

@@ -7,11 +7,11 @@ using UnityEngine;
 public class ExternalSoundSource : MonoBehaviour{
 	
 	void Start () {
-		SingletonBehaviour<SoundManager>.instance.RegisterExternalSource( audio );
+		SoundManager.instance.RegisterExternalSource( audio );
 	}
 	
 	virtual public void OnDestroy(){
-		if( SingletonBehaviour<SoundManager>.hasInstance )
-			SingletonBehaviour<SoundManager>.instance.DeregisterExternalSource( audio );
+		if( SoundManager.hasInstance )
+			SoundManager.instance.DeregisterExternalSource( audio );
 	}
 }

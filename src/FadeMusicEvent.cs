@@ -20,7 +20,7 @@ public class FadeMusicEvent : MusicEvent{
 	}
 	
 	override public int FireEvent( int id ){
-		if ( SingletonBehaviour<SoundManager>.hasInstance ) {
+		if ( SoundManager.hasInstance ) {
 			AudioChannel channel = null;
 			// The id stays registered, so the same music can be faded again or stopped later.
 			if ( _channelRefs.ContainsKey( id ) ) {
@@ -29,7 +29,7 @@ public class FadeMusicEvent : MusicEvent{
 			
 			if ( channel != null ) {
 				// Passes true where StopMusicEvent passes false.
-				SingletonBehaviour<SoundManager>.instance.FadeMusic( channel, targetVolume, fadeTime, true );
+				SoundManager.instance.FadeMusic( channel, targetVolume, fadeTime, true );
 			} else {
 				Debug.LogWarning( "Trying to fade music that hasn't been stored: " + name );
 			}

@@ -41,10 +41,10 @@ public class GameCamera : MonoBehaviour
     void Start()
     {
         // If there is no follow target, default to the game controller player
-        if (followTarget == null && SingletonBehaviour<GameController>.hasInstance &&
-            SingletonBehaviour<GameController>.instance.player != null)
+        if (followTarget == null && GameController.hasInstance &&
+            GameController.instance.player != null)
         {
-            followTarget = SingletonBehaviour<GameController>.instance.player.transform;
+            followTarget = GameController.instance.player.transform;
         }
 
         _camera.transparencySortMode = TransparencySortMode.Orthographic;
@@ -150,7 +150,7 @@ public class GameCamera : MonoBehaviour
     /// </summary>
     void Update()
     {
-        Rhino player = SingletonBehaviour<GameController>.instance.player;
+        Rhino player = GameController.instance.player;
 
         if (!_shaking &&
             (player.stateMachine.state == Rhino.State.Running ||
@@ -177,7 +177,7 @@ public class GameCamera : MonoBehaviour
         }
 
         // Don't fit to a new height when the player is in the air
-        _fixedHeight = !SingletonBehaviour<GameController>.instance.player.onGround;
+        _fixedHeight = !GameController.instance.player.onGround;
     }
 
     /// <summary>
@@ -203,7 +203,7 @@ public class GameCamera : MonoBehaviour
         {
             // While paused, the remaining time is not used up. Time.deltaTime is zero at timeScale
             // 0 in any case, but this also keeps the offset frozen.
-            if (!SingletonBehaviour<GameController>.instance.isPaused)
+            if (!GameController.instance.isPaused)
             {
                 _shakeOffset.localPosition = new Vector3(Random.Range(-_maxShakeAmplitude * magnitude, _maxShakeAmplitude * magnitude),
                     Random.Range(-_maxShakeAmplitude * magnitude, _maxShakeAmplitude * magnitude), 0f);

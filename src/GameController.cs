@@ -58,13 +58,13 @@ public class GameController : SingletonBehaviour<GameController>
     {
         get
         {
-            if (SingletonBehaviour<LevelTransition>.instance.levelObject != null)
+            if (LevelTransition.instance.levelObject != null)
             {
                 // Example: a player 50 units past the level origin in a level 200 units long gives
                 // 0.25.
                 return Mathf.Clamp01((player.rigidbody.position.x -
-                    SingletonBehaviour<LevelTransition>.instance.levelObject.transform.position.x) /
-                    SingletonBehaviour<SessionController>.instance.currentLevel.levelLength);
+                    LevelTransition.instance.levelObject.transform.position.x) /
+                    SessionController.instance.currentLevel.levelLength);
             }
 
             return 0;
@@ -81,7 +81,7 @@ public class GameController : SingletonBehaviour<GameController>
         base.Awake();
         // Set up only on the surviving singleton instance, so a duplicate GameController does not
         // build a second state machine.
-        if (this == SingletonBehaviour<GameController>.instance)
+        if (this == GameController.instance)
         {
             isPaused = false;
             _musicID = -1;
@@ -110,7 +110,7 @@ public class GameController : SingletonBehaviour<GameController>
         if (isPaused)
         {
             Time.timeScale = 1.0f;
-            SingletonBehaviour<SoundManager>.instance.CancelPausedEffects();
+            SoundManager.instance.CancelPausedEffects();
         }
 
         StopMusicEvent("Music_General_Stop");
@@ -121,7 +121,7 @@ public class GameController : SingletonBehaviour<GameController>
         StartCoroutine(stateMachine.UpdateRoutine());
 
         // Default set the player controls to be off.
-        SingletonBehaviour<PlayerControls>.instance.enabled = false;
+        PlayerControls.instance.enabled = false;
 
         yield break;
     }
@@ -139,10 +139,10 @@ public class GameController : SingletonBehaviour<GameController>
     public void OnPlayerSmashSequenceStart()
     {
         // Only switch music if we are not on the tutorial stage or an animation is playing after this one
-        if (!SingletonBehaviour<SessionController>.instance.isTutorial &&
-            SingletonBehaviour<SessionController>.instance.currentLevel.endOfLevelStoryIndex == -1)
+        if (!SessionController.instance.isTutorial &&
+            SessionController.instance.currentLevel.endOfLevelStoryIndex == -1)
         {
-            if (SingletonBehaviour<ScoreController>.instance.GetNumStars() == 3 || SingletonBehaviour<SessionController>.instance.currentLevel.type == LevelSettings.Level.Type.FinalBoss)
+            if (ScoreController.instance.GetNumStars() == 3 || SessionController.instance.currentLevel.type == LevelSettings.Level.Type.FinalBoss)
             {
                 // Excellent tune for collecting 3 stars or killing the final boss
                 StartMusicEvent("Music_Level_Win_Radical");
@@ -162,16 +162,16 @@ public class GameController : SingletonBehaviour<GameController>
     {
         // Save Score
         SaveSettings.SaveLevelCompletion(
-            SingletonBehaviour<SessionController>.instance.currentLevel,
-            SingletonBehaviour<ScoreController>.instance.coinsCollected,
-            SingletonBehaviour<ScoreController>.instance.poachersKilled,
-            SingletonBehaviour<ScoreController>.instance.GetNumStars());
+            SessionController.instance.currentLevel,
+            ScoreController.instance.coinsCollected,
+            ScoreController.instance.poachersKilled,
+            ScoreController.instance.GetNumStars());
 
-        SingletonBehaviour<ScoreController>.instance.Reset();
+        ScoreController.instance.Reset();
 
-        SingletonBehaviour<SessionController>.instance.NextLevel();
+        SessionController.instance.NextLevel();
 
-        SingletonBehaviour<ScoreController>.instance.CountPoachers();
+        ScoreController.instance.CountPoachers();
 
         stateMachine.state = State.Start;
     }
@@ -183,21 +183,21 @@ public class GameController : SingletonBehaviour<GameController>
         if (_oldStateMemory == State.Finish)
         {
             // Check level for donation paywall on the first level after 3rd world, but not if player donated already
-            if (SingletonBehaviour<SessionController>.instance.worldIndex >= 3 && !SingletonBehaviour<DonateController>.instance.madeMinimumDonation)
+            if (SessionController.instance.worldIndex >= 3 && !DonateController.instance.madeMinimumDonation)
             {
                 // Either outcome reloads a scene instead of changing state, so the state machine
                 // is left sitting in DisplayComic.
-                SingletonBehaviour<DonateController>.instance.ShowPaywall(delegate(bool donated) {
+                DonateController.instance.ShowPaywall(delegate(bool donated) {
                     // This block has code to run after the dialog is done
                     if (donated)
                     {
                         // Player donated money! Load the next level
-                        SingletonBehaviour<LoadController>.instance.LoadLevel(SingletonBehaviour<SessionController>.instance.currentLevel.scene, LoadController.ScreenType.Informative);
+                        LoadController.instance.LoadLevel(SessionController.instance.currentLevel.scene, LoadController.ScreenType.Informative);
                     }
                     else
                     {
                         // Player doesn't want to donate :( Back to the Main Menu
-                        SingletonBehaviour<LoadController>.instance.LoadLevel("newMainMenu", LoadController.ScreenType.Informative);
+                        LoadController.instance.LoadLevel("newMainMenu", LoadController.ScreenType.Informative);
                     }
                 });
             }
@@ -208,8 +208,8 @@ public class GameController : SingletonBehaviour<GameController>
         }
         else if (_oldStateMemory == State.Loading)
         {
-            SingletonBehaviour<LevelTransition>.instance.TransitionToLevel();
-            SingletonBehaviour<ScoreController>.instance.CountPoachers();
+            LevelTransition.instance.TransitionToLevel();
+            ScoreController.instance.CountPoachers();
             quickReset = false;
             stateMachine.state = State.Running;
         }
@@ -225,7 +225,7 @@ public class GameController : SingletonBehaviour<GameController>
     public void QuickReset()
     {
         quickReset = true;
-        SingletonBehaviour<LoadController>.instance.LoadLevel(SingletonBehaviour<SessionController>.instance.currentLevel.scene, LoadController.ScreenType.Quick);
+        LoadController.instance.LoadLevel(SessionController.instance.currentLevel.scene, LoadController.ScreenType.Quick);
     }
 
     public void PlayerDead()
@@ -239,16 +239,16 @@ public class GameController : SingletonBehaviour<GameController>
     void Update()
     {
         // Manually update lighting to be based off of the level we're in and the previous one
-        LevelSettings.Level prevLevel = SingletonBehaviour<SessionController>.instance.previousLevel;
+        LevelSettings.Level prevLevel = SessionController.instance.previousLevel;
 
         if (prevLevel != null)
         {
-            SingletonBehaviour<LightSettings>.instance.globalTintColor =
-                Color.Lerp(prevLevel.levelTintColor, SingletonBehaviour<SessionController>.instance.currentLevel.levelTintColor, levelProgression);
+            LightSettings.instance.globalTintColor =
+                Color.Lerp(prevLevel.levelTintColor, SessionController.instance.currentLevel.levelTintColor, levelProgression);
         }
         else
         {
-            SingletonBehaviour<LightSettings>.instance.globalTintColor = SingletonBehaviour<SessionController>.instance.currentLevel.levelTintColor;
+            LightSettings.instance.globalTintColor = SessionController.instance.currentLevel.levelTintColor;
         }
     }
 
@@ -268,13 +268,13 @@ public class GameController : SingletonBehaviour<GameController>
                 Time.timeScale = 0.0f;
                 DebugUtils.Log("Fading music for " + _musicID);
                 SoundController.FireEvent("Music_Game_FadeIntoMenu", _musicID);
-                SingletonBehaviour<SoundManager>.instance.PauseAllEffects();
+                SoundManager.instance.PauseAllEffects();
             }
             else
             {
                 Time.timeScale = 1.0f;
                 SoundController.FireEvent("Music_Game_FadeOutOfMenu", _musicID);
-                SingletonBehaviour<SoundManager>.instance.ResumeAllEffects();
+                SoundManager.instance.ResumeAllEffects();
             }
         }
     }
@@ -325,8 +325,8 @@ public class GameController : SingletonBehaviour<GameController>
         switch (newState)
         {
             case State.Running:
-                SingletonBehaviour<PlayerControls>.instance.enabled = true;
-                StartMusicEvent(SingletonBehaviour<SessionController>.instance.currentLevel.musicName + "_Start");
+                PlayerControls.instance.enabled = true;
+                StartMusicEvent(SessionController.instance.currentLevel.musicName + "_Start");
                 DebugUtils.Log("Music id is " + _musicID);
                 break;
 
@@ -345,8 +345,8 @@ public class GameController : SingletonBehaviour<GameController>
                 // HideComic later reads this to decide where to go after the comic.
                 _oldStateMemory = oldState;
                 if (oldState == State.Loading &&
-                    SingletonBehaviour<SessionController>.instance.levelIndex == 0 &&
-                    SingletonBehaviour<SessionController>.instance.worldIndex == 0)
+                    SessionController.instance.levelIndex == 0 &&
+                    SessionController.instance.worldIndex == 0)
                 {
                     // Tutorial music will start
                     StartMusicEvent("Music_Title_Start");
@@ -360,11 +360,11 @@ public class GameController : SingletonBehaviour<GameController>
         switch (oldState)
         {
             case State.Running:
-                SingletonBehaviour<PlayerControls>.instance.enabled = false;
+                PlayerControls.instance.enabled = false;
                 // The music for Finish is entirely different
                 if (newState != State.Finish)
                 {
-                    StopMusicEvent(SingletonBehaviour<SessionController>.instance.currentLevel.musicName + "_Stop");
+                    StopMusicEvent(SessionController.instance.currentLevel.musicName + "_Stop");
                 }
                 break;
 
@@ -386,7 +386,7 @@ public class GameController : SingletonBehaviour<GameController>
         // Need to tally poachers based on new level, so do it here at every Start
         if (newState == State.Start)
         {
-            SingletonBehaviour<ScoreController>.instance.CountPoachers();
+            ScoreController.instance.CountPoachers();
         }
     }
 
@@ -397,10 +397,10 @@ public class GameController : SingletonBehaviour<GameController>
     IEnumerator LoadingUpdate()
     {
         // The comic displays before the action even starts
-        if (SingletonBehaviour<SessionController>.instance.currentLevel.startOfLevelStoryIndex != -1 && (!SingletonBehaviour<SessionController>.instance.isTutorial || cameFromSplashScreen))
+        if (SessionController.instance.currentLevel.startOfLevelStoryIndex != -1 && (!SessionController.instance.isTutorial || cameFromSplashScreen))
         {
             cameFromSplashScreen = false;
-            SingletonBehaviour<StoryPanel>.instance.BringInComic(false, true);
+            StoryPanel.instance.BringInComic(false, true);
             stateMachine.state = State.DisplayComic;
             StartMusicEvent("Music_Comic_Start");
         }
@@ -408,16 +408,16 @@ public class GameController : SingletonBehaviour<GameController>
         {
             // Waits until both the level transition and the scene load have finished before moving
             // on.
-            if (SingletonBehaviour<LevelTransition>.instance.state != LevelTransition.State.Loading &&
-                !SingletonBehaviour<LoadController>.instance.isLoading)
+            if (LevelTransition.instance.state != LevelTransition.State.Loading &&
+                !LoadController.instance.isLoading)
             {
                 // Skip start screen if replaed
-                if (quickReset || SingletonBehaviour<SessionController>.instance.isTutorial)
+                if (quickReset || SessionController.instance.isTutorial)
                 {
-                    SingletonBehaviour<LevelTransition>.instance.TransitionToLevel();
+                    LevelTransition.instance.TransitionToLevel();
                     // This path goes straight to Running without passing through Start, so
                     // poachers are counted here by hand.
-                    SingletonBehaviour<ScoreController>.instance.CountPoachers();
+                    ScoreController.instance.CountPoachers();
                     stateMachine.state = State.Running;
                     quickReset = false;
                 }
@@ -432,11 +432,11 @@ public class GameController : SingletonBehaviour<GameController>
 
     IEnumerator StartUpdate()
     {
-        bool start = SingletonBehaviour<GameUIController>.instance.HasUserPressedPlayButton();
+        bool start = GameUIController.instance.HasUserPressedPlayButton();
 
         if (start)
         {
-            SingletonBehaviour<LevelTransition>.instance.TransitionToLevel();
+            LevelTransition.instance.TransitionToLevel();
             stateMachine.state = State.Running;
         }
 
@@ -449,17 +449,17 @@ public class GameController : SingletonBehaviour<GameController>
     /// </summary>
     IEnumerator FinishUpdate()
     {
-        bool onTutorial = SingletonBehaviour<SessionController>.instance.isTutorial;
+        bool onTutorial = SessionController.instance.isTutorial;
 
         // Save Score
         SaveSettings.SaveLevelCompletion(
-            SingletonBehaviour<SessionController>.instance.currentLevel,
-            SingletonBehaviour<ScoreController>.instance.coinsCollected,
-            SingletonBehaviour<ScoreController>.instance.poachersKilled,
-            SingletonBehaviour<ScoreController>.instance.GetNumStars());
+            SessionController.instance.currentLevel,
+            ScoreController.instance.coinsCollected,
+            ScoreController.instance.poachersKilled,
+            ScoreController.instance.GetNumStars());
 
         // Meet check met or bail if already done
-        if (!onTutorial && !SingletonBehaviour<SessionController>.instance.currentLevel.isBoss)
+        if (!onTutorial && !SessionController.instance.currentLevel.isBoss)
         {
             bool readyToContinue = false;
             // The first touch finishes the tally at once. Continuing then needs the continue
@@ -473,9 +473,9 @@ public class GameController : SingletonBehaviour<GameController>
                         screenTouch = true;
                 }
 
-                if (SingletonBehaviour<GameUIController>.instance.HasScoreFinishedTallying())
+                if (GameUIController.instance.HasScoreFinishedTallying())
                 {
-                    if (SingletonBehaviour<GameUIController>.instance.HasUserPressedContinueButton())
+                    if (GameUIController.instance.HasUserPressedContinueButton())
                     {
                         readyToContinue = true;
                     }
@@ -484,48 +484,48 @@ public class GameController : SingletonBehaviour<GameController>
                 else if (screenTouch)
                 {
                     DebugUtils.Log("Forcing finish");
-                    SingletonBehaviour<GameUIController>.instance.ForceScoreToTally();
+                    GameUIController.instance.ForceScoreToTally();
                 }
 
                 yield return null;
             }
         }
 
-        if (SingletonBehaviour<SessionController>.instance.currentLevel.isBoss)
+        if (SessionController.instance.currentLevel.isBoss)
         {
             // Wait two seconds before playing out smash sequence (starts when player hits the boss)
             yield return new WaitForSeconds(2.0f);
         }
 
         // Prep
-        SingletonBehaviour<ScoreController>.instance.Reset();
+        ScoreController.instance.Reset();
 
-        int endOfLevelStory = SingletonBehaviour<SessionController>.instance.currentLevel.endOfLevelStoryIndex;
+        int endOfLevelStory = SessionController.instance.currentLevel.endOfLevelStoryIndex;
 
         if (endOfLevelStory != -1)
         {
             // Display comic
-            SingletonBehaviour<StoryPanel>.instance.BringInComic(true, false);
+            StoryPanel.instance.BringInComic(true, false);
             StartMusicEvent("Music_Comic_Start");
 
             // Wait for it to be on screen before transitioning
-            while (SingletonBehaviour<StoryPanel>.instance.isTransitioning)
+            while (StoryPanel.instance.isTransitioning)
                 yield return null;
         }
 
-        if (SingletonBehaviour<SessionController>.instance.currentLevel.isBoss)
+        if (SessionController.instance.currentLevel.isBoss)
         {
             // Store the level type in order to check when it's at the end of the game
-            LevelSettings.Level.Type levelType = SingletonBehaviour<SessionController>.instance.currentLevel.type;
+            LevelSettings.Level.Type levelType = SessionController.instance.currentLevel.type;
             // Advances before loading, so currentLevel below refers to the next level.
-            SingletonBehaviour<SessionController>.instance.NextLevel();
+            SessionController.instance.NextLevel();
             // When it's after a boss level, it loads the next level cache after the comic displays
             if (endOfLevelStory != -1)
             {
                 // Do not pre-load next level on world 3 before comic for paywall because there's no playable levels on world 4
-                if (SingletonBehaviour<SessionController>.instance.worldIndex < 3 || SingletonBehaviour<DonateController>.instance.madeMinimumDonation)
+                if (SessionController.instance.worldIndex < 3 || DonateController.instance.madeMinimumDonation)
                 {
-                    SingletonBehaviour<LevelTransition>.instance.LoadLevel(SingletonBehaviour<SessionController>.instance.currentLevel.scene);
+                    LevelTransition.instance.LoadLevel(SessionController.instance.currentLevel.scene);
                 }
                 stateMachine.state = State.DisplayComic;
             }
@@ -534,7 +534,7 @@ public class GameController : SingletonBehaviour<GameController>
                 // Exit condition for beating the final boss
                 if (levelType == LevelSettings.Level.Type.FinalBoss)
                 {
-                    SingletonBehaviour<GameFinishedScreen>.instance.BringIn();
+                    GameFinishedScreen.instance.BringIn();
 
                     // The coroutine is held here forever so no other state is entered. The
                     // following scene load or end screen takes over from here.
@@ -543,7 +543,7 @@ public class GameController : SingletonBehaviour<GameController>
                 }
 
                 // If this boss isn't last in a sequence and doesn't have a story, load the next level loading scene
-                SingletonBehaviour<LoadController>.instance.LoadLevel(SingletonBehaviour<SessionController>.instance.currentLevel.scene,
+                LoadController.instance.LoadLevel(SessionController.instance.currentLevel.scene,
                                                                       LoadController.ScreenType.Informative);
 
 
@@ -555,16 +555,16 @@ public class GameController : SingletonBehaviour<GameController>
         {
             // This is the normal path: the next level loads in the background into the same scene,
             // and LoadingNextLevelUpdate waits for it.
-            SingletonBehaviour<SessionController>.instance.NextLevel();
+            SessionController.instance.NextLevel();
 
             // Load level with their script now, their state machine wont start until they are ready
-            SingletonBehaviour<LevelTransition>.instance.LoadLevel(SingletonBehaviour<SessionController>.instance.currentLevel.scene);
+            LevelTransition.instance.LoadLevel(SessionController.instance.currentLevel.scene);
 
             // Remove tutorial levels from cache. They're an unpleasant loading experience
-            if (SingletonBehaviour<SessionController>.instance.isTutorial && SingletonBehaviour<SessionController>.instance.nextLevel.type != LevelSettings.Level.Type.Tutorial)
+            if (SessionController.instance.isTutorial && SessionController.instance.nextLevel.type != LevelSettings.Level.Type.Tutorial)
             {
                 // Ask for caching while level is loading asynchonously
-                SingletonBehaviour<LevelTransition>.instance.CacheLevel(SingletonBehaviour<SessionController>.instance.nextLevel.scene);
+                LevelTransition.instance.CacheLevel(SessionController.instance.nextLevel.scene);
             }
 
             // Check if the level has a comic
@@ -589,14 +589,14 @@ public class GameController : SingletonBehaviour<GameController>
     IEnumerator LoadingNextLevelUpdate()
     {
         // Wait for it to be ready
-        if (!SingletonBehaviour<LevelTransition>.instance.levelReady || SingletonBehaviour<LevelTransition>.instance.isLoading)
+        if (!LevelTransition.instance.levelReady || LevelTransition.instance.isLoading)
         {
-            SingletonBehaviour<LoadController>.instance.ShowLoadingMessage(true);
+            LoadController.instance.ShowLoadingMessage(true);
         }
 
         // Both conditions must be clear, because a level can report ready while a cache load is
         // still running.
-        while (!SingletonBehaviour<LevelTransition>.instance.levelReady || SingletonBehaviour<LevelTransition>.instance.isLoading)
+        while (!LevelTransition.instance.levelReady || LevelTransition.instance.isLoading)
         {
             yield return null;
         }
@@ -604,15 +604,15 @@ public class GameController : SingletonBehaviour<GameController>
         // buffer wait to ensure the little animation can play out completely
         yield return new WaitForSeconds(0.1f);
 
-        SingletonBehaviour<LoadController>.instance.ShowLoadingMessage(false);
+        LoadController.instance.ShowLoadingMessage(false);
 
         // Set the player to run
         player.OnLevelStarted();
 
-        if (SingletonBehaviour<SessionController>.instance.isTutorial)     // tutorial
+        if (SessionController.instance.isTutorial)     // tutorial
         {
             stateMachine.state = State.Running;
-            SingletonBehaviour<LevelTransition>.instance.TransitionToLevel();
+            LevelTransition.instance.TransitionToLevel();
         }
         else
         {
@@ -629,7 +629,7 @@ public class GameController : SingletonBehaviour<GameController>
         // Leaves time for the lose music and the death to play out before the level reloads with
         // the fail screen.
         yield return new WaitForSeconds(3.0f);
-        SingletonBehaviour<LoadController>.instance.LoadLevel(SingletonBehaviour<SessionController>.instance.currentLevel.scene,
+        LoadController.instance.LoadLevel(SessionController.instance.currentLevel.scene,
                                                               LoadController.ScreenType.Fail);
 
         while (true)

@@ -10,7 +10,7 @@ public class GameFinishedScreen : SingletonBehaviour<GameFinishedScreen>
 
     public void BringIn()
     {
-        SingletonBehaviour<GameUIController>.instance.DismissCinemaBars();
+        GameUIController.instance.DismissCinemaBars();
 
         _panel.BringIn();
     }
@@ -19,7 +19,7 @@ public class GameFinishedScreen : SingletonBehaviour<GameFinishedScreen>
 
     void MenuPressed()
     {
-        SingletonBehaviour<LoadController>.instance.LoadLevel("newMainMenu", LoadController.ScreenType.Informative);
+        LoadController.instance.LoadLevel("newMainMenu", LoadController.ScreenType.Informative);
     }
 
     /// <summary>
@@ -28,7 +28,7 @@ public class GameFinishedScreen : SingletonBehaviour<GameFinishedScreen>
     void WWFPressed()
     {
         MainMenuFunctions.showWWFOnStart = true;
-        SingletonBehaviour<LoadController>.instance.LoadLevel("newMainMenu", LoadController.ScreenType.Informative);
+        LoadController.instance.LoadLevel("newMainMenu", LoadController.ScreenType.Informative);
     }
 
     #endregion

@@ -78,8 +78,8 @@ public class GameHUD : MonoBehaviour
     void OnBringIn()
     {
         //Set boss/normal HUD appropriately
-        _bossLevelStatus.SetActiveRecursively(SingletonBehaviour<SessionController>.instance.currentLevel.isBoss);
-        _normalLevelStatus.SetActiveRecursively(!SingletonBehaviour<SessionController>.instance.currentLevel.isBoss);
+        _bossLevelStatus.SetActiveRecursively(SessionController.instance.currentLevel.isBoss);
+        _normalLevelStatus.SetActiveRecursively(!SessionController.instance.currentLevel.isBoss);
 
         // The cached counts are reset to 0, so a non-zero score at the start still makes the next
         // Update run its animations.
@@ -88,7 +88,7 @@ public class GameHUD : MonoBehaviour
         _poacherText.Text = ScoreController.instance.poachersKilled.ToString();
         _coinsText.Text = ScoreController.instance.coinsCollected.ToString();
 
-        if (SingletonBehaviour<SessionController>.instance.currentLevel.isBoss)
+        if (SessionController.instance.currentLevel.isBoss)
         {
             // A boss level is assumed to contain a TruckBoss; without one the next line throws.
             _truckBoss = FindObjectOfType(typeof(TruckBoss)) as TruckBoss;

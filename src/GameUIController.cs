@@ -57,13 +57,13 @@ public class GameUIController : SingletonBehaviour<GameUIController>
 
     void Start()
     {
-        SingletonBehaviour<GameController>.instance.stateMachine.onStateEnter += OnGameStateChange;
+        GameController.instance.stateMachine.onStateEnter += OnGameStateChange;
         _soundButton.gameObject.active = SaveSettings.rhinoSave.soundOn;
     }
 
     public override void OnDestroy()
     {
-        SingletonBehaviour<GameController>.instance.stateMachine.onStateEnter -= OnGameStateChange;
+        GameController.instance.stateMachine.onStateEnter -= OnGameStateChange;
     }
 
     #region Game state change hooks.
@@ -86,7 +86,7 @@ public class GameUIController : SingletonBehaviour<GameUIController>
             case GameController.State.Running:
                 {
                     Fade(false);
-                    if (!SingletonBehaviour<SessionController>.instance.isTutorial)
+                    if (!SessionController.instance.isTutorial)
                     {
                         DismissHUD();
                     }
@@ -111,7 +111,7 @@ public class GameUIController : SingletonBehaviour<GameUIController>
                     // The poacher icons are rebuilt whichever way play starts (Start, a quick retry, a comic).
                     _finishScreen.OnLevelLoaded();
                     Fade(true);
-                    if (!SingletonBehaviour<SessionController>.instance.isTutorial)
+                    if (!SessionController.instance.isTutorial)
                     {
                         BringInHUD();
                     }
@@ -120,8 +120,8 @@ public class GameUIController : SingletonBehaviour<GameUIController>
             case GameController.State.Finish:
                 {
                     // Tutorial and boss levels show no results screen.
-                    if (!SingletonBehaviour<SessionController>.instance.isTutorial &&
-                        !SingletonBehaviour<SessionController>.instance.currentLevel.isBoss)
+                    if (!SessionController.instance.isTutorial &&
+                        !SessionController.instance.currentLevel.isBoss)
                     {
                         _finishScreen.BringIn();
                         DismissCinemaBars();
@@ -202,7 +202,7 @@ public class GameUIController : SingletonBehaviour<GameUIController>
 
     public void QuickReset()
     {
-        SingletonBehaviour<GameController>.instance.QuickReset();
+        GameController.instance.QuickReset();
     }
 
     #endregion
@@ -241,7 +241,7 @@ public class GameUIController : SingletonBehaviour<GameUIController>
     {
         _hudPanel.StartTransition(UIPanelManager.SHOW_MODE.DismissBack);
         _pausePanel.BringIn();
-        SingletonBehaviour<GameController>.instance.SetPaused(true);
+        GameController.instance.SetPaused(true);
     }
 
     void ContinueGame()
@@ -249,12 +249,12 @@ public class GameUIController : SingletonBehaviour<GameUIController>
         _hudPanel.BringIn();
         _pausePanel.Dismiss();
 
-        SingletonBehaviour<GameController>.instance.SetPaused(false);
+        GameController.instance.SetPaused(false);
     }
 
     void BackToMenu()
     {
-        SingletonBehaviour<LoadController>.instance.LoadLevel("newMainMenu", LoadController.ScreenType.Informative);
+        LoadController.instance.LoadLevel("newMainMenu", LoadController.ScreenType.Informative);
     }
 
     /// <summary>
@@ -266,8 +266,8 @@ public class GameUIController : SingletonBehaviour<GameUIController>
 
         soundOn = !soundOn;
 
-        SingletonBehaviour<SoundManager>.instance.SoundLevel = soundOn ? 1 : 0;
-        SingletonBehaviour<SoundManager>.instance.MusicLevel = soundOn ? 1 : 0;
+        SoundManager.instance.SoundLevel = soundOn ? 1 : 0;
+        SoundManager.instance.MusicLevel = soundOn ? 1 : 0;
         _soundButton.gameObject.active = soundOn;
 
         SaveSettings.SaveMusicAndSoundSettings(soundOn);
@@ -278,7 +278,7 @@ public class GameUIController : SingletonBehaviour<GameUIController>
     {
         if (Debug.isDebugBuild)
         {
-            SingletonBehaviour<LevelTransition>.instance.DebugSkipLevel();
+            LevelTransition.instance.DebugSkipLevel();
         }
     }
 

@@ -14,7 +14,7 @@ public class GoToDevScreen : MonoBehaviour {
 	void GoToDevScene ()
 	{		
 		// Loads the scene by its name, so a scene called "MainMenu" must be in the build.
-		SingletonBehaviour<LoadController>.instance.LoadLevel("MainMenu", LoadController.ScreenType.Informative);
+		LoadController.instance.LoadLevel("MainMenu", LoadController.ScreenType.Informative);
 	}
 
 }

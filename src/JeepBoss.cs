@@ -176,7 +176,7 @@ public class JeepBoss : MonoBehaviour
 		{
 			num2 = _runAwayDistance;
 		}
-		float num3 = SingletonBehaviour<GameController>.instance.player.rigidbody.position.x + SingletonBehaviour<GameController>.instance.player.rigidbody.velocity.x * num;
+		float num3 = GameController.instance.player.rigidbody.position.x + GameController.instance.player.rigidbody.velocity.x * num;
 		float num4 = num3 + num2;
 		// Example: target 5 units ahead gives 5/0.25 = 20 units/s, within 7 to 45.
 		float target = Mathf.Clamp((num4 - base.transform.position.x) / num, _minVelocity, _maxVelocity);
@@ -187,7 +187,7 @@ public class JeepBoss : MonoBehaviour
 	{
 		if (stateMachine.state == State.Running)
 		{
-			Rhino player = SingletonBehaviour<GameController>.instance.player;
+			Rhino player = GameController.instance.player;
 			AdjustVelocityToPlayer();
 			base.transform.position += Vector3.right * _velocity * Time.fixedDeltaTime;
 			// Ending needs both proximity under 1 unit and the player charging; otherwise the jeep
@@ -199,12 +199,12 @@ public class JeepBoss : MonoBehaviour
 		}
 		else if (stateMachine.state == State.RunningAway)
 		{
-			if (SingletonBehaviour<GameController>.instance.stateMachine.state == GameController.State.Running)
+			if (GameController.instance.stateMachine.state == GameController.State.Running)
 			{
 				// Lead grows only while the game runs, so the jeep pulls away steadily and is
 				// destroyed past the max distance.
 				_runAwayDistance += _runawaySpeed * Time.deltaTime;
-				float num = base.transform.position.x - SingletonBehaviour<GameController>.instance.player.transform.position.x;
+				float num = base.transform.position.x - GameController.instance.player.transform.position.x;
 				if (num > _maxTeaserDistance)
 				{
 					UnityEngine.Object.Destroy(base.gameObject);
@@ -236,10 +236,10 @@ public class JeepBoss : MonoBehaviour
 			}
 			else
 			{
-				position.x = SingletonBehaviour<GameController>.instance.player.transform.position.x + _truckOffset;
+				position.x = GameController.instance.player.transform.position.x + _truckOffset;
 			}
 			base.transform.position = position;
-			if (_isTeaser && SingletonBehaviour<GameController>.instance.stateMachine.state == GameController.State.Running)
+			if (_isTeaser && GameController.instance.stateMachine.state == GameController.State.Running)
 			{
 				stateMachine.state = State.RunningAway;
 			}
@@ -249,6 +249,6 @@ public class JeepBoss : MonoBehaviour
 	private void PlayEnding()
 	{
 		stateMachine.state = State.Smashed;
-		SingletonBehaviour<GameController>.instance.player.PlayLevelEndSmashAnimation(base.gameObject);
+		GameController.instance.player.PlayLevelEndSmashAnimation(base.gameObject);
 	}
 }

@@ -72,11 +72,11 @@ public class LeaderboardManager : SingletonBehaviour<LeaderboardManager> {
 	/// Only asks the service to load and log the board; nothing is stored here.
 	/// </summary>
 	public void LoadScoreFromLeaderboard( string leaderboardId, long score ){
-		SingletonBehaviour<SocialNetworkManager>.instance.LoadScores( leaderboardId );
+		SocialNetworkManager.instance.LoadScores( leaderboardId );
 	}
 
 	public void ReportScore( string leaderboardId, long score ){
-		SingletonBehaviour<SocialNetworkManager>.instance.ReportScore( leaderboardId, score );
+		SocialNetworkManager.instance.ReportScore( leaderboardId, score );
 	}
 
 	public void ReportAllScores(){
@@ -85,7 +85,7 @@ public class LeaderboardManager : SingletonBehaviour<LeaderboardManager> {
 
 		foreach ( LeaderboardEntry entry in _store.entries ) {
 			DebugUtils.Log( "Reporting to leaderboard: " + entry.id + "  with score: " + entry.score );
-			SingletonBehaviour<SocialNetworkManager>.instance.ReportScore( entry.id, entry.score );
+			SocialNetworkManager.instance.ReportScore( entry.id, entry.score );
 		}
 	}
 

@@ -45,8 +45,8 @@ public class LevelBackground : MonoBehaviour {
 	}
 	
 	void Update() {
-		if( _camera == null && SingletonBehaviour<GameController>.hasInstance ) {
-			_camera = SingletonBehaviour<GameController>.instance.gameCamera.cameraComponent.transform;
+		if( _camera == null && GameController.hasInstance ) {
+			_camera = GameController.instance.gameCamera.cameraComponent.transform;
 		}
 		
 		// Needs at least three tiles so the leftmost can move without exposing a gap.

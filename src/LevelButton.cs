@@ -79,7 +79,7 @@ public class LevelButton : MonoBehaviour
         string levelTitle = string.Empty;
         string levelScene = string.Empty;
 
-        LevelSettings.World[] worlds = ScriptableObjectSingleton<LevelSettings>.instance.worlds;
+        LevelSettings.World[] worlds = LevelSettings.instance.worlds;
 
         if (worldIndex < 0 || worldIndex >= worlds.Length)
         {

@@ -36,7 +36,7 @@ public class LevelEnabler : MonoBehaviour
             LevelButton manager = component as LevelButton;
             // Each button's indices must be valid, and no two buttons may share a level, or Add
             // throws.
-            LevelSettings.Level level = ScriptableObjectSingleton<LevelSettings>.instance.worlds[manager.worldIndex].levels[manager.levelIndex];
+            LevelSettings.Level level = LevelSettings.instance.worlds[manager.worldIndex].levels[manager.levelIndex];
             _buttonManagers.Add(level, manager);
         }
     }

@@ -19,8 +19,8 @@ public class LevelSelect : MonoBehaviour {
 		// An empty scene name means nothing has been selected, so nothing loads.
 		if(_selectedLevel != string.Empty)
 		{
-						SingletonBehaviour<SessionController>.instance.SetCurrentLevel(_worldIndex, _levelIndex);
-						SingletonBehaviour<LoadController>.instance.LoadLevel(_selectedLevel, LoadController.ScreenType.Informative);
+						SessionController.instance.SetCurrentLevel(_worldIndex, _levelIndex);
+						LoadController.instance.LoadLevel(_selectedLevel, LoadController.ScreenType.Informative);
 				}
 	}
 
@@ -29,9 +29,9 @@ public class LevelSelect : MonoBehaviour {
 
 			// Worlds 3 and above need the minimum donation. The level launches only if the paywall
 			// reports a donation.
-			if(_worldIndex >= 3 && !SingletonBehaviour<DonateController>.instance.madeMinimumDonation)
+			if(_worldIndex >= 3 && !DonateController.instance.madeMinimumDonation)
 			{
-					SingletonBehaviour<DonateController>.instance.ShowPaywall((bool donated) => 
+					DonateController.instance.ShowPaywall((bool donated) => 
 					{
 							if(donated)
 							{

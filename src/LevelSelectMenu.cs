@@ -41,9 +41,9 @@ public class LevelSelectMenu : MonoBehaviour
 	private void CountWorlds ()
 	{
 		string msg = string.Empty;
-		for(int i = 0; i < ScriptableObjectSingleton<LevelSettings>.instance.worlds.Length; i++)
+		for(int i = 0; i < LevelSettings.instance.worlds.Length; i++)
 		{
-			msg += "World: " + i + " has " + ScriptableObjectSingleton<LevelSettings>.instance.worlds[i].levels.Length + " levels \n";
+			msg += "World: " + i + " has " + LevelSettings.instance.worlds[i].levels.Length + " levels \n";
 		}
 		DebugUtils.Log(msg);
 	}
@@ -113,9 +113,9 @@ public class LevelSelectMenu : MonoBehaviour
 
 		_isDisplayingLevelInfo = true;
 
-		_levelIsLocked = ScriptableObjectSingleton<LevelSettings>.instance.worlds[_selectedWorldIndex].levels[_selectedLevelIndex].isLocked;
+		_levelIsLocked = LevelSettings.instance.worlds[_selectedWorldIndex].levels[_selectedLevelIndex].isLocked;
 
-		_levelDetails._title = ScriptableObjectSingleton<LevelSettings>.instance.worlds[_selectedWorldIndex].levels[_selectedLevelIndex].title;
+		_levelDetails._title = LevelSettings.instance.worlds[_selectedWorldIndex].levels[_selectedLevelIndex].title;
 		_levelDetails._infoList = new List<string>();
 		// The index starts at -1 and the first cycle advances it before display, so the first line
 		// shows first.
@@ -141,8 +141,8 @@ public class LevelSelectMenu : MonoBehaviour
 		if(!_levelIsLocked)
 		{
 			DebugUtils.Log("action: LoadSelectedLevel()");
-			SingletonBehaviour<SessionController>.instance.SetCurrentLevel(_selectedWorldIndex, _selectedLevelIndex);
-			SingletonBehaviour<LoadController>.instance.LoadLevel(SingletonBehaviour<SessionController>.instance.currentLevel.scene, LoadController.ScreenType.Informative);
+			SessionController.instance.SetCurrentLevel(_selectedWorldIndex, _selectedLevelIndex);
+			LoadController.instance.LoadLevel(SessionController.instance.currentLevel.scene, LoadController.ScreenType.Informative);
 			CloseLevelInfoPanel ();
 		}
 	}

@@ -9,7 +9,7 @@ using System.Collections.Generic;
 /// </summary>
 public class LevelTransition : SingletonBehaviour<LevelTransition>
 {
-	private float _levelLength { get { return SingletonBehaviour<SessionController>.instance.currentLevel.levelLength; } }
+	private float _levelLength { get { return SessionController.instance.currentLevel.levelLength; } }
 
 	// Level loading
 	[SerializeField] private string _levelTransitionName = string.Empty;
@@ -95,7 +95,7 @@ public class LevelTransition : SingletonBehaviour<LevelTransition>
 		// Waits a frame so the Destroy calls above take effect before the load and before Find
 		// looks up the level by name.
 		yield return null;
-		while (SingletonBehaviour<GameUIController>.instance.isTransitioning || SingletonBehaviour<StoryPanel>.instance.isTransitioning)
+		while (GameUIController.instance.isTransitioning || StoryPanel.instance.isTransitioning)
 		{
 			yield return null;
 		}
@@ -158,7 +158,7 @@ public class LevelTransition : SingletonBehaviour<LevelTransition>
 		
 		yield return null;
 		// Wait for other transitions to finish
-		while (SingletonBehaviour<GameUIController>.instance.isTransitioning || SingletonBehaviour<StoryPanel>.instance.isTransitioning)
+		while (GameUIController.instance.isTransitioning || StoryPanel.instance.isTransitioning)
 		{
 			yield return null;
 		}
@@ -197,24 +197,24 @@ public class LevelTransition : SingletonBehaviour<LevelTransition>
 		{
 			return;
 		}
-		Vector3 playerPosition = SingletonBehaviour<GameController>.instance.player.transform.position;
+		Vector3 playerPosition = GameController.instance.player.transform.position;
 		// Puts the player three quarters of a piece before the level end, just short of the
 		// half-piece threshold that triggers the swap in Playing.
 		playerPosition.x = _currentLevel.transform.position.x + _levelLength - _pieceLength * 0.75f;
 		playerPosition.y += 4f;
-		SingletonBehaviour<GameController>.instance.player.transform.position = playerPosition;
-		Vector3 cameraPosition = SingletonBehaviour<GameController>.instance.gameCamera.transform.position;
+		GameController.instance.player.transform.position = playerPosition;
+		Vector3 cameraPosition = GameController.instance.gameCamera.transform.position;
 		cameraPosition.x = playerPosition.x;
-		SingletonBehaviour<GameController>.instance.gameCamera.transform.position = cameraPosition;
+		GameController.instance.gameCamera.transform.position = cameraPosition;
 	}
 
 	private void Update()
 	{
 		// Get in line with the camera
-		Vector3 position = SingletonBehaviour<GameController>.instance.player.transform.position;
+		Vector3 position = GameController.instance.player.transform.position;
 		// Uses the camera's x rather than the player's, so the thresholds follow what is on
 		// screen.
-		position.x = SingletonBehaviour<GameController>.instance.gameCamera.transform.position.x;
+		position.x = GameController.instance.gameCamera.transform.position.x;
 
 		switch (state)
 		{
@@ -242,8 +242,8 @@ public class LevelTransition : SingletonBehaviour<LevelTransition>
 							_currentLevel.transform.position = piece.transform.position + Vector3.right * _pieceLength;
 							// Only boss levels leave the loop here on their own. Other levels wait
 							// for TransitionToLevel.
-							if (SingletonBehaviour<GameController>.instance.stateMachine.state == GameController.State.Running && 
-								SingletonBehaviour<SessionController>.instance.currentLevel.isBoss)
+							if (GameController.instance.stateMachine.state == GameController.State.Running && 
+								SessionController.instance.currentLevel.isBoss)
 							{
 								state = State.Entering;
 							}
@@ -287,7 +287,7 @@ public class LevelTransition : SingletonBehaviour<LevelTransition>
 							_oldLevel = _currentLevel;
 							_currentLevel = _nextLevel;
 							_nextLevel = null;
-							SingletonBehaviour<GameController>.instance.OnTransitionedToCachedLevel();
+							GameController.instance.OnTransitionedToCachedLevel();
 						}
 						// Without a cached level this still goes back to looping, and the current
 						// level stays put until LoadLevel replaces it.
@@ -306,10 +306,10 @@ public class LevelTransition : SingletonBehaviour<LevelTransition>
 			// sit at 560, 600 and 640, and the player at 600 is in the middle one.
 			_repeatingPieces[i].transform.position = new Vector3(_startingOffset + (i - 1)* _pieceLength, 0f, 0f);
 		}
-		Vector3 playerPosition = SingletonBehaviour<GameController>.instance.player.rigidbody.position;
+		Vector3 playerPosition = GameController.instance.player.rigidbody.position;
 		playerPosition.x = _startingOffset;
-		SingletonBehaviour<GameController>.instance.player.transform.position = playerPosition;
-		SingletonBehaviour<GameController>.instance.gameCamera.SnapToTarget();
+		GameController.instance.player.transform.position = playerPosition;
+		GameController.instance.gameCamera.SnapToTarget();
 	}
 
 	/// <summary>
@@ -358,10 +358,10 @@ public class LevelTransition : SingletonBehaviour<LevelTransition>
 			_currentLevel.transform.position = new Vector3(_startingOffset + (_repeatingPieces.Count - 1) * _pieceLength, 0f, 0f);
 
 			// Make sure the player is at the start point in the center of line 1
-			Vector3 playerPosition = SingletonBehaviour<GameController>.instance.player.rigidbody.position;
+			Vector3 playerPosition = GameController.instance.player.rigidbody.position;
 			playerPosition.x = _startingOffset;
-			SingletonBehaviour<GameController>.instance.player.transform.position = playerPosition;
-			SingletonBehaviour<GameController>.instance.gameCamera.SnapToTarget();
+			GameController.instance.player.transform.position = playerPosition;
+			GameController.instance.gameCamera.SnapToTarget();
 		}
 		else
 		{

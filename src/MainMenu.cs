@@ -8,14 +8,14 @@ public class MainMenu : MonoBehaviour
 void OnGUI()
 {
 	// if we're loading do not draw
-	if(SingletonBehaviour<LoadController>.instance.isLoading)
+	if(LoadController.instance.isLoading)
 	return;
 	
 	// Each button is 350 by 80. They are laid out in two columns that meet at the screen centre.
 	Vector2 buttonSize = new Vector2(350, 80);
 	
 	int levelCount = 0;
-	foreach(var world in ScriptableObjectSingleton<LevelSettings>.instance.worlds)
+	foreach(var world in LevelSettings.instance.worlds)
 	levelCount += world.levels.Length;
 	
 	float leftPos = Screen.width*0.5f - buttonSize.x;
@@ -31,22 +31,22 @@ void OnGUI()
 	
 	
 	// Place all the levels in the world in order left-to-right, top-to-bottom
-	for (int i = 0; i < ScriptableObjectSingleton<LevelSettings>.instance.worlds.Length; i++) 
+	for (int i = 0; i < LevelSettings.instance.worlds.Length; i++) 
 	{
-	for (int j = 0; j < ScriptableObjectSingleton<LevelSettings>.instance.worlds[i].levels.Length; j++)
+	for (int j = 0; j < LevelSettings.instance.worlds[i].levels.Length; j++)
 	{
 		// The label reads "[world-level] title - scene".
-		string levelString = "[" + i + "-" + j + "] " +  ScriptableObjectSingleton<LevelSettings>.instance.worlds[i].levels[j].title + " - " + ScriptableObjectSingleton<LevelSettings>.instance.worlds[i].levels[j].scene;
+		string levelString = "[" + i + "-" + j + "] " +  LevelSettings.instance.worlds[i].levels[j].title + " - " + LevelSettings.instance.worlds[i].levels[j].scene;
 		
 		// Load the selected level
 		if (GUI.Button(new Rect(leftPos, topPos, buttonSize.x, buttonSize.y), levelString))
 		{
 			// Set the session controller's selected level index 
 			// so we don't have to dumbly go through all the levels
-			SingletonBehaviour<SessionController>.instance.SetCurrentLevel(i, j);
+			SessionController.instance.SetCurrentLevel(i, j);
 			
 			// Load from the LoadController by reading off what scene name is selected
-			SingletonBehaviour<LoadController>.instance.LoadLevel(SingletonBehaviour<SessionController>.instance.currentLevel.scene, LoadController.ScreenType.Informative);
+			LoadController.instance.LoadLevel(SessionController.instance.currentLevel.scene, LoadController.ScreenType.Informative);
 		}
 		
 		// Shift the button down by the button height for the next button

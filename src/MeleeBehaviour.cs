@@ -26,7 +26,7 @@ public class MeleeBehaviour : EnemyBehaviour
 	/// </summary>
 	private void OnMeleeAttack(string message)
 	{
-		Rhino player = SingletonBehaviour<GameController>.instance.player;
+		Rhino player = GameController.instance.player;
 		if (player.stateMachine.state != Rhino.State.Sliding || !_enemy.vulnerableToSlide)
 		{
 			if (player.stateMachine.state != Rhino.State.Charging || !_enemy.vulnerableToCharge)
@@ -44,9 +44,9 @@ public class MeleeBehaviour : EnemyBehaviour
 					}
 					if (flag)
 					{
-						SingletonBehaviour<GameController>.instance.player.ReduceHealth(base.gameObject, 1, true, false);
+						GameController.instance.player.ReduceHealth(base.gameObject, 1, true, false);
 						_enemy.stateMachine.state = Enemy.State.Victory;
-						if (SingletonBehaviour<GameController>.instance.player.isAlive)
+						if (GameController.instance.player.isAlive)
 						{
 							_animationTree.ControlVariables.SetValue("victoryDirection", 1f);
 						}
@@ -64,7 +64,7 @@ public class MeleeBehaviour : EnemyBehaviour
 
 	private void Update()
 	{
-		Rhino player = SingletonBehaviour<GameController>.instance.player;
+		Rhino player = GameController.instance.player;
 		// Attacks once, and not against a slide or charge, when the player is within attack time.
 		if (_enemy.stateMachine.state == Enemy.State.Active && !_attacked && player.stateMachine.state != Rhino.State.Sliding && player.stateMachine.state != Rhino.State.Charging && _enemy.timeToPlayer < _attackTimeDistance)
 		{

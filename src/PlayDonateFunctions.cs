@@ -7,13 +7,13 @@ public class PlayDonateFunctions : MonoBehaviour
 	/// </summary>
 	private void PlayPressed()
 	{
-		if (SingletonBehaviour<GameController>.hasInstance == true)
+		if (GameController.hasInstance == true)
 		{
-			SingletonBehaviour<GameController>.instance.HideComic();
+			GameController.instance.HideComic();
 		}
 		else
 		{
-			SingletonBehaviour<MainMenuFunctions>.instance.ShowMainMenu();
+			MainMenuFunctions.instance.ShowMainMenu();
 		}
 	}
 
@@ -22,7 +22,7 @@ public class PlayDonateFunctions : MonoBehaviour
 	{
 		// Play only continues after a successful payment; a failed or cancelled paywall leaves the
 		// screen as is.
-		SingletonBehaviour<DonateController>.instance.ShowPaywall((bool success) => {
+		DonateController.instance.ShowPaywall((bool success) => {
 			if (success == true) PlayPressed();
 		});
 	}

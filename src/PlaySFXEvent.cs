@@ -13,9 +13,9 @@ public class PlaySFXEvent : SFXEvent {
 			clip = library.GetSoundFromLibrary( soundName );
 		}
 		
-		if ( clip != null && SingletonBehaviour<SoundManager>.hasInstance ) {
+		if ( clip != null && SoundManager.hasInstance ) {
 			float pitch = UnityEngine.Random.Range( minMaxPitchRange.x, minMaxPitchRange.y );
-			AudioChannel channel = SingletonBehaviour<SoundManager>.instance.PlaySoundAt( clip, Vector3.zero, volume, pitch, false );
+			AudioChannel channel = SoundManager.instance.PlaySoundAt( clip, Vector3.zero, volume, pitch, false );
 			id = SoundEvent.GetSoundID();
 			_channelRefs.Add( id, channel );
 			return id;

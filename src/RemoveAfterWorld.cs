@@ -9,7 +9,7 @@ public class RemoveAfterWorld : MonoBehaviour
 	void Update ()
 	{
 		// Checked every frame, so the object goes as soon as the world index passes the limit.
-		if (SingletonBehaviour<SessionController>.instance.worldIndex > _maximumWorldNumber)
+		if (SessionController.instance.worldIndex > _maximumWorldNumber)
 		{
 			Destroy(gameObject);
 		}

@@ -171,8 +171,8 @@ public class Rhino : MonoBehaviour
 
 	void Start()
     {
-        if (SingletonBehaviour<PlayerControls>.hasInstance)
-            SingletonBehaviour<PlayerControls>.instance.onEventQueued += OnInputEventQueued;
+        if (PlayerControls.hasInstance)
+            PlayerControls.instance.onEventQueued += OnInputEventQueued;
 
         EnableSliderCollider(false);
 
@@ -394,8 +394,8 @@ public class Rhino : MonoBehaviour
 
     void OnDestroy()
     {
-        if (SingletonBehaviour<PlayerControls>.hasInstance)
-            SingletonBehaviour<PlayerControls>.instance.onEventQueued -= OnInputEventQueued;
+        if (PlayerControls.hasInstance)
+            PlayerControls.instance.onEventQueued -= OnInputEventQueued;
     }
 
     #region Action handlers
@@ -555,7 +555,7 @@ public class Rhino : MonoBehaviour
         }
 
         // Re-enables input, which spike deaths disable on entry.
-        SingletonBehaviour<PlayerControls>.instance.enabled = true;
+        PlayerControls.instance.enabled = true;
     }
 
     /// <summary>
@@ -645,10 +645,10 @@ public class Rhino : MonoBehaviour
 
         target.SendMessage("OnCampSmash", SendMessageOptions.DontRequireReceiver);
 
-        SingletonBehaviour<GameUIController>.instance.BringInCinemaBars();
-        SingletonBehaviour<GameUIController>.instance.DismissHUD();
+        GameUIController.instance.BringInCinemaBars();
+        GameUIController.instance.DismissHUD();
 
-        SingletonBehaviour<GameController>.instance.OnPlayerSmashSequenceStart();
+        GameController.instance.OnPlayerSmashSequenceStart();
     }
 
     public void PlayFlowerSequence(GameObject target)
@@ -658,14 +658,14 @@ public class Rhino : MonoBehaviour
         stateMachine.state = State.FlowerSequence; // this blocks player movement
         _campTransform = target.transform;
 
-        SingletonBehaviour<GameUIController>.instance.BringInCinemaBars();
+        GameUIController.instance.BringInCinemaBars();
     }
 
 	void OnTriggerEnter(Collider other)
     {
         // All trigger reactions are ignored unless the game is in its running state, so end
         // sequences and menus can't damage or re-trigger.
-        if (SingletonBehaviour<GameController>.instance.stateMachine.state != GameController.State.Running)
+        if (GameController.instance.stateMachine.state != GameController.State.Running)
             return;
 
         if (other.gameObject.tag == "SlidingArea")
@@ -679,7 +679,7 @@ public class Rhino : MonoBehaviour
         {
             // Input is turned off for the spike sequence; RecoverPlayer turns it back on. Death is
             // inhibited here because SpikeDeathUpdate decides death after its delay.
-            SingletonBehaviour<PlayerControls>.instance.enabled = false;
+            PlayerControls.instance.enabled = false;
             ReduceHealth(null, 1, false, true);
             stateMachine.state = State.SpikeDeath; // recover doesn't need to be called since the player will jump out on its own
         }
@@ -725,13 +725,13 @@ public class Rhino : MonoBehaviour
     /// </summary>
     void CheckPlayerInput()
     {
-        if (SingletonBehaviour<SessionController>.instance.isTutorial && SingletonBehaviour<TutorialController>.instance.controlsLocked)
+        if (SessionController.instance.isTutorial && TutorialController.instance.controlsLocked)
             return;
 
-        if (!SingletonBehaviour<PlayerControls>.hasInstance || !SingletonBehaviour<PlayerControls>.instance.enabled)
+        if (!PlayerControls.hasInstance || !PlayerControls.instance.enabled)
             return;
 
-        PlayerControls.Action action = SingletonBehaviour<PlayerControls>.instance.PeekAction();
+        PlayerControls.Action action = PlayerControls.instance.PeekAction();
 
         HandlePlayerInput(action);
     }
@@ -750,12 +750,12 @@ public class Rhino : MonoBehaviour
                 // running starts the actual charge.
                 if (stateMachine.state == State.Idle || stateMachine.state == State.Sliding)
                 {
-                    SingletonBehaviour<PlayerControls>.instance.PopAction();
+                    PlayerControls.instance.PopAction();
                     stateMachine.state = State.Running;
                 }
                 else if (stateMachine.state == State.Running)
                 {
-                    SingletonBehaviour<PlayerControls>.instance.PopAction();
+                    PlayerControls.instance.PopAction();
                     stateMachine.state = State.Charging;
                     _chargeTimer.Reset();
                 }
@@ -764,7 +764,7 @@ public class Rhino : MonoBehaviour
                 if (_onGround && (stateMachine.state == State.Running || stateMachine.state == State.Charging))
                 {
                     DebugUtils.Log("Sliding!");
-                    SingletonBehaviour<PlayerControls>.instance.PopAction();
+                    PlayerControls.instance.PopAction();
                     stateMachine.state = State.Sliding;
                     _slideTimer.Reset();
                 }
@@ -773,7 +773,7 @@ public class Rhino : MonoBehaviour
 
                 if (_onGround && (stateMachine.state == State.Sliding || stateMachine.state == State.Running || stateMachine.state == State.Charging))
                 {
-                    SingletonBehaviour<PlayerControls>.instance.PopAction();
+                    PlayerControls.instance.PopAction();
                     Jump();
                 }
                 break;
@@ -1134,7 +1134,7 @@ public class Rhino : MonoBehaviour
         // With no health left, the game is told about the death at once, while the spike animation
         // still plays before the switch to Dead.
         if (healthPoints == 0)
-            SingletonBehaviour<GameController>.instance.PlayerDead(); // deal with this instantly since the player will be recovered anyway
+            GameController.instance.PlayerDead(); // deal with this instantly since the player will be recovered anyway
 
         rigidbody.velocity = Vector3.zero; // avoid any interference while we recover
         _targetRunSpeed = 0;
@@ -1392,7 +1392,7 @@ public class Rhino : MonoBehaviour
         // end it twice or from another state.
         if (stateMachine.state == State.SmashCamp)
         {
-            SingletonBehaviour<GameController>.instance.EndLevel();
+            GameController.instance.EndLevel();
             stateMachine.state = State.LevelFinished;
         }
     }
@@ -1403,7 +1403,7 @@ public class Rhino : MonoBehaviour
         // FlowerSequence state alone.
         if (stateMachine.state == State.FlowerSequence) // it might not be what we want but the user did something that finished the level anyway
         {
-            SingletonBehaviour<GameController>.instance.EndLevel();
+            GameController.instance.EndLevel();
         }
     }
 

@@ -101,7 +101,7 @@ public class RhinoEffects : MonoBehaviour {
 		yield return new WaitForSeconds( secondsToWait );
 		
 		// The shakeDuration argument is unused here; the shake always lasts 0.2 seconds.
-		SingletonBehaviour<GameController>.instance.gameCamera.Shake( 0.2f, magnitude );
+		GameController.instance.gameCamera.Shake( 0.2f, magnitude );
 	}
 	
 	void Update () {

@@ -118,9 +118,9 @@ public class RhinoSound : MonoBehaviour {
 	}
 	
 	void OnCampSmashImpact( string parameters ) {
-		if( SingletonBehaviour<SessionController>.instance.currentLevel.isBoss ) {
+		if( SessionController.instance.currentLevel.isBoss ) {
 			return;
-		} else if( SingletonBehaviour<SessionController>.instance.currentLevel.useBanditCampBarrels ) {
+		} else if( SessionController.instance.currentLevel.useBanditCampBarrels ) {
 			SoundController.FireEvent( "BarrelPile_Hit" );
 		} else {
 			SoundController.FireEvent( "CratePile_Hit" );		
@@ -165,12 +165,12 @@ public class RhinoSound : MonoBehaviour {
 		if( ( _player.stateMachine.state == Rhino.State.Running ) ) {
 			// The run loop only plays above speed 7 while the game is running; exactly 7 neither
 			// starts nor stops it.
-			if( ( _runLoopId != -1) && ( ( rigidbody.velocity.x < 7 ) || ( SingletonBehaviour<GameController>.instance.stateMachine.state != GameController.State.Running ) ) ) {
+			if( ( _runLoopId != -1) && ( ( rigidbody.velocity.x < 7 ) || ( GameController.instance.stateMachine.state != GameController.State.Running ) ) ) {
 				SoundController.FireEvent( "Rhino_RunLoop_Stop", _runLoopId );
 				_runLoopId = -1;
 			}
 			
-			if( ( _runLoopId == -1 ) && ( ( rigidbody.velocity.x > 7 ) && ( SingletonBehaviour<GameController>.instance.stateMachine.state == GameController.State.Running ) ) ) {
+			if( ( _runLoopId == -1 ) && ( ( rigidbody.velocity.x > 7 ) && ( GameController.instance.stateMachine.state == GameController.State.Running ) ) ) {
 				_runLoopId = SoundController.FireEvent( "Rhino_RunLoop_Start" );
 			}
 		}

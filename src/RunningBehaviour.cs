@@ -42,10 +42,10 @@ public class RunningBehaviour : EnemyBehaviour
 
 	private void Update()
 	{
-		Rhino player = SingletonBehaviour<GameController>.instance.player;
+		Rhino player = GameController.instance.player;
 		// Player more than 3 units past a living enemy while the game runs counts as an escape win
 		// for the enemy.
-		if (SingletonBehaviour<GameController>.instance.stateMachine.state == GameController.State.Running && player.isAlive && _enemy.stateMachine.state != Enemy.State.Dead && _enemy.stateMachine.state != Enemy.State.Victory && player.transform.position.x > base.transform.position.x + 3f)
+		if (GameController.instance.stateMachine.state == GameController.State.Running && player.isAlive && _enemy.stateMachine.state != Enemy.State.Dead && _enemy.stateMachine.state != Enemy.State.Victory && player.transform.position.x > base.transform.position.x + 3f)
 		{
 			_enemy.stateMachine.state = Enemy.State.Victory;
 			_animationTree.ControlVariables.SetValue("victoryDirection", 1f);

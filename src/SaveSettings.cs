@@ -35,7 +35,7 @@ public static class SaveSettings {
 		/// </summary>
 		public HashSet<int> GetUnlockedStories() {
 			HashSet<int> unlockedStories = new HashSet<int>();
-			foreach(LevelSettings.World world in ScriptableObjectSingleton<LevelSettings>.instance.worlds) {
+			foreach(LevelSettings.World world in LevelSettings.instance.worlds) {
 				foreach(LevelSettings.Level level in world.levels) {
 					if(level.startOfLevelStoryIndex != -1 || level.endOfLevelStoryIndex != -1) {
 						DebugUtils.Log(level.title + " has stories");
@@ -62,7 +62,7 @@ public static class SaveSettings {
 		
 		public HashSet<CharacterSkin> GetUnlockedCharacters() {
 			HashSet<CharacterSkin> unlockedCharacters = new HashSet<CharacterSkin>();
-			foreach(LevelSettings.World world in ScriptableObjectSingleton<LevelSettings>.instance.worlds) {
+			foreach(LevelSettings.World world in LevelSettings.instance.worlds) {
 				foreach(LevelSettings.Level level in world.levels) {
 					// Unlike the story lookup, this assumes saveInfo and its entries are non-null.
 					if(level.newEnemiesInThisLevel.Length > 0) {
@@ -85,7 +85,7 @@ public static class SaveSettings {
 		/// Indices are not range-checked.
 		/// </summary>
 		public LevelSaveInfo GetLevelInfo(int worldIndex, int levelIndex) {
-			LevelSettings.Level level = ScriptableObjectSingleton<LevelSettings>.instance.worlds[worldIndex].levels[levelIndex];
+			LevelSettings.Level level = LevelSettings.instance.worlds[worldIndex].levels[levelIndex];
 			return GetLevelInfo(level);
 		}
 		
@@ -110,10 +110,10 @@ public static class SaveSettings {
 		/// last level.
 		/// </summary>
 		public LevelSettings.Level GetLastUnlockedLevel() {
-			LevelSettings.Level lastCompletedLevel = ScriptableObjectSingleton<LevelSettings>.instance.worlds[0].levels[0];
-			for(int world = 0; world < ScriptableObjectSingleton<LevelSettings>.instance.worlds.Length; world++) {
-				for(int level =	0; level < ScriptableObjectSingleton<LevelSettings>.instance.worlds[world].levels.Length; level++) {
-					LevelSettings.Level currentLevel = ScriptableObjectSingleton<LevelSettings>.instance.worlds[world].levels[level];
+			LevelSettings.Level lastCompletedLevel = LevelSettings.instance.worlds[0].levels[0];
+			for(int world = 0; world < LevelSettings.instance.worlds.Length; world++) {
+				for(int level =	0; level < LevelSettings.instance.worlds[world].levels.Length; level++) {
+					LevelSettings.Level currentLevel = LevelSettings.instance.worlds[world].levels[level];
 					// This can append entries to saveInfo for levels that lack one.
 					if(GetLevelInfo(currentLevel).completed) {
 						lastCompletedLevel = currentLevel;
@@ -147,13 +147,13 @@ public static class SaveSettings {
 		public static RhinoSave CreateEmptySave() {
 			RhinoSave newSave = new RhinoSave();
 			int levelCount = 0;
-			foreach(LevelSettings.World world in ScriptableObjectSingleton<LevelSettings>.instance.worlds) {
+			foreach(LevelSettings.World world in LevelSettings.instance.worlds) {
 				levelCount += world.levels.Length;
 			}
 			
 			newSave.saveInfo = new LevelSaveInfo[levelCount];
 			int levelIndex = 0;
-			foreach(LevelSettings.World world in ScriptableObjectSingleton<LevelSettings>.instance.worlds) {
+			foreach(LevelSettings.World world in LevelSettings.instance.worlds) {
 				foreach(LevelSettings.Level level in world.levels) {
 					newSave.saveInfo[levelIndex] = new LevelSaveInfo(level.scene);
 					levelIndex++;

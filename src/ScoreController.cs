@@ -133,7 +133,7 @@ public class ScoreController : SingletonBehaviour<ScoreController> {
 		foreach(object enemy in enemies) {
 			var poacher = enemy as Enemy;
 			
-			if(poacher.transform.position.x > SingletonBehaviour<GameController>.instance.player.transform.position.x) {
+			if(poacher.transform.position.x > GameController.instance.player.transform.position.x) {
 				_poachersAlive[poacher] = true;
 				_poachers.Add( poacher );
 			} else {

@@ -9,7 +9,7 @@ public class SessionController : SingletonBehaviour<SessionController> {
 	/// </summary>
 	public LevelSettings.World currentWorld {
 		get {
-			return ScriptableObjectSingleton<LevelSettings>.instance.worlds[worldIndex];
+			return LevelSettings.instance.worlds[worldIndex];
 		}
 	}
 	
@@ -19,9 +19,9 @@ public class SessionController : SingletonBehaviour<SessionController> {
 	public LevelSettings.Level previousLevel {
 		get {
 			if(levelIndex > 0) {
-				return ScriptableObjectSingleton<LevelSettings>.instance.worlds[worldIndex].levels[levelIndex-1];
+				return LevelSettings.instance.worlds[worldIndex].levels[levelIndex-1];
 			} else if(worldIndex > 0) {
-				return ScriptableObjectSingleton<LevelSettings>.instance.worlds[worldIndex - 1].levels[ScriptableObjectSingleton<LevelSettings>.instance.worlds[worldIndex - 1].levels.Length - 1];
+				return LevelSettings.instance.worlds[worldIndex - 1].levels[LevelSettings.instance.worlds[worldIndex - 1].levels.Length - 1];
 			}
 			
 			return null;
@@ -30,18 +30,18 @@ public class SessionController : SingletonBehaviour<SessionController> {
 	
 	public LevelSettings.Level currentLevel {
 		get {
-			return ScriptableObjectSingleton<LevelSettings>.instance.worlds[worldIndex].levels[levelIndex];
+			return LevelSettings.instance.worlds[worldIndex].levels[levelIndex];
 		}
 	}
 	
 	public LevelSettings.Level nextLevel {
 		get {
-			if(levelIndex+1 < ScriptableObjectSingleton<LevelSettings>.instance.worlds[worldIndex].levels.Length) {
+			if(levelIndex+1 < LevelSettings.instance.worlds[worldIndex].levels.Length) {
 				// Next in world
-				return ScriptableObjectSingleton<LevelSettings>.instance.worlds[worldIndex].levels[levelIndex+1];
-			} else if(worldIndex+1 < ScriptableObjectSingleton<LevelSettings>.instance.worlds.Length) {
+				return LevelSettings.instance.worlds[worldIndex].levels[levelIndex+1];
+			} else if(worldIndex+1 < LevelSettings.instance.worlds.Length) {
 				// Next world
-				return ScriptableObjectSingleton<LevelSettings>.instance.worlds[worldIndex+1].levels[0];
+				return LevelSettings.instance.worlds[worldIndex+1].levels[0];
 			} else {
 				// After the last level of the last world the current level is returned again.
 				return currentLevel;
@@ -57,11 +57,11 @@ public class SessionController : SingletonBehaviour<SessionController> {
 		base.Awake();
 		
 		// Indexes default to world 1, level 0 unless the loaded scene matches a configured level.
-		if(this == SingletonBehaviour<SessionController>.instance) {
+		if(this == SessionController.instance) {
 			levelIndex = 0;
 			worldIndex = 1;
 			
-			var levelSettings = ScriptableObjectSingleton<LevelSettings>.instance;
+			var levelSettings = LevelSettings.instance;
 			if(levelSettings == null) {
 				DebugUtils.LogError( "Error getting level settings" );
 				return;
@@ -84,7 +84,7 @@ public class SessionController : SingletonBehaviour<SessionController> {
 	/// the unclamped values.
 	/// </summary>
 	public void SetCurrentLevel(int world, int level) {
-		worldIndex = Mathf.Clamp(world, 0, ScriptableObjectSingleton<LevelSettings>.instance.worlds.Length-1);
+		worldIndex = Mathf.Clamp(world, 0, LevelSettings.instance.worlds.Length-1);
 		levelIndex = Mathf.Clamp(level, 0, currentWorld.levels.Length-1);
 		
 		DebugUtils.Log( "New level is world index: " + world + " level index: " + level );

@@ -18,9 +18,9 @@ public class ShaderLOD : MonoBehaviour
         {
             // do nothing in editor
         }
-        else if(SingletonBehaviour<GameInfo>.hasInstance)
+        else if(GameInfo.hasInstance)
         {
-            if(SingletonBehaviour<GameInfo>.instance.qualityLevel >= QualityLevel.Medium)
+            if(GameInfo.instance.qualityLevel >= QualityLevel.Medium)
             {
                 Shader.globalMaximumLOD = _highShaderValue;
             }

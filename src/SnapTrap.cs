@@ -9,7 +9,7 @@ public class SnapTrap : MonoBehaviour {
 	bool _snapped;
 	
 	void OnTriggerEnter( Collider other ) {
-		if( !_snapped && SingletonBehaviour<GameController>.instance.stateMachine.state == GameController.State.Running && other.tag=="Player" ) {
+		if( !_snapped && GameController.instance.stateMachine.state == GameController.State.Running && other.tag=="Player" ) {
 			Snap();
 		}
 	}

@@ -94,8 +94,8 @@ public class SocialNetworkManager : SingletonBehaviour<SocialNetworkManager> {
 			//user logged in
 			//try to report all pending scores:
 			
-			if ( SingletonBehaviour<LeaderboardManager>.hasInstance ) {
-				SingletonBehaviour<LeaderboardManager>.instance.ReportAllScores();
+			if ( LeaderboardManager.hasInstance ) {
+				LeaderboardManager.instance.ReportAllScores();
 			}
 			
 			//check there is an action to execute:
@@ -126,8 +126,8 @@ public class SocialNetworkManager : SingletonBehaviour<SocialNetworkManager> {
 			//user logged in
 			//try to report all pending achievement progress:
 
-			if ( SingletonBehaviour<AchievementManager>.hasInstance ) {
-				SingletonBehaviour<AchievementManager>.instance.ReportProgressOnAll();
+			if ( AchievementManager.hasInstance ) {
+				AchievementManager.instance.ReportProgressOnAll();
 			}
 			
 			//check there is an action to execute:

@@ -7,8 +7,8 @@ public class StartMusicEvent : MusicEvent {
 	/// SoundManager.
 	/// </summary>
 	override public int FireEvent( int id ){
-		if ( clip != null && SingletonBehaviour<SoundManager>.hasInstance ) {
-			AudioChannel channel = SingletonBehaviour<SoundManager>.instance.PlayMusic( clip, startEndVolume.x, startEndVolume.y, fadeTime, loop );
+		if ( clip != null && SoundManager.hasInstance ) {
+			AudioChannel channel = SoundManager.instance.PlayMusic( clip, startEndVolume.x, startEndVolume.y, fadeTime, loop );
 			id = SoundEvent.GetSoundID();
 			_channelRefs.Add( id, channel );
 			return id;

@@ -7,9 +7,9 @@ public class StartSFXLoopEvent : SFXEvent{
 	/// Keep the returned id; it is the only way StopSFXLoopEvent can find this looping channel.
 	/// </summary>
 	override public int FireEvent( int id ){
-		if ( clip != null && SingletonBehaviour<SoundManager>.hasInstance ) {
+		if ( clip != null && SoundManager.hasInstance ) {
 			float pitch = UnityEngine.Random.Range( minMaxPitchRange.x, minMaxPitchRange.y );
-			AudioChannel channel = SingletonBehaviour<SoundManager>.instance.PlaySoundAt( clip, Vector3.zero, volume, pitch, true );
+			AudioChannel channel = SoundManager.instance.PlaySoundAt( clip, Vector3.zero, volume, pitch, true );
 			id = SoundEvent.GetSoundID();
 			_channelRefs.Add( id, channel );
 			return id;

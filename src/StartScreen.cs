@@ -49,12 +49,12 @@ public class StartScreen : MonoBehaviour
 				_pressedPlaybutton = false;
 				
 				// set panel values
-				_titleText.Text = SingletonBehaviour<SessionController>.instance.currentLevel.title;
-				_levelDescription.Text = SingletonBehaviour<SessionController>.instance.currentLevel.description;
+				_titleText.Text = SessionController.instance.currentLevel.title;
+				_levelDescription.Text = SessionController.instance.currentLevel.description;
 				// Concatenating with string.Empty turns the int into text.
-				_coinTotal.Text = string.Empty + SingletonBehaviour<ScoreController>.instance.maximumScore;
+				_coinTotal.Text = string.Empty + ScoreController.instance.maximumScore;
 				// Boss levels always show 3 poachers, whatever ScoreController counts.
-				int poacherTotal = SingletonBehaviour<SessionController>.instance.currentLevel.isBoss ? 3 : SingletonBehaviour<ScoreController>.instance.numberOfPoachers;
+				int poacherTotal = SessionController.instance.currentLevel.isBoss ? 3 : ScoreController.instance.numberOfPoachers;
 				_poacherTotal.Text = "x" + poacherTotal;
 		}
 		

@@ -27,8 +27,8 @@ public class Starter : MonoBehaviour
 		SaveSettings.RhinoSave saveData = SaveSettings.rhinoSave;
 
 		// A single sound flag sets both sound and music to full or silent.
-		SingletonBehaviour<SoundManager>.instance.SoundLevel = saveData.soundOn ? 1.0f : 0.0f;
-		SingletonBehaviour<SoundManager>.instance.MusicLevel = saveData.soundOn ? 1.0f : 0.0f;
+		SoundManager.instance.SoundLevel = saveData.soundOn ? 1.0f : 0.0f;
+		SoundManager.instance.MusicLevel = saveData.soundOn ? 1.0f : 0.0f;
 
 		_loadingSplashPanel.Dismiss();
 		_dortevanSplashPanel.BringIn();
@@ -39,22 +39,22 @@ public class Starter : MonoBehaviour
 		_dortevanSplashPanel.Dismiss();
 
 		// Level 0 of world 0 is the tutorial level checked below.
-		SingletonBehaviour<SessionController>.instance.SetCurrentLevel(0, 0);
+		SessionController.instance.SetCurrentLevel(0, 0);
 
 		// The tutorial runs on a first play or until its first level is completed.
-		if (firstTimePlay == true || !SaveSettings.rhinoSave.GetLevelInfo(ScriptableObjectSingleton<LevelSettings>.instance.worlds[0].levels[0]).completed)
+		if (firstTimePlay == true || !SaveSettings.rhinoSave.GetLevelInfo(LevelSettings.instance.worlds[0].levels[0]).completed)
 		{
 				firstTimePlay.Set(false);
 				// Saving now keeps the flag even if the app is killed during loading.
 				PlayerPrefs.Save();
 			
 			GameController.cameFromSplashScreen = true;
-			SingletonBehaviour<LoadController>.instance.LoadLevel("Tutorial", LoadController.ScreenType.Splash);
+			LoadController.instance.LoadLevel("Tutorial", LoadController.ScreenType.Splash);
 		}
 		else
 		{
 			MainMenuFunctions.cameFromSplashScreen = true;
-			SingletonBehaviour<LoadController>.instance.LoadLevel("newMainMenu", LoadController.ScreenType.Splash);
+			LoadController.instance.LoadLevel("newMainMenu", LoadController.ScreenType.Splash);
 		}
 	}
 }

@@ -20,7 +20,7 @@ public class StopMusicEvent : MusicEvent{
 	}
 	
 	override public int FireEvent( int id ){
-		if ( SingletonBehaviour<SoundManager>.hasInstance ) {
+		if ( SoundManager.hasInstance ) {
 			AudioChannel channel = null;
 			if ( _channelRefs.ContainsKey( id ) ) {
 				// The id is dropped before the fade starts, so later events with it only warn.
@@ -30,7 +30,7 @@ public class StopMusicEvent : MusicEvent{
 			
 			if ( channel != null ) {
 				// Passes false where FadeMusicEvent passes true.
-				SingletonBehaviour<SoundManager>.instance.FadeMusic( channel, targetVolume, fadeTime, false );
+				SoundManager.instance.FadeMusic( channel, targetVolume, fadeTime, false );
 			} else {
 				DebugUtils.LogWarning( "Trying to stop music that hasn't been stored: " + name );
 			}

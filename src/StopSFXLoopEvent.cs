@@ -3,7 +3,7 @@ using UnityEngine;
 public class StopSFXLoopEvent : SoundEvent {
 	
 	override public int FireEvent( int id ){
-		if ( SingletonBehaviour<SoundManager>.hasInstance ) {
+		if ( SoundManager.hasInstance ) {
 			AudioChannel channel = null;
 			// The id is removed, so stopping it a second time only logs a warning.
 			if ( _channelRefs.ContainsKey( id ) ) {
@@ -12,7 +12,7 @@ public class StopSFXLoopEvent : SoundEvent {
 			}
 			
 			if ( channel != null ) {
-				SingletonBehaviour<SoundManager>.instance.StopChannel( channel );
+				SoundManager.instance.StopChannel( channel );
 			} else {
 				Debug.LogWarning( "Trying to stop a SFX loop that hasn't been stored: " + name );
 			}

@@ -192,14 +192,14 @@ public class StoryScroller : MonoBehaviour
 			System.Collections.Generic.HashSet<int> unlockedStories = rhinoSave.GetUnlockedStories();
 			DebugUtils.Log("# Unlocked stories " + unlockedStories.Count);
 
-			ComicSettings.Story[] stories = ScriptableObjectSingleton<ComicSettings>.instance.stories;
+			ComicSettings.Story[] stories = ComicSettings.instance.stories;
 			for (int i = 0; i < stories.Length; ++i)
 			{
 				// Locked is passed to LoadPanel but has no effect there; locked and unlocked
 				// panels load the same way.
 				bool locked = !unlockedStories.Contains(i);
 				DebugUtils.Log("Story " + i + " locked? " + locked);
-				string[] embeddedComicPanels = ScriptableObjectSingleton<ComicSettings>.instance.stories[i].comicPanelResourcePath;
+				string[] embeddedComicPanels = ComicSettings.instance.stories[i].comicPanelResourcePath;
 				for (int j = 0; j < embeddedComicPanels.Length; ++j)
 				{
 					bool loadHigh = false;
@@ -209,7 +209,7 @@ public class StoryScroller : MonoBehaviour
 		}
 		else if (_storyIndex != -1)
 		{
-			string[] embeddedComicPanels = ScriptableObjectSingleton<ComicSettings>.instance.stories[_storyIndex].comicPanelResourcePath;
+			string[] embeddedComicPanels = ComicSettings.instance.stories[_storyIndex].comicPanelResourcePath;
 			for (int i = 0; i < embeddedComicPanels.Length; ++i)
 			{
 				bool loadHigh = false;

@@ -128,7 +128,7 @@ public class TruckBoss : MonoBehaviour {
 		// Only activates once, from Idle, and only while the game is running; a player entering
 		// during any other state is ignored.
 		_activationTrigger.onTriggerEnter += (Collider other) => {
-			if(other.tag == "Player" && stateMachine.state == State.Idle && SingletonBehaviour<GameController>.instance.stateMachine.state == GameController.State.Running) {
+			if(other.tag == "Player" && stateMachine.state == State.Idle && GameController.instance.stateMachine.state == GameController.State.Running) {
 				stateMachine.state = State.Active;
 				foreach(Animation animation in _animationsToPlayOnActivate) {
 					animation.Play();
@@ -184,12 +184,12 @@ public class TruckBoss : MonoBehaviour {
 	void AdjustVelocityToPlayer() {
 		// Predict where the player is going to be in the future, so that we can get there at the same time
 		float dt = 1.0f;
-		float playerPositionInDt = SingletonBehaviour<GameController>.instance.player.rigidbody.position.x + SingletonBehaviour<GameController>.instance.player.rigidbody.velocity.x * dt;
+		float playerPositionInDt = GameController.instance.player.rigidbody.position.x + GameController.instance.player.rigidbody.velocity.x * dt;
 		float desiredTargetPositionInDt = playerPositionInDt + _desiredPlayerDistance;
 		float maxVelocity = _vulnerable ? _maxVelocityWhenVulnerable : _maxVelocity;
 		float requiredVelocityForPositionInDt = Mathf.Clamp((desiredTargetPositionInDt - transform.position.x) / dt, _minVelocity, maxVelocity);
 		// Once the player is dead the truck drives off at full speed regardless of distance.
-		if(!SingletonBehaviour<GameController>.instance.player.isAlive) {
+		if(!GameController.instance.player.isAlive) {
 			requiredVelocityForPositionInDt = _maxVelocity;
 		}
 		// Acceleration limits how fast the speed changes, so the truck eases between speeds
@@ -262,7 +262,7 @@ public class TruckBoss : MonoBehaviour {
 	}
 
 	void UpdateAim() {
-		Vector3 playerCentre = SingletonBehaviour<GameController>.instance.player.rigidbody.position + GetCurrentPoacherType().aimOffset;
+		Vector3 playerCentre = GameController.instance.player.rigidbody.position + GetCurrentPoacherType().aimOffset;
 		Vector3 toTargetVector = playerCentre - _aimTransform.position;
 		
 		// Converts radians to degrees; the vector is negated so the angle is measured with the
@@ -337,7 +337,7 @@ public class TruckBoss : MonoBehaviour {
 			_velocity = _startingVelocity;
 			// Leaving Idle starts the chase: the camera is limited by the truck, the truck is
 			// detached from its parent so it moves in world space, and the engine loop begins.
-			SingletonBehaviour<GameController>.instance.gameCamera.limit = _cameraLimiter;
+			GameController.instance.gameCamera.limit = _cameraLimiter;
 			transform.parent = null;
 			_engineSoundLoop = SoundController.FireEvent("Truck_EngineLoop_Start");
 			break;
@@ -408,7 +408,7 @@ public class TruckBoss : MonoBehaviour {
 	IEnumerator ActiveUpdate() {
 		AdjustVelocityToPlayer();
 		AdjustDesiredPlayerDistance();
-		if(!SingletonBehaviour<GameController>.instance.player.isAlive) {
+		if(!GameController.instance.player.isAlive) {
 			_laserSight.enabled = false;
 			yield break;
 		}
@@ -474,13 +474,13 @@ public class TruckBoss : MonoBehaviour {
 	IEnumerator DeadUpdate() {
 		yield return new WaitForSeconds(2);
 		// Only non-final boss levels end the level here.
-		if(SingletonBehaviour<SessionController>.instance.currentLevel.type != LevelSettings.Level.Type.FinalBoss) {
-			SingletonBehaviour<GameController>.instance.EndLevel();
+		if(SessionController.instance.currentLevel.type != LevelSettings.Level.Type.FinalBoss) {
+			GameController.instance.EndLevel();
 		}
-		SingletonBehaviour<GameController>.instance.gameCamera.limit = null;
+		GameController.instance.gameCamera.limit = null;
 		// Sit here forever; the gameObject is destroyed once the current level is no longer a boss level.
 		while(true) {
-			if(!SingletonBehaviour<SessionController>.instance.currentLevel.isBoss) {
+			if(!SessionController.instance.currentLevel.isBoss) {
 				Destroy(gameObject);
 			}
 			yield return null;
@@ -491,7 +491,7 @@ public class TruckBoss : MonoBehaviour {
 		_desiredPlayerDistance = _maxPlayerDistance;
 		_vulnerable = false;
 		
-		SingletonBehaviour<GameController>.instance.player.TriggerRam(true);
+		GameController.instance.player.TriggerRam(true);
 		Instantiate(_ramEffectPrefab, _ramEffectRoot.position, Quaternion.identity);
 
 		// Clamped at zero so a hit when already at zero still reads as dead.
@@ -564,7 +564,7 @@ public class TruckBoss : MonoBehaviour {
 		_attackTimer.Reset();
 		
 		// Spawn hornbill if there is no hornbill
-		if(_hornbillPrefab != null && poacherType.spawnHornbill && SingletonBehaviour<GameController>.instance.player.currentHornbill == null) {
+		if(_hornbillPrefab != null && poacherType.spawnHornbill && GameController.instance.player.currentHornbill == null) {
 			Instantiate(_hornbillPrefab, transform.position + Vector3.up * 10, Quaternion.identity);
 		}
 	}

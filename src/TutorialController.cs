@@ -20,7 +20,7 @@ public class TutorialController : SingletonBehaviour<TutorialController> {
 		// Controls start locked until an UnlockControls trigger is reached.
 		controlsLocked = true;
 		
-		if( SingletonBehaviour<SessionController>.instance.isTutorial ) {
+		if( SessionController.instance.isTutorial ) {
 			_tutorialScreens = Instantiate( _tutorialScreensPrefab ) as UIPanelManager;
 			_tutorialScreens.transform.parent = transform;
 			_tutorialScreens.transform.localPosition = Vector3.zero;
@@ -62,7 +62,7 @@ public class TutorialController : SingletonBehaviour<TutorialController> {
 		var minTimeStep = 0.001f;
 
 		isActive = true;
-		SingletonBehaviour<SoundManager>.instance.PauseAllEffects();
+		SoundManager.instance.PauseAllEffects();
 		
 		float gameTimePassed = 0f;
 		
@@ -76,20 +76,20 @@ public class TutorialController : SingletonBehaviour<TutorialController> {
 			
 			// With Action None, any new touch dismisses the tip rather than a specific action.
 			if( _tutorialAction != PlayerControls.Action.None ) {
-				if (SingletonBehaviour<PlayerControls>.instance.PeekAction() == _tutorialAction) {
-					SingletonBehaviour<GameController>.instance.player.OnTutorialInput(_tutorialAction);
-					SingletonBehaviour<PlayerControls>.instance.ClearActions();
+				if (PlayerControls.instance.PeekAction() == _tutorialAction) {
+					GameController.instance.player.OnTutorialInput(_tutorialAction);
+					PlayerControls.instance.ClearActions();
 					DebugUtils.Log("Correct player input for tutorial section");
 					// Waits one frame after the correct input before the tip is dismissed.
 					yield return null;
 					isActive = false;
 				} else {
 					// Ignore any other keypresses
-					SingletonBehaviour<PlayerControls>.instance.ClearActions();
+					PlayerControls.instance.ClearActions();
 				}
 			} else {
 				// Ignore any other keypresses
-				SingletonBehaviour<PlayerControls>.instance.ClearActions();
+				PlayerControls.instance.ClearActions();
 				
 				// Wait for a touch
 				bool start = false;
@@ -105,7 +105,7 @@ public class TutorialController : SingletonBehaviour<TutorialController> {
 			yield return null;
 		}
 		
-		SingletonBehaviour<SoundManager>.instance.ResumeAllEffects();
+		SoundManager.instance.ResumeAllEffects();
 
 		_tutorialScreens.Dismiss(UIPanelManager.MENU_DIRECTION.Forwards);
 

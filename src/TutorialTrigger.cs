@@ -14,14 +14,14 @@ public class TutorialTrigger : MonoBehaviour {
 	void OnTriggerEnter( Collider other ) {
 		// Disabling the component after a tip makes it show only once; unlock triggers stay
 		// active.
-		if( enabled && SingletonBehaviour<GameController>.instance.stateMachine.state == GameController.State.Running && other.tag=="Player" ) {
+		if( enabled && GameController.instance.stateMachine.state == GameController.State.Running && other.tag=="Player" ) {
 			switch(_eventType) {
 				case TutorialEvent.ShowTip:
-					SingletonBehaviour<TutorialController>.instance.ShowTip(_requiredAction, _tipPanel);
+					TutorialController.instance.ShowTip(_requiredAction, _tipPanel);
 					enabled = false;
 					break;
 				case TutorialEvent.UnlockControls:
-					SingletonBehaviour<TutorialController>.instance.UnlockControls();
+					TutorialController.instance.UnlockControls();
 					break;
 			}
 		}

@@ -69,20 +69,20 @@ public class TwitterFunctions : MonoBehaviour
 			
 			if(!TwitterWrapper.isLoggedIn())
 			{
-					SingletonBehaviour<DialogBox>.instance.Show(DialogBox.Type.NoButtons, "Twitter", "Logging into twitter", null);
+					DialogBox.instance.Show(DialogBox.Type.NoButtons, "Twitter", "Logging into twitter", null);
 				
 					// These replace earlier handlers, so only the latest tweet request reacts to a
 					// login result.
 					_eventListener.loginSuccess = () => 
 				{
-					SingletonBehaviour<DialogBox>.instance.Hide();
+					DialogBox.instance.Hide();
 					// Waits a second after login before showing the dialog.
 					StartCoroutine(WaitAndPostTweet());
 				};
 			
 					_eventListener.loginFail = (message) => 
 				{
-					SingletonBehaviour<DialogBox>.instance.Hide();
+					DialogBox.instance.Hide();
 					fail(message);
 				};
 				
@@ -151,7 +151,7 @@ public class TwitterFunctions : MonoBehaviour
 	
 	private void SumbitDonateTweet ()
 	{
-			SingletonBehaviour<DonateController>.instance.SendMessage("TweetDonation");
+			DonateController.instance.SendMessage("TweetDonation");
 	}
 	
 	#endregion

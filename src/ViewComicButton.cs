@@ -23,6 +23,6 @@ public class ViewComicButton : MonoBehaviour
 
     void ShowComic()
     {
-        SingletonBehaviour<MainMenuFunctions>.instance.ShowComic(_storyIndex);
+        MainMenuFunctions.instance.ShowComic(_storyIndex);
     }
 }
