@@ -135,8 +135,8 @@ public class Enemy : MonoBehaviour
 						stateMachine.state = State.Dead;
 						if (_rammedEffect != null)
 						{
-							GameObject gameObject = UnityEngine.Object.Instantiate(_rammedEffect) as GameObject;
-							gameObject.transform.position = base.transform.position;
+							GameObject effect = Instantiate(_rammedEffect) as GameObject;
+							effect.transform.position = transform.position;
 						}
 					}
 					else
@@ -144,7 +144,7 @@ public class Enemy : MonoBehaviour
 						stateMachine.state = State.Victory;
 						// Direction -1 when the hit did not leave the player damaged, 1 when it
 						// did; behaviours read this to pick a victory pose.
-						if (!GameController.instance.player.ReduceHealth(base.gameObject, 1, true, false))
+						if (!GameController.instance.player.ReduceHealth(gameObject, 1, true, false))
 						{
 							_animationTree.ControlVariables.SetValue("victoryDirection", -1f);
 						}
@@ -162,14 +162,14 @@ public class Enemy : MonoBehaviour
 						GameController.instance.player.TriggerSlideHit();
 						if (_slidingRammedEffect != null)
 						{
-							GameObject gameObject2 = UnityEngine.Object.Instantiate(_slidingRammedEffect) as GameObject;
-							gameObject2.transform.position = base.transform.position;
+							GameObject effect = Instantiate(_slidingRammedEffect) as GameObject;
+							effect.transform.position = transform.position;
 						}
 					}
 					else
 					{
 						stateMachine.state = State.Victory;
-						if (!GameController.instance.player.ReduceHealth(base.gameObject, 1, true, false))
+						if (!GameController.instance.player.ReduceHealth(gameObject, 1, true, false))
 						{
 							_animationTree.ControlVariables.SetValue("victoryDirection", -1f);
 						}
@@ -193,7 +193,7 @@ public class Enemy : MonoBehaviour
 
 	private void Update()
 	{
-		displacementFromPlayer = base.transform.position.x - GameController.instance.player.transform.position.x;
+		displacementFromPlayer = transform.position.x - GameController.instance.player.transform.position.x;
 		// Example: enemy 10 units ahead with player at 20 units/s gives 0.5 s.
 		timeToPlayer = displacementFromPlayer / GameController.instance.player.rigidbody.velocity.x;
 		// A dead player seen 5 to 15 units ahead makes still-Active enemies gloat; closer or
@@ -209,7 +209,7 @@ public class Enemy : MonoBehaviour
 	{
 		if (_skin != null)
 		{
-			_skin.Reskin(base.gameObject);
+			_skin.Reskin(gameObject);
 		}
 	}
 
@@ -223,7 +223,7 @@ public class Enemy : MonoBehaviour
 
 	private void OnStateEnter(State oldState, State newState)
 	{
-		DebugUtils.Log(base.gameObject.name + " changed state from " + oldState + " to " + newState);
+		DebugUtils.Log(gameObject.name + " changed state from " + oldState + " to " + newState);
 		switch (newState)
 		{
 		case State.Active:
@@ -300,14 +300,14 @@ public class Enemy : MonoBehaviour
 			GameController.instance.player.TriggerSlammedHit();
 			if (_slammedEffect != null)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(_slammedEffect) as GameObject;
-				gameObject.transform.position = base.transform.position;
+				GameObject effect = Instantiate(_slammedEffect) as GameObject;
+				effect.transform.position = transform.position;
 			}
 		}
 		else
 		{
 			stateMachine.state = State.Victory;
-			if (!GameController.instance.player.ReduceHealth(base.gameObject, 1, true, false))
+			if (!GameController.instance.player.ReduceHealth(gameObject, 1, true, false))
 			{
 				_animationTree.ControlVariables.SetValue("victoryDirection", -1f);
 			}
