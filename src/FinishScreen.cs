@@ -183,7 +183,7 @@ public class FinishScreen : MonoBehaviour
 
         foreach (GameObject star in _stars)
         {
-            star.gameObject.active = false;
+            star.active = false;
         }
 
         continuePressed = false;
