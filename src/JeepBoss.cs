@@ -105,7 +105,7 @@ public class JeepBoss : MonoBehaviour
 		// parent.
 		if (oldState == State.Idle)
 		{
-			base.transform.parent = null;
+			transform.parent = null;
 		}
 		switch (newState)
 		{
@@ -170,16 +170,16 @@ public class JeepBoss : MonoBehaviour
 	/// </summary>
 	private void AdjustVelocityToPlayer()
 	{
-		float num = 0.25f;
-		float num2 = 0f;
+		float lookAheadTime = 0.25f;
+		float leadDistance = 0f;
 		if (stateMachine.state == State.RunningAway)
 		{
-			num2 = _runAwayDistance;
+			leadDistance = _runAwayDistance;
 		}
-		float num3 = GameController.instance.player.rigidbody.position.x + GameController.instance.player.rigidbody.velocity.x * num;
-		float num4 = num3 + num2;
+		float predictedPlayerX = GameController.instance.player.rigidbody.position.x + GameController.instance.player.rigidbody.velocity.x * lookAheadTime;
+		float targetX = predictedPlayerX + leadDistance;
 		// Example: target 5 units ahead gives 5/0.25 = 20 units/s, within 7 to 45.
-		float target = Mathf.Clamp((num4 - base.transform.position.x) / num, _minVelocity, _maxVelocity);
+		float target = Mathf.Clamp((targetX - transform.position.x) / lookAheadTime, _minVelocity, _maxVelocity);
 		_velocity = Mathf.MoveTowards(_velocity, target, _acceleration * Time.deltaTime);
 	}
 
@@ -189,10 +189,10 @@ public class JeepBoss : MonoBehaviour
 		{
 			Rhino player = GameController.instance.player;
 			AdjustVelocityToPlayer();
-			base.transform.position += Vector3.right * _velocity * Time.fixedDeltaTime;
+			transform.position += Vector3.right * _velocity * Time.fixedDeltaTime;
 			// Ending needs both proximity under 1 unit and the player charging; otherwise the jeep
 			// keeps pacing.
-			if (Mathf.Abs(base.transform.position.x - player.transform.position.x) < 1f && player.stateMachine.state == Rhino.State.Charging)
+			if (Mathf.Abs(transform.position.x - player.transform.position.x) < 1f && player.stateMachine.state == Rhino.State.Charging)
 			{
 				PlayEnding();
 			}
@@ -204,14 +204,14 @@ public class JeepBoss : MonoBehaviour
 				// Lead grows only while the game runs, so the jeep pulls away steadily and is
 				// destroyed past the max distance.
 				_runAwayDistance += _runawaySpeed * Time.deltaTime;
-				float num = base.transform.position.x - GameController.instance.player.transform.position.x;
-				if (num > _maxTeaserDistance)
+				float distanceAhead = transform.position.x - GameController.instance.player.transform.position.x;
+				if (distanceAhead > _maxTeaserDistance)
 				{
-					UnityEngine.Object.Destroy(base.gameObject);
+					Destroy(gameObject);
 				}
 			}
 			AdjustVelocityToPlayer();
-			base.transform.position += Vector3.right * _velocity * Time.fixedDeltaTime;
+			transform.position += Vector3.right * _velocity * Time.fixedDeltaTime;
 		}
 	}
 
@@ -220,16 +220,15 @@ public class JeepBoss : MonoBehaviour
 		// Radians to degrees times x position over radius; wheel spin follows distance travelled,
 		// not speed.
 		Quaternion localRotation = Quaternion.Euler(57.29578f * _jeep.transform.position.x / _wheelRadius, 0f, 0f);
-		GameObject[] wheels = _wheels;
-		foreach (GameObject gameObject in wheels)
+		foreach (GameObject wheel in _wheels)
 		{
-			gameObject.transform.localRotation = localRotation;
+			wheel.transform.localRotation = localRotation;
 		}
 		// While Idle the jeep is pinned a fixed offset ahead of the truck, or of the player
 		// without one.
 		if (stateMachine.state == State.Idle)
 		{
-			Vector3 position = base.transform.position;
+			Vector3 position = transform.position;
 			if (_truckBoss != null)
 			{
 				position.x = _truckBoss.transform.position.x + _truckOffset;
@@ -238,7 +237,7 @@ public class JeepBoss : MonoBehaviour
 			{
 				position.x = GameController.instance.player.transform.position.x + _truckOffset;
 			}
-			base.transform.position = position;
+			transform.position = position;
 			if (_isTeaser && GameController.instance.stateMachine.state == GameController.State.Running)
 			{
 				stateMachine.state = State.RunningAway;
@@ -249,6 +248,6 @@ public class JeepBoss : MonoBehaviour
 	private void PlayEnding()
 	{
 		stateMachine.state = State.Smashed;
-		GameController.instance.player.PlayLevelEndSmashAnimation(base.gameObject);
+		GameController.instance.player.PlayLevelEndSmashAnimation(gameObject);
 	}
 }
