@@ -33,18 +33,18 @@ public class MeleeBehaviour : EnemyBehaviour
 			{
 				if (player.stateMachine.state != Rhino.State.Slamming || !_enemy.vulnerableToJump)
 				{
-					bool flag = false;
+					bool playerTouching = false;
 					foreach (Collider touchingCollider in _attackTrigger.touchingColliders)
 					{
 						if (touchingCollider.tag == "Player")
 						{
-							flag = true;
+							playerTouching = true;
 							break;
 						}
 					}
-					if (flag)
+					if (playerTouching)
 					{
-						GameController.instance.player.ReduceHealth(base.gameObject, 1, true, false);
+						GameController.instance.player.ReduceHealth(gameObject, 1, true, false);
 						_enemy.stateMachine.state = Enemy.State.Victory;
 						if (GameController.instance.player.isAlive)
 						{
@@ -71,7 +71,7 @@ public class MeleeBehaviour : EnemyBehaviour
 			_enemy.stateMachine.state = Enemy.State.Attacking;
 		}
 		// Once the player is more than 1 unit past after the attack, the enemy claims victory.
-		if (player.isAlive && _enemy.stateMachine.state != Enemy.State.Dead && _enemy.stateMachine.state != Enemy.State.Victory && _attacked && player.transform.position.x > base.transform.position.x + 1f)
+		if (player.isAlive && _enemy.stateMachine.state != Enemy.State.Dead && _enemy.stateMachine.state != Enemy.State.Victory && _attacked && player.transform.position.x > transform.position.x + 1f)
 		{
 			_enemy.stateMachine.state = Enemy.State.Victory;
 			_animationTree.ControlVariables.SetValue("victoryDirection", 1f);
