@@ -31,12 +31,8 @@ public class PausableAnimation : MonoBehaviour
 	
 	private void Update()
 	{
-		AnimationState animState;
-		
-		foreach (AnimationState animState2 in _animation)
+		foreach (AnimationState animState in _animation)
 		{
-			animState = animState2;
-			
 			// States without a stored speed run at the game time scale alone.
 			float setSpeed = 1.0f;
 			
