@@ -80,7 +80,7 @@ public class LeaderboardManager : SingletonBehaviour<LeaderboardManager> {
 	}
 
 	public void ReportAllScores(){
-		if ( ! SingletonBehaviour<LeaderboardManager>._instance )
+		if ( ! _instance )
 			return;
 
 		foreach ( LeaderboardEntry entry in _store.entries ) {
