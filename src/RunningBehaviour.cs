@@ -25,7 +25,7 @@ public class RunningBehaviour : EnemyBehaviour
 		// Moves only after the OnTurnAndRun animation event and only while Active.
 		if (_enemy.stateMachine.state == Enemy.State.Active && _startRunning)
 		{
-			base.transform.position += new Vector3(_runSpeed * Time.deltaTime, 0f, 0f);
+			transform.position += new Vector3(_runSpeed * Time.deltaTime, 0f, 0f);
 			_followGround.SetPosition();
 		}
 	}
@@ -45,7 +45,7 @@ public class RunningBehaviour : EnemyBehaviour
 		Rhino player = GameController.instance.player;
 		// Player more than 3 units past a living enemy while the game runs counts as an escape win
 		// for the enemy.
-		if (GameController.instance.stateMachine.state == GameController.State.Running && player.isAlive && _enemy.stateMachine.state != Enemy.State.Dead && _enemy.stateMachine.state != Enemy.State.Victory && player.transform.position.x > base.transform.position.x + 3f)
+		if (GameController.instance.stateMachine.state == GameController.State.Running && player.isAlive && _enemy.stateMachine.state != Enemy.State.Dead && _enemy.stateMachine.state != Enemy.State.Victory && player.transform.position.x > transform.position.x + 3f)
 		{
 			_enemy.stateMachine.state = Enemy.State.Victory;
 			_animationTree.ControlVariables.SetValue("victoryDirection", 1f);
