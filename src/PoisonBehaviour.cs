@@ -33,8 +33,7 @@ public class PoisonBehaviour : EnemyBehaviour
 
 	private void DisableCloud(GameObject cloud)
 	{
-		ParticleSystem[] componentsInChildren = cloud.GetComponentsInChildren<ParticleSystem>();
-		foreach (ParticleSystem particleSystem in componentsInChildren)
+		foreach (ParticleSystem particleSystem in cloud.GetComponentsInChildren<ParticleSystem>())
 		{
 			particleSystem.Stop();
 		}
