@@ -51,28 +51,28 @@ public class ShootingBehaviour : EnemyBehaviour
 
 	private void Fire()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(_projectilePrefab) as GameObject;
-		gameObject.transform.position = _shootPosition.position;
+		GameObject projectile = Instantiate(_projectilePrefab) as GameObject;
+		projectile.transform.position = _shootPosition.position;
 		if (_copyRotation)
 		{
-			gameObject.transform.rotation = _shootPosition.rotation;
+			projectile.transform.rotation = _shootPosition.rotation;
 		}
 		else
 		{
 			// Default aim points the projectile along -x, toward the approaching player.
-			gameObject.transform.rotation = Quaternion.LookRotation(Vector3.left, Vector3.up);
+			projectile.transform.rotation = Quaternion.LookRotation(Vector3.left, Vector3.up);
 		}
-		Projectile component = gameObject.GetComponent<Projectile>();
-		if (component != null)
+		Projectile projectileComponent = projectile.GetComponent<Projectile>();
+		if (projectileComponent != null)
 		{
 			// Owner is set so the projectile can report back HurtPlayer or KilledPlayer to this
 			// enemy.
-			component.owner = base.gameObject;
+			projectileComponent.owner = gameObject;
 		}
-		BulletTracer component2 = gameObject.GetComponent<BulletTracer>();
-		if (component2 != null)
+		BulletTracer tracer = projectile.GetComponent<BulletTracer>();
+		if (tracer != null)
 		{
-			component2.owner = base.gameObject;
+			tracer.owner = gameObject;
 		}
 		_shotProjectile = true;
 		if (_hideOnFire)
