@@ -25,10 +25,10 @@ public class SocialNetworkManager : SingletonBehaviour<SocialNetworkManager> {
 		base.Awake();
 		
 		//check this script is still the instance, if not, self-destruct:
-		if ( SocialNetworkManager.instance.gameObject != base.gameObject )
+		if ( SocialNetworkManager.instance.gameObject != gameObject )
 			return; //go no further!
 		
-		DontDestroyOnLoad( base.gameObject ); //keep this over level changes
+		DontDestroyOnLoad( gameObject ); //keep this over level changes
 		
 		if ( useGameCenter ) {
 			//set the active social network to be that of iOS GameCenter:
