@@ -235,11 +235,10 @@ public class TruckBoss : MonoBehaviour {
 	void OnThrow(string parameter) {
 		DebugUtils.Log("Throwing projectile");
 		
-		// Spawn point is offset one unit right and up from the hand; the name does not refer to
-		// the player.
-		Vector3 playerPosition = _throwingHand.position + Vector3.right + Vector3.up;
+		// Spawn point is offset one unit right and up from the hand.
+		Vector3 spawnPosition = _throwingHand.position + Vector3.right + Vector3.up;
 		GameObject projectilePrefab = GetCurrentPoacherType().projectilePrefab;
-		GameObject newGO = Instantiate(projectilePrefab, playerPosition, projectilePrefab.transform.rotation) as GameObject;
+		GameObject newGO = Instantiate(projectilePrefab, spawnPosition, projectilePrefab.transform.rotation) as GameObject;
 
 		if(newGO.rigidbody != null) {
 			// Integer Random.Range excludes the upper bound, so torque components run from -10 to 9.
