@@ -84,8 +84,8 @@ public class WindDeform : MonoBehaviour
 	{
 		if ( other.tag == "Player" )
 		{
-			var l = GameController.instance.player.rigidbody;
-			_velocity += 0.2f * new Vector3( l.velocity.x, l.velocity.y, 0 );
+			var playerBody = GameController.instance.player.rigidbody;
+			_velocity += 0.2f * new Vector3( playerBody.velocity.x, playerBody.velocity.y, 0 );
 		}
 	}
 	
@@ -103,8 +103,8 @@ public class WindDeform : MonoBehaviour
 				{
 					// Push grows toward the centre, e.g. 5 units away gives 20, 10 units gives 10;
 					// the cap of 20 stops it exploding near zero distance.
-					var m = Mathf.Min( 20.0f, 100.0f / localPosition.magnitude ); 
-					localPosition = localPosition.normalized * m;
+					var push = Mathf.Min( 20.0f, 100.0f / localPosition.magnitude ); 
+					localPosition = localPosition.normalized * push;
 
 					deformable._velocity += localPosition;
 				}
