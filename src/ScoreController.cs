@@ -36,8 +36,8 @@ public class ScoreController : SingletonBehaviour<ScoreController> {
 		
 		// Killed means tracked with a false value; the count is rebuilt from the dictionary on
 		// each death.
-		foreach(var b in _poachersAlive.Values) {
-			if(!b) {
+		foreach(var alive in _poachersAlive.Values) {
+			if(!alive) {
 				count += 1;
 			}
 		}
