@@ -40,7 +40,7 @@ public class TwitterEvents : MonoBehaviour
 		/// <summary>
 		/// The string argument is ignored and the success callback takes no arguments.
 		/// </summary>
-		void loginSucceeded( string error )
+		void loginSucceeded( string user )
 		{
 		Debug.Log("Successfully logged in to Twitter");
 		if(loginSuccess != null)
