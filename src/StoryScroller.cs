@@ -51,7 +51,7 @@ public class StoryScroller : MonoBehaviour
 		float edgeScrollDistance = _scrollList.viewableArea.x / 2f;
 		_scrollList.extraEndSpacing = edgeScrollDistance;
 
-		float aspectRatio = (float)Screen.width / (float)Screen.height;
+		float aspectRatio = (float)Screen.width / Screen.height;
 		// Panels are laid out for a 768 high, 1152 wide area; wider screens get the surplus as
 		// spacing. Example: 16:9 gives 768 × 1.777 = 1365, so about 213 spacing.
 		float idealWidth = (768f * aspectRatio);
