@@ -219,7 +219,7 @@ public class JeepBoss : MonoBehaviour
 	{
 		// Radians to degrees times x position over radius; wheel spin follows distance travelled,
 		// not speed.
-		Quaternion localRotation = Quaternion.Euler(57.29578f * _jeep.transform.position.x / _wheelRadius, 0f, 0f);
+		Quaternion localRotation = Quaternion.Euler(Mathf.Rad2Deg * _jeep.transform.position.x / _wheelRadius, 0f, 0f);
 		foreach (GameObject wheel in _wheels)
 		{
 			wheel.transform.localRotation = localRotation;

@@ -266,7 +266,7 @@ public class TruckBoss : MonoBehaviour {
 		
 		// Converts radians to degrees; the vector is negated so the angle is measured with the
 		// truck facing back toward the player.
-		float verticalAngle = 57.29578f * Mathf.Atan2(-toTargetVector.y, -toTargetVector.x);
+		float verticalAngle = Mathf.Rad2Deg * Mathf.Atan2(-toTargetVector.y, -toTargetVector.x);
 		
 		float minAimAngle = GetCurrentPoacherType().useDartGunAim ? _minDartAimAngle : _minAimAngle;
 		float maxAimAngle = GetCurrentPoacherType().useDartGunAim ? _maxDartAimAngle : _maxAimAngle;
@@ -281,7 +281,7 @@ public class TruckBoss : MonoBehaviour {
 		// snaps.
 		verticalAngle = Mathf.MoveTowardsAngle(currentAimAngle, verticalAngle, Time.deltaTime * _aimSpeed);
 		
-		float horizontalAngle = 57.29578f * Mathf.Atan2(-toTargetVector.z, -toTargetVector.x);
+		float horizontalAngle = Mathf.Rad2Deg * Mathf.Atan2(-toTargetVector.z, -toTargetVector.x);
 		
 		Quaternion newRotation = Quaternion.Euler(verticalAngle, 270, 0);
 		newRotation *= Quaternion.AngleAxis(-horizontalAngle, Vector3.up);
@@ -534,7 +534,7 @@ public class TruckBoss : MonoBehaviour {
 	
 	void LateUpdate() {
 		// Wheel spin derives from x position, over the wheel radius, converted to degrees.
-		Quaternion desiredRotation = Quaternion.Euler(57.29578f * -transform.position.x / _wheelRadius, 0, 0);
+		Quaternion desiredRotation = Quaternion.Euler(Mathf.Rad2Deg * -transform.position.x / _wheelRadius, 0, 0);
 		foreach(GameObject wheel in _wheels) {
 			wheel.transform.localRotation = desiredRotation;
 		}
