@@ -75,7 +75,7 @@ public class GameCamera : MonoBehaviour
 
         // Example: with 60 degrees at 1920x1080, tan(30°)=0.577, and 0.577/0.667 gives 0.866 for
         // half of newFov. Then 0.5625*0.866=0.487, and atan(0.487)*2 gives about 52 degrees.
-        float fixedFOV = Mathf.Rad2Deg * Mathf.Atan(aspect * Mathf.Tan(newFov * 0.5f)) * 2;
+        float fixedFOV = 180 / Mathf.PI * Mathf.Atan(aspect * Mathf.Tan(newFov * 0.5f)) * 2;
 
         _camera.fieldOfView = fixedFOV;
     }
