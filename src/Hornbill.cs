@@ -65,8 +65,8 @@ public class Hornbill : MonoBehaviour {
 				stateMachine.state = State.Hovering;
 			}
 		};
-		_ridingTrigger.onTriggerEnter += delegate( Collider activationCollider ) {
-			if( activationCollider.gameObject.tag == "Player" && stateMachine.state == State.Hovering ) {
+		_ridingTrigger.onTriggerEnter += delegate( Collider ridingCollider ) {
+			if( ridingCollider.gameObject.tag == "Player" && stateMachine.state == State.Hovering ) {
 				stateMachine.state = State.Entering;
 			}
 		};

@@ -19,9 +19,9 @@ public class WindDeform : MonoBehaviour
 	float _snapBack = 0.2f;
 
 	/// <summary>
-	/// Caps speed, not displacement, despite being compared with velocity.
+	/// Caps the deformation's speed.
 	/// </summary>
-	float _maxDeform = 5.0f;
+	float _maxSpeed = 5.0f;
 
 	public Vector3 stretchPosition
 	{
@@ -75,8 +75,8 @@ public class WindDeform : MonoBehaviour
 
 			_velocity += CalculateWindVector() * Time.deltaTime;
 
-			if ( _velocity.sqrMagnitude > _maxDeform * _maxDeform )
-				_velocity = _velocity.normalized * _maxDeform;
+			if ( _velocity.sqrMagnitude > _maxSpeed * _maxSpeed )
+				_velocity = _velocity.normalized * _maxSpeed;
 		}
 	}
 
